@@ -1,0 +1,375 @@
+using System.Collections;
+using LanlaRia;
+using UnityEngine;
+
+
+
+    /// <summary>
+    /// Enemy that chases the player, attacks with hand or tail depending on whether the player is
+    /// grounded, then steps back and waits coolDown before chasing again.
+    /// </summary>
+    public class ScorpionTest : HunterBase
+    {
+        public EnemyWeapon Hand;
+
+        public EnemyWeapon Tail;
+
+        public AudioClip tailClip;
+
+        public float stoppingDistance = 4;
+        public float speed = 3;
+
+        protected IEnumerator chasePlayerTrans;
+        protected IEnumerator fallbackTrans;
+        protected IEnumerator countDownTimer;
+
+        protected PlayerStatus pStatus;
+
+        protected Vector2 originPos;
+
+        protected bool isAttacking = false;
+
+        protected AnimatorStateInfo info;
+
+        protected ColorBlink cBlink;
+
+        protected bool handAttack = true;
+
+        void Update()
+        {
+            if (IsDead) { return; }
+            // Tipped between 90 and 270 degrees counts as flipped over, which kills it.
+            var z = transform.rotation.eulerAngles.z;
+            if (z >= 90 && z <= 270 && !IsDead)
+            {
+                Die();
+            }
+
+
+            info = animator.GetCurrentAnimatorStateInfo(0);
+            // Faces right once the target is more than 1.5 units to its right; the 1.5 margin
+            // stops flipping back and forth when close.
+            if (transform.position.x + 1.5f < Target.transform.position.x)
+            {
+                transform.SetLocalScale("x", -Mathf.Abs(transform.localScale.x));
+            }
+            else
+            {
+                transform.SetLocalScale("x", Mathf.Abs(transform.localScale.x));
+            }
+
+            if (IsSensedPlayerPresent)
+            {
+                if (!pStatus.isDying)
+                {
+                    // A chase starts only when no other movement, countdown or attack is running,
+                    // so only one state is active at a time.
+                    if (!isAttacking && chasePlayerTrans == null && countDownTimer == null && fallbackTrans == null)
+                        chasePlayerTrans = Chase(speed, stoppingDistance);
+
+                    // The coroutines are advanced by hand once per frame through MoveNext instead
+                    // of StartCoroutine.
+                    if (chasePlayerTrans != null && !chasePlayerTrans.MoveNext())
+                    {
+                        chasePlayerTrans = null;
+                    }
+                    else if (countDownTimer != null && !countDownTimer.MoveNext())
+                    {
+                        countDownTimer = null;
+                    }
+                    else if (fallbackTrans == null && chasePlayerTrans == null && countDownTimer == null && !isAttacking)
+                    {
+                        fallbackTrans = StepBack(false, speed * 0.7f, 0.3f);
+                    }
+                }
+            }
+            else if (chasePlayerTrans != null || (transform.position.ToVector2() - originPos).sqrMagnitude >= 2)
+            {
+                chasePlayerTrans = null;
+                fallbackTrans = StepBack(true, speed * 0.7f, 0.3f);
+            }
+
+            if (fallbackTrans != null && !fallbackTrans.MoveNext())
+            {
+                fallbackTrans = null;
+            }
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            originPos = transform.position;
+            pStatus = Target.GetComponent<PlayerStatus>();
+            cBlink = GetComponent<ColorBlink>();
+        }
+
+
+        public override void Die()
+        {
+            base.Die();
+            animator.Play("Die");
+            animator.SetBool("ContinueAttack", false);
+            animator.SetBool("Moving", false);
+            chasePlayerTrans = countDownTimer = fallbackTrans = null;
+        }
+
+        public override void RecieveDamage(IDamager damager)
+        {
+            // hp can go below zero from one large hit; the check only stops further subtraction
+            // once it is at or under zero.
+            if (hp > 0)
+                hp -= damager.GetDamage();
+
+            if (hp > 0 && animator)
+            {
+                if (cBlink)
+                {
+                    cBlink.Play();
+                }
+
+                var info1 = animator.GetCurrentAnimatorStateInfo(0);
+
+                if (info1.IsName("Idle"))
+                {
+                    animator.Play("Hurt");
+                }
+            }
+
+            // Any hit cancels the current attack and stops the attack combo.
+            isAttacking = handAttack = false;
+
+            animator.SetBool("ContinueAttack", false);
+        }
+
+        void OnTriggerObject(Collider2D col)
+        {
+            // Only colliders on layer 11 carrying a Bullet cause damage.
+            if (col && col.gameObject.layer == 11)
+            {
+                var bullet = col.GetComponent<Bullet>();
+                if (bullet)
+                {
+                    RecieveDamage(bullet);
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Called when Chase ends; attacks with the hand when the player is grounded and with the
+        /// tail when airborne, or steps back if the player is dying.
+        /// </summary>
+        void OnReachedPlayer()
+        {
+            animator.SetBool("ContinueAttack", false);
+            animator.SetBool("Moving", false);
+            isAttacking = false;
+
+            if (hp <= 0) return;
+
+            if (pStatus.isDying)
+            {
+                fallbackTrans = StepBack(false, speed * 0.7f, 0.3f);
+            }
+            else
+            {
+                isAttacking = true;
+
+                if (pStatus.Grounded)
+                {
+                    handAttack = true;
+                    animator.Play("Attack1");
+                }
+                else
+                {
+                    handAttack = false;
+                    animator.Play("Attack2");
+                }
+                fallbackTrans = null;
+
+            }
+            chasePlayerTrans = countDownTimer = null;
+        }
+
+        /// <summary>
+        /// Called when StepBack ends; starts the cooldown only if the player is still sensed.
+        /// </summary>
+        void OnReachedBase()
+        {
+            isAttacking = false;
+            animator.SetBool("ContinueAttack", false);
+            animator.SetBool("Moving", false);
+            if (hp <= 0) return;
+            fallbackTrans = countDownTimer = null;
+
+            if (IsSensedPlayerPresent)
+            {
+                countDownTimer = CountDown();
+            }
+
+        }
+
+        void OnCountDownTimedOut()
+        {
+            chasePlayerTrans = countDownTimer = null;
+            chasePlayerTrans = Chase(speed, stoppingDistance);
+        }
+
+        void OnAttackAnimationTriggered()
+        {
+            if (hp <= 0) return;
+
+            // The hand hits on the first swing of a combo; with ContinueAttack set, the next swing
+            // uses the tail.
+            if (handAttack && !animator.GetBool("ContinueAttack"))
+            {
+                Hand.enabled = true;
+
+                attackClipID = DXSoundManager.instance.PlaySound(AttackClip, false, DXSoundManager.AudioPriority.Enemies);
+            }
+            else
+            {
+                Tail.enabled = true;
+                attackClipID = DXSoundManager.instance.PlaySound(tailClip, false, DXSoundManager.AudioPriority.Enemies);
+            }
+        }
+
+        void OnAttackAnimationEnded()
+        {
+            if (hp <= 0) return;
+
+            if (Hand.enabled)
+            {
+                Hand.enabled = false;
+                // A landed hand hit keeps the combo going; a tail hit always ends it.
+                animator.SetBool("ContinueAttack", Hand.touched);
+            }
+            else if (Tail.enabled)
+            {
+                Tail.enabled = false;
+                animator.SetBool("ContinueAttack", false);
+            }
+
+
+            if (!animator.GetBool("ContinueAttack"))
+            {
+                isAttacking = false;
+
+                fallbackTrans = null;
+                fallbackTrans = StepBack(!IsSensedPlayerPresent, speed * 0.7f, 0.3f);
+            }
+            
+        }
+
+        void OnDieAnimationEnded()
+        {
+            Destroy(gameObject);
+        }
+
+
+
+        /// <summary>
+        /// Moves horizontally toward the target until the squared distance falls below sDistance or
+        /// 7 seconds pass; stoppingDistance 4 stops about 2 units away.
+        /// </summary>
+        IEnumerator Chase(float _speed = 4, float sDistance = 1)
+        {
+            Vector2 tPos = Target.transform.position;
+            Vector2 cPos = transform.position;
+            tPos.y = cPos.y;
+            float d = (tPos - cPos).sqrMagnitude;
+
+            float dirX = (cPos.x > tPos.x ? -1 : 1) * _speed;
+            animator.SetBool("Moving", true);
+            float cancelTime = 7;
+            while (d >= sDistance)
+            {
+                // Moves and rechecks distance only while the Run animation plays, but the 7-second
+                // limit keeps counting either way.
+                if (info.IsName("Run"))
+                {
+
+                    rigidbody2D.SetVelocity("x", dirX);
+
+                    tPos = Target.transform.position;
+                    cPos = transform.position;
+                    tPos.y = cPos.y;
+                    d = (tPos - cPos).sqrMagnitude;
+                }
+
+                cancelTime -= Time.deltaTime;
+                if (cancelTime <= 0)
+                    break;
+
+                yield return null;
+            }
+
+            rigidbody2D.SetVelocity("x", 0);
+            animator.SetBool("Moving", false);
+            OnReachedPlayer();
+
+            yield return 0;
+        }
+
+
+        /// <summary>
+        /// Moves to a point beside the player or back to its start position, then calls
+        /// OnReachedBase, with the same 7-second limit as Chase.
+        /// </summary>
+        IEnumerator StepBack(bool toOriginPos = false, float _speed = 1, float sDistance = 0.3f)
+        {
+            float cancelTime = 7;
+
+            Vector2 cPos = Target.transform.position;
+            // With stoppingDistance 4 and sDistance 0.3, the target point is the player's x + 3.7,
+            // always on the player's right.
+            Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) * -1 : originPos;
+            tPos.y = transform.position.y;
+            cPos = transform.position;
+            float d = (tPos - cPos).sqrMagnitude;
+
+            float dirX = (cPos.x > tPos.x ? -1 : 1) * _speed;
+            animator.SetBool("Moving", true);
+            while (d >= sDistance)
+            {
+                if (info.IsName("Run"))
+                {
+                    rigidbody2D.SetVelocity("x", dirX);
+
+                    cPos = transform.position;
+                    d = (tPos - cPos).sqrMagnitude;
+                }
+
+                cancelTime -= Time.deltaTime;
+                if (cancelTime <= 0)
+                    break;
+
+                yield return null;
+            }
+
+            rigidbody2D.SetVelocity("x", 0);
+            animator.SetBool("Moving", false);
+            OnReachedBase();
+
+            yield return 0;
+        }
+
+        /// <summary>
+        /// Waits coolDown seconds, counted in frame time, before chasing again.
+        /// </summary>
+        IEnumerator CountDown()
+        {
+            float t = coolDown;
+            while (t > 0)
+            {
+                t -= Time.deltaTime;
+
+                yield return null;
+            }
+
+            OnCountDownTimedOut();
+
+            yield return 0;
+        }
+
+    }
