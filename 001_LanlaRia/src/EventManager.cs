@@ -70,8 +70,7 @@ public static class EventManager {
 		if (eventTable.Count > 0) {
 
 			foreach (string item in new List<string> (eventTable.Keys)) {
-				eventTable [item] = (Delegate)(Callback) Delegate.Remove (
-					(Callback) eventTable [item], (Callback) eventTable [item]);
+				eventTable [item] = Delegate.Remove (eventTable [item], eventTable [item]);
 			}
 
 			eventTable.Clear ();
@@ -123,8 +122,7 @@ public static class EventManager<T> {
 		if (eventTable.Count > 0) {
 			
 			foreach (string item in new List<string> (eventTable.Keys)) {
-				eventTable [item] = (Delegate)(Callback<T>) Delegate.Remove (
-					(Callback<T>) eventTable [item], (Callback<T>) eventTable [item]);
+				eventTable [item] = Delegate.Remove (eventTable [item], eventTable [item]);
 			}
 			
 			eventTable.Clear ();
@@ -175,8 +173,7 @@ public static class EventManager<T, U> {
 		if (eventTable.Count > 0) {
 			
 			foreach (string item in new List<string> (eventTable.Keys)) {
-				eventTable [item] = (Delegate)(Callback<T, U>) Delegate.Remove (
-					(Callback<T, U>) eventTable [item], (Callback<T, U>) eventTable [item]);
+				eventTable [item] = Delegate.Remove (eventTable [item], eventTable [item]);
 			}
 			
 			eventTable.Clear ();

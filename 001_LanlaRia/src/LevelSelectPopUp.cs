@@ -1,6 +1,5 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using LanlaRia.Lang;
 using UnityEngine;
 
 /// <summary>

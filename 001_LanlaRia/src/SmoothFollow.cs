@@ -174,7 +174,7 @@ public class SmoothFollow : MonoBehaviour
         yield return 0;
     }
 
-    public void Zoom(float FOW, Callback c)
+    public void Zoom(float FOW, Callback c = null)
     {
         zoomTrans = _Zoom(FOW, c);
     }

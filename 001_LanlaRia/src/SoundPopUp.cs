@@ -1,4 +1,3 @@
-using LanlaRia.Lang;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,61 @@
+using System;
+using Xunit;
+
+namespace LanlaRia.Tests
+{
+	public class EventManagerTests
+	{
+		public EventManagerTests () { EventManager.RemoveAllListeners (); }
+
+		[Fact]
+		public void NameIsDroppedWhenItsLastListenerGoes ()
+		{
+			int heard = 0;
+			Callback first = () => heard++, second = () => heard += 10;
+			EventManager.AddListener ("GoldChanged", first);
+			EventManager.AddListener ("GoldChanged", second);
+
+			EventManager.RemoveListener ("GoldChanged", first);
+			EventManager.Broadcast ("GoldChanged");
+			Assert.Equal (10, heard);
+			Assert.True (EventManagerBase.eventTable.ContainsKey ("GoldChanged"));
+
+			EventManager.RemoveListener ("GoldChanged", second);
+			Assert.False (EventManagerBase.eventTable.ContainsKey ("GoldChanged"));
+			EventManager.Broadcast ("GoldChanged");
+			Assert.Equal (10, heard);
+		}
+
+		[Fact]
+		public void ListenerOfAnotherArityIsNotCalled ()
+		{
+			int heard = 0;
+			EventManager<int>.AddListener ("PlayerHPChanged", hp => heard = hp);
+
+			EventManager.Broadcast ("PlayerHPChanged");
+			EventManager<string>.Broadcast ("PlayerHPChanged", "50");
+			EventManager<int, int>.Broadcast ("PlayerHPChanged", 50, 50);
+			Assert.Equal (0, heard);
+
+			EventManager<int>.Broadcast ("PlayerHPChanged", 50);
+			Assert.Equal (50, heard);
+		}
+
+		[Fact]
+		public void RemoveAllListenersClearsEveryArity ()
+		{
+			int heard = 0;
+			EventManager.AddListener ("GoldChanged", () => heard++);
+			EventManager<int>.AddListener ("PlayerLivesChanged", lives => heard++);
+			EventManager<PopUP.MenuPopUp, bool>.AddListener ("MenuViewStateChanged", (menu, shown) => heard++);
+
+			EventManager.RemoveAllListeners ();
+
+			EventManager.Broadcast ("GoldChanged");
+			EventManager<int>.Broadcast ("PlayerLivesChanged", 3);
+			EventManager<PopUP.MenuPopUp, bool>.Broadcast ("MenuViewStateChanged", null, true);
+			Assert.Equal (0, heard);
+			Assert.Empty (EventManagerBase.eventTable);
+		}
+	}
+}
