@@ -52,10 +52,25 @@ namespace LanlaRia.Example
 			case "click":
 			case "press":
 			case "release":
-				dfControl control = dfHost.Find (arg);
+				dfControl control = Find (words);
 				if (!control) return "no control named \"" + arg + "\"";
 				bool done = words[0] == "click" ? dfHost.Click (control) : words[0] == "press" ? dfHost.Press (control) : dfHost.Release (control);
 				if (!done) return "\"" + arg + "\" is hidden or disabled";
+				UnityHost.Run (Settle);
+				return State ();
+			case "set":
+				float value;
+				dfSlider slider = words.Length == 3 ? Find (new[] { "", words[1] }) as dfSlider : null;
+				if (!slider || !float.TryParse (words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+					return "set takes a slider's name and a value";
+				if (!dfHost.Press (slider)) return "\"" + words[1] + "\" is hidden or disabled";
+				slider.Value = value;
+				dfHost.Release (slider);
+				UnityHost.Run (Settle);
+				return State ();
+			case "pause":
+			case "resume":
+				UnityHost.SendToAll ("OnApplicationPause", words[0] == "pause");
 				UnityHost.Run (Settle);
 				return State ();
 			case "key":
@@ -74,13 +89,27 @@ namespace LanlaRia.Example
 			case "state":
 				return State ();
 			case "help":
-				return "click NAME | press NAME | release NAME | key NAME | frames N | state | quit";
+				return "click NAME [N] | press NAME [N] | release NAME [N] | set SLIDER VALUE | key NAME | pause | resume | frames N | state | quit";
 			case "quit":
 				Application.Quit ();
 				return null;
 			default:
 				return "unknown command; type help";
 			}
+		}
+
+		/// <summary>
+		/// The control named by the command's words: the first one of that name that takes input, or
+		/// with a number N after the name, the Nth.
+		/// </summary>
+		static dfControl Find (string[] words)
+		{
+			int n;
+			if (words.Length < 3 || !int.TryParse (words[words.Length - 1], out n)) return dfHost.Find (string.Join (" ", words, 1, words.Length - 1));
+			string name = string.Join (" ", words, 1, words.Length - 2);
+			foreach (dfControl c in UnityEngine.Object.FindObjectsOfType<dfControl> ())
+				if (c.name == name && dfHost.Receives (c) && --n == 0) return c;
+			return null;
 		}
 
 		public static string State ()

@@ -56,7 +56,7 @@ public class LoaderScript : MonoBehaviour {
             op.allowSceneActivation = true;
     }
 
-    void OnApplicationPaused(bool paused)
+    void OnApplicationPause(bool paused)
     {
         if(!paused)
         {

@@ -327,6 +327,8 @@ public class dfTweenFloat : dfTweenComponent<float>
 /// </summary>
 public static class dfHost
 {
+	public static bool Receives (dfControl control) { return control && control.Receives; }
+
 	public static bool Press (dfControl control)
 	{
 		if (!control || !control.Receives) return false;

@@ -50,6 +50,11 @@ namespace UnityEngine
 		public static void LoadScene (string name) { Runtime.LoadNow (Runtime.SceneIndex (name)); }
 
 		/// <summary>
+		/// Objects made inside build wake once it returns, with their fields set, as a loaded scene's.
+		/// </summary>
+		public static void Build (Action build) { Runtime.Build (build); }
+
+		/// <summary>
 		/// Objects made inside build are assets (prefabs): they stay dormant and unseen until
 		/// instantiated.
 		/// </summary>

@@ -14,6 +14,8 @@ namespace LanlaRia.Tests
 	/// </summary>
 	static class Game
 	{
+		static string folder;
+
 		public static void Boot ()
 		{
 			Fresh ();
@@ -22,22 +24,47 @@ namespace LanlaRia.Tests
 
 		public static void Fresh ()
 		{
-			string folder = Path.Combine (Path.GetTempPath (), "LanlaRia.Tests", Guid.NewGuid ().ToString ("N"));
-			UnityHost.Reset (folder);
-			DXSoundManager.IsCreated = false;
-			EventManager.RemoveAllListeners ();
+			folder = Path.Combine (Path.GetTempPath (), "LanlaRia.Tests", Guid.NewGuid ().ToString ("N"));
+			Restart (false);
 		}
 
-		public static void Click (string name)
+		/// <summary>
+		/// A new process on the same data folder.
+		/// </summary>
+		public static void Restart (bool boot = true)
 		{
-			Assert.True (dfHost.Click (dfHost.Find (name)), name + " takes no click");
+			UnityHost.Reset (folder);
+			DXSoundManager.IsCreated = false;
+			LanlaRia.ItemManager._instance = null;
+			EventManager.RemoveAllListeners ();
+			if (boot) Program.Boot (null);
+		}
+
+		public static void Click (string name) { Click (dfHost.Find (name)); }
+
+		public static void Click (dfControl control)
+		{
+			Assert.True (dfHost.Click (control), control + " takes no click");
 			UnityHost.Run (30);
+		}
+
+		public static T Find<T> (string name) where T : Component
+		{
+			return GameObject.Find (name).GetComponent<T> ();
 		}
 
 		public static bool Showing (string name)
 		{
-			dfControl control = GameObject.Find (name).GetComponent<dfControl> ();
+			dfControl control = Find<dfControl> (name);
 			return control.IsVisible && control.IsEnabled;
 		}
+
+		public static int Coins
+		{
+			get { return DXGameManager.instance.AllCoins; }
+			set { DXGameManager.instance.AllCoins = value; }
+		}
+
+		public static AudioSource Music { get { return DXSoundManager.instance.GetComponentsInChildren<AudioSource> ()[0]; } }
 	}
 }
