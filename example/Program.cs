@@ -68,6 +68,20 @@ namespace LanlaRia.Example
 				dfHost.Release (slider);
 				UnityHost.Run (Settle);
 				return State ();
+			case "stick":
+				float x, y;
+				if (words.Length != 3 || !float.TryParse (words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+					|| !float.TryParse (words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+					return "stick takes two numbers";
+				dfHost.SetJoystick ("MoveStick", new Vector2 (x, y));
+				UnityHost.Run (Settle);
+				return State ();
+			case "send":
+				GameObject target = words.Length == 3 ? GameObject.Find (words[1]) : null;
+				if (!target) return "send takes an active object's name and a message";
+				target.SendMessage (words[2]);
+				UnityHost.Run (Settle);
+				return State ();
 			case "pause":
 			case "resume":
 				UnityHost.SendToAll ("OnApplicationPause", words[0] == "pause");
@@ -89,7 +103,7 @@ namespace LanlaRia.Example
 			case "state":
 				return State ();
 			case "help":
-				return "click NAME [N] | press NAME [N] | release NAME [N] | set SLIDER VALUE | key NAME | pause | resume | frames N | state | quit";
+				return "click NAME [N] | press NAME [N] | release NAME [N] | set SLIDER VALUE | stick X Y | send OBJECT MESSAGE | key NAME | pause | resume | frames N | state | quit";
 			case "quit":
 				Application.Quit ();
 				return null;
@@ -124,7 +138,7 @@ namespace LanlaRia.Example
 				+ "\ncoins: " + (int)DXGameManager.instance.AllCoins
 				+ "\npopups showing: " + (shown.Count > 0 ? string.Join (", ", shown) : "none");
 			PlayerStatus player = UnityEngine.Object.FindObjectOfType<PlayerStatus> ();
-			if (player) state += "\nplayer HP: " + player.GetHP () + ", lives: " + player.GetLives ();
+			if (player) state += "\nplayer HP: " + player.GetHP () + ", lives: " + player.GetLives () + ", at " + player.transform.position;
 			return state;
 		}
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace LanlaRia.Example
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static void Register ()
 		{
@@ -166,13 +166,6 @@ namespace LanlaRia.Example
 			loader.loadingLabel = Control<dfLabel> ("LoadingLabel", screen);
 			loader.loadingLabel.Text = "Loading";
 			loader.progress = Control<dfProgressBar> ("ProgressBar", screen);
-		}
-
-		static void Level ()
-		{
-			GameObject camera = new GameObject ("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera> ();
 		}
 
 		static void Credits ()

@@ -14,6 +14,7 @@ public class Coin : MonoBehaviour {
    void Start () {
       animator = GetComponent<Animator>();
       player = GameObject.FindWithTag("Player");
+      StartCoroutine(CullingCheck());
    }
    void OnTriggerEnter2D(Collider2D col){
       if(col.gameObject.layer == 8){

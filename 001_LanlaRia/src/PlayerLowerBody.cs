@@ -59,11 +59,13 @@ public class PlayerLowerBody : MonoBehaviour
 	{
 		EventManager.RemoveListener ("JumpButtonPress", OnJumpButtonPress);
 		MoveStick.MoveStickMove -= OnMoveStickUpdateLower;
+		EventManager<Vector3>.RemoveListener ("MoveStickUpdate", OnMoveStickUpdateLower);
 	}
 
 	void Start ()
 	{
 		MoveStick.MoveStickMove += OnMoveStickUpdateLower;
+		EventManager<Vector3>.AddListener ("MoveStickUpdate", OnMoveStickUpdateLower);
 
 		EventManager.AddListener ("JumpButtonPress", OnJumpButtonPress);
 		animator = GetComponent<Animator> ();

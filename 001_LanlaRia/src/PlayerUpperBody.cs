@@ -158,6 +158,7 @@ public class PlayerUpperBody : MonoBehaviour
     void Start()
     {
         MoveStick.MoveStickMove += OnMoveStickUpdate;
+        EventManager<Vector3>.AddListener("MoveStickUpdate", OnMoveStickUpdate);
         EventManager.AddListener("ActionButtonDown", OnActionButtonDown);
         EventManager.AddListener("ActionButtonUp", OnActionButtonUp);
         EventManager.AddListener("BombButtonPress", OnBombButtonPress);
@@ -226,5 +227,6 @@ public class PlayerUpperBody : MonoBehaviour
         EventManager.RemoveListener("BombButtonPress", OnBombButtonPress);
         EventManager.RemoveListener("HitButtonPress", OnHitButtonPress);
         MoveStick.MoveStickMove -= OnMoveStickUpdate;
+        EventManager<Vector3>.RemoveListener("MoveStickUpdate", OnMoveStickUpdate);
     }
 }

@@ -33,6 +33,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		static uint[] table;
+		static readonly Dictionary<int, string> shortNames = new Dictionary<int, string> ();
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		internal int state;
 
@@ -54,11 +55,19 @@ namespace UnityEngine
 			}
 			uint crc = 0xFFFFFFFFu;
 			foreach (byte b in System.Text.Encoding.UTF8.GetBytes (name)) crc = table[(crc ^ b) & 0xFF] ^ (crc >> 8);
-			return unchecked((int)(crc ^ 0xFFFFFFFFu));
+			int hash = unchecked((int)(crc ^ 0xFFFFFFFFu));
+			if (!name.StartsWith ("Base Layer.")) shortNames[hash] = name;
+			return hash;
 		}
 
 		public void Play (string stateName) { state = StringToHash ("Base Layer." + stateName); }
-		public void Play (int stateNameHash) { state = stateNameHash; }
+
+		// A short name's hash plays the state of that name, as its full path.
+		public void Play (int stateNameHash)
+		{
+			string name;
+			state = shortNames.TryGetValue (stateNameHash, out name) ? StringToHash ("Base Layer." + name) : stateNameHash;
+		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layerIndex) { return new AnimatorStateInfo { hash = state }; }
 		public bool IsInTransition (int layerIndex) { return false; }

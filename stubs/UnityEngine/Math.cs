@@ -319,7 +319,7 @@ namespace UnityEngine
 		public static int NameToLayer (string layerName)
 		{
 			int layer;
-			return Runtime.LayerNames.TryGetValue (layerName ?? "", out layer) ? layer : -1;
+			return Layers.Names.TryGetValue (layerName ?? "", out layer) ? layer : -1;
 		}
 	}
 

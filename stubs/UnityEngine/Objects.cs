@@ -127,6 +127,7 @@ namespace UnityEngine
 		public Component AddComponent (Type type)
 		{
 			Component c = (Component)Activator.CreateInstance (type);
+			if (c is MonoBehaviour) Runtime.Serialize (c);
 			c.gameObject = this;
 			components.Add (c);
 			Runtime.Added (c);

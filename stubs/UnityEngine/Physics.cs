@@ -5,6 +5,8 @@
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -199,8 +201,147 @@ namespace UnityEngine
 			return best;
 		}
 
+		static readonly Dictionary<long, bool> contacts = new Dictionary<long, bool> ();
+		static readonly Dictionary<long, Collider2D[]> pairs = new Dictionary<long, Collider2D[]> ();
+
+		internal static void Reset ()
+		{
+			contacts.Clear ();
+			pairs.Clear ();
+		}
+
+		internal static Rigidbody2D Body (Collider2D c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent) {
+				Rigidbody2D body = t.GetComponent<Rigidbody2D> ();
+				if (body) return body;
+			}
+			return null;
+		}
+
+		static bool Dynamic (Rigidbody2D body) { return body && !body.isKinematic; }
+
+		static bool Touch (Collider2D a, Collider2D b, float skin)
+		{
+			if (b is CircleCollider2D) return a.Overlaps (b.Center, ((CircleCollider2D)b).Radius + skin);
+			if (a is CircleCollider2D) return b.Overlaps (a.Center, ((CircleCollider2D)a).Radius + skin);
+			Vector2 s = new Vector2 (skin, skin);
+			return a.Overlaps (b.Center - b.Extents - s, b.Center + b.Extents + s);
+		}
+
+		/// <summary>
+		/// Moves the bodies by gravity, forces and velocity, pushes dynamic bodies out of static
+		/// colliders, then sends the trigger and collision messages of the pairs that touch.
+		/// </summary>
 		internal static void Step (float dt)
 		{
+			Rigidbody2D[] bodies = Object.FindObjectsOfType<Rigidbody2D> ();
+			foreach (Rigidbody2D body in bodies) {
+				if (!body.isKinematic) body.velocity = body.velocity + (gravity * body.gravityScale + body.force * (1f / body.mass)) * dt;
+				body.force = Vector2.zero;
+				body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
+			}
+			List<Collider2D> all = new List<Collider2D> (Colliders (-1));
+			foreach (Collider2D c in all) {
+				Rigidbody2D body = Body (c);
+				if (c.isTrigger || !Dynamic (body)) continue;
+				foreach (Collider2D o in all) {
+					if (o.isTrigger || Dynamic (Body (o)) || !Layers.Collide (c.gameObject.layer, o.gameObject.layer) || !Touch (c, o, 0)) continue;
+					PushOut (body, c, o);
+				}
+			}
+			Dictionary<long, bool> now = new Dictionary<long, bool> ();
+			for (int i = 0; i < all.Count; i++) {
+				for (int j = i + 1; j < all.Count; j++) {
+					Collider2D a = all[i], b = all[j];
+					Rigidbody2D ba = Body (a), bb = Body (b);
+					// Two triggers never touch.
+					if ((!ba && !bb) || ba == bb || (a.isTrigger && b.isTrigger) || !Layers.Collide (a.gameObject.layer, b.gameObject.layer) || !Touch (a, b, 0.01f)) continue;
+					long key = Math.Min (a.GetInstanceID (), b.GetInstanceID ()) * 4294967296L + Math.Max (a.GetInstanceID (), b.GetInstanceID ());
+					now[key] = a.isTrigger || b.isTrigger;
+					pairs[key] = new[] { a, b };
+				}
+			}
+			foreach (KeyValuePair<long, bool> p in now) {
+				Collider2D[] pair = pairs[p.Key];
+				if (!contacts.ContainsKey (p.Key)) Send (pair, p.Value ? "OnTriggerEnter2D" : "OnCollisionEnter2D", p.Value);
+				else if (p.Value) Send (pair, "OnTriggerStay2D", true);
+			}
+			foreach (KeyValuePair<long, bool> p in contacts) {
+				if (now.ContainsKey (p.Key)) continue;
+				Collider2D[] pair = pairs[p.Key];
+				pairs.Remove (p.Key);
+				if (pair[0] && pair[1]) Send (pair, p.Value ? "OnTriggerExit2D" : "OnCollisionExit2D", p.Value);
+			}
+			contacts.Clear ();
+			foreach (KeyValuePair<long, bool> p in now) contacts[p.Key] = p.Value;
 		}
+
+		// Along the axis of least overlap; the velocity into the collider is cancelled.
+		static void PushOut (Rigidbody2D body, Collider2D c, Collider2D o)
+		{
+			Vector2 ca = c.Center, ea = c.Extents, cb = o.Center, eb = o.Extents;
+			float dx = ea.x + eb.x - Math.Abs (ca.x - cb.x), dy = ea.y + eb.y - Math.Abs (ca.y - cb.y);
+			if (dx <= 0 || dy <= 0) return;
+			Vector2 v = body.velocity;
+			Vector3 move;
+			if (dy <= dx) {
+				float sign = ca.y >= cb.y ? 1 : -1;
+				move = new Vector3 (0, dy * sign, 0);
+				if (v.y * sign < 0) v.y = 0;
+			}
+			else {
+				float sign = ca.x >= cb.x ? 1 : -1;
+				move = new Vector3 (dx * sign, 0, 0);
+				if (v.x * sign < 0) v.x = 0;
+			}
+			body.transform.position = body.transform.position + move;
+			body.velocity = v;
+		}
+
+		static void Send (Collider2D[] pair, string message, bool trigger)
+		{
+			for (int i = 0; i < 2; i++) {
+				Collider2D self = pair[i], other = pair[1 - i];
+				object arg = trigger ? (object)other : new Collision2D { collider = other };
+				self.gameObject.SendMessage (message, arg);
+				Rigidbody2D body = Body (self);
+				if (body && body.gameObject != self.gameObject) body.gameObject.SendMessage (message, arg);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The game's layer names and which layers collide, read from its ProjectSettings/Layers.json
+	/// beside the game assembly; Unity's built-in layers come first.
+	/// </summary>
+	internal static class Layers
+	{
+		internal static readonly Dictionary<string, int> Names = new Dictionary<string, int> {
+			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
+		};
+		static readonly bool[,] ignored = new bool[32, 32];
+
+		static Layers ()
+		{
+			string file = Path.Combine (AppContext.BaseDirectory, "ProjectSettings", "Layers.json");
+			if (!File.Exists (file)) return;
+			using (JsonDocument doc = JsonDocument.Parse (File.ReadAllText (file))) {
+				JsonElement root = doc.RootElement;
+				foreach (JsonProperty layer in root.GetProperty ("layers").EnumerateObject ()) Names[layer.Name] = layer.Value.GetInt32 ();
+				foreach (JsonElement pair in root.GetProperty ("ignore").EnumerateArray ())
+					Ignore (Names[pair[0].GetString ()], Names[pair[1].GetString ()]);
+				foreach (JsonProperty only in root.GetProperty ("collideOnly").EnumerateObject ()) {
+					HashSet<int> keep = new HashSet<int> ();
+					foreach (JsonElement name in only.Value.EnumerateArray ()) keep.Add (Names[name.GetString ()]);
+					for (int i = 0; i < 32; i++)
+						if (!keep.Contains (i)) Ignore (Names[only.Name], i);
+				}
+			}
+		}
+
+		static void Ignore (int a, int b) { ignored[a, b] = ignored[b, a] = true; }
+
+		internal static bool Collide (int a, int b) { return !ignored[a, b]; }
 	}
 }

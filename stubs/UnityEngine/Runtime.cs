@@ -67,11 +67,6 @@ namespace UnityEngine
 		internal static string LoadedLevelName = "";
 		internal static readonly List<string> Errors = new List<string> ();
 
-		// Unity's built-in layers; the game's own names are added from its settings.
-		internal static readonly Dictionary<string, int> LayerNames = new Dictionary<string, int> {
-			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
-		};
-
 		internal static void Reset ()
 		{
 			foreach (GameObject go in objects.ToArray ())
@@ -88,6 +83,7 @@ namespace UnityEngine
 			LoadedLevel = -1;
 			LoadedLevelName = "";
 			Time.Reset ();
+			Physics2D.Reset ();
 		}
 
 		internal static void Log (Exception e)
@@ -187,6 +183,7 @@ namespace UnityEngine
 		internal static void Added (Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
+			if (c is ParticleSystem && !c.gameObject.asset && c.gameObject.activeInHierarchy) ((ParticleSystem)c).Play ();
 			if (mb == null || c.gameObject.asset) return;
 			behaviours.Add (mb);
 			if (building != null) building.Add (mb);
@@ -197,6 +194,7 @@ namespace UnityEngine
 		{
 			if (go.asset || go.destroyed || building != null) return;
 			foreach (Component c in go.components.ToArray ()) {
+				if (active && c is ParticleSystem) ((ParticleSystem)c).Play ();
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed) continue;
 				if (active) Wake (mb);
@@ -416,6 +414,25 @@ namespace UnityEngine
 				invokes.RemoveAll (i => i.owner == mb);
 			}
 			c.destroyed = true;
+		}
+
+		/// <summary>
+		/// As Unity's serializer leaves a new script: serialized strings are empty, arrays and lists
+		/// are empty, curves and [Serializable] classes are made; object references stay null.
+		/// </summary>
+		internal static void Serialize (Component c)
+		{
+			for (Type t = c.GetType (); t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined (typeof(SerializeField), false)) || f.GetValue (c) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue (c, "");
+					else if (ft.IsArray) f.SetValue (c, Array.CreateInstance (ft.GetElementType (), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition () == typeof(List<>)) f.SetValue (c, Activator.CreateInstance (ft));
+					else if (ft == typeof(AnimationCurve) || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom (ft) && ft.GetConstructor (Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom (ft)))
+						f.SetValue (c, Activator.CreateInstance (ft));
+				}
+			}
 		}
 
 		// ---------------------------------------------------------------- Instantiate

@@ -37,6 +37,7 @@ namespace LanlaRia.Tests
 			DXSoundManager.IsCreated = false;
 			LanlaRia.ItemManager._instance = null;
 			EventManager.RemoveAllListeners ();
+			dfHost.SetJoystick ("MoveStick", Vector2.zero);
 			if (boot) Program.Boot (null);
 		}
 
@@ -59,12 +60,69 @@ namespace LanlaRia.Tests
 			return control.IsVisible && control.IsEnabled;
 		}
 
+		/// <summary>
+		/// "Level 1(1)" loaded from the start, its first frames run.
+		/// </summary>
+		public static PlayerStatus Level ()
+		{
+			Boot ();
+			UnityHost.LoadScene ("Level 1(1)");
+			UnityHost.Run (2);
+			return Player;
+		}
+
+		public static PlayerStatus Player { get { return UnityEngine.Object.FindObjectOfType<PlayerStatus> (); } }
+
+		/// <summary>
+		/// A larva on the enemy layer that stays where it is put.
+		/// </summary>
+		public static Larval Enemy (float x, float y, int hp = 100)
+		{
+			Larval larva = null;
+			UnityHost.Build (() => {
+				GameObject go = Scenes.Object ("Larva", null, x, y, Layers.Enemy);
+				Scenes.Box (go, 1, 1);
+				go.AddComponent<Animator> ();
+				go.AddComponent<SpriteRenderer> ();
+				larva = go.AddComponent<Larval> ();
+				larva.TotalHP = hp;
+				larva.jumpHeight = 0;
+				larva.InitCurve ();
+			});
+			UnityHost.Step ();
+			return larva;
+		}
+
 		public static int Coins
 		{
 			get { return DXGameManager.instance.AllCoins; }
 			set { DXGameManager.instance.AllCoins = value; }
 		}
 
+		public static bool Playing (string clip)
+		{
+			foreach (AudioSource a in DXSoundManager.instance.GetComponentsInChildren<AudioSource> ())
+				if (a.isPlaying && a.clip.name == clip) return true;
+			return false;
+		}
+
 		public static AudioSource Music { get { return DXSoundManager.instance.GetComponentsInChildren<AudioSource> ()[0]; } }
+	}
+
+	/// <summary>
+	/// A hit of a given damage, blockable or not.
+	/// </summary>
+	class Hit : IDamager
+	{
+		readonly int damage;
+
+		public Hit (int damage, bool blockable = false)
+		{
+			this.damage = damage;
+			IsBlockable = blockable;
+		}
+
+		public bool IsBlockable { get; private set; }
+		public int GetDamage () { return damage; }
 	}
 }
