@@ -62,6 +62,22 @@ namespace LanlaRia.Tests
 			UnityHost.SetTouches (new Touch { fingerId = 3, position = new Vector2 (750, 130), phase = TouchPhase.Ended });
 			UnityHost.Step ();
 			Assert.Equal (new[] { "ActionButtonDown", "ActionButtonUp" }, heard.Where (e => e.StartsWith ("Action")));
+
+			heard.Clear ();
+			UnityHost.Build (() => {
+				Object.Destroy (GameObject.Find ("Raw"));
+				Controller raw = new GameObject ("Controller").AddComponent<Controller> ();
+				raw.ButtonRects = new[] { new Rect (600, 300, 100, 100), new Rect (700, 300, 100, 100) };
+				raw.jumpButtonIndex = 1;
+			});
+			UnityHost.Step ();
+			UnityHost.SetTouches (new Touch { fingerId = 4, position = new Vector2 (750, 130), phase = TouchPhase.Began });
+			UnityHost.Step ();
+			UnityHost.SetTouches (new Touch { fingerId = 5, position = new Vector2 (650, 130), phase = TouchPhase.Began });
+			UnityHost.Step ();
+			UnityHost.SetTouches (new Touch { fingerId = 5, position = new Vector2 (650, 130), phase = TouchPhase.Ended });
+			UnityHost.Step ();
+			Assert.Equal (new[] { "JumpButtonPress", "ActionButtonDown", "ActionButtonUp" }, heard);
 		}
 
 		[Fact]
