@@ -1,7 +1,8 @@
 /*
- * The builder of "Level 1(1)": ground with a pit, the player (the heroes Sao and Sok, as their
- * scripts read them), the camera, the on-screen controls, a checkpoint, a death area, a coin and a
- * fruit, and the prefabs the player's scripts load by path. Art and sound are blank placeholders.
+ * The builder of "Level 1(1)" (and, with the same ground, "Level 2(1)" and "Finale"): ground with a
+ * pit, the player (the heroes Sao and Sok, as their scripts read them), the camera, the on-screen
+ * controls, checkpoints, a death area, a coin, a fruit and a diamond, the level's screens, and the
+ * prefabs the player's scripts load by path. Art and sound are blank placeholders.
  */
 using System;
 using UnityEngine;
@@ -39,7 +40,9 @@ namespace LanlaRia.Example
 			return body;
 		}
 
-		static void Level ()
+		static void Level () { Level (false); }
+
+		public static void Level (bool final)
 		{
 			Prefabs ();
 			Box (Object ("Ground", null, 20, -1, Layers.Ground), 60, 2);
@@ -58,14 +61,8 @@ namespace LanlaRia.Example
 			coin.AddComponent<SpriteRenderer> ();
 			coin.AddComponent<Coin> ().pickedCointClip = UnityHost.Clip ("Coin");
 
-			GameObject fruit = Object ("Apple", null, 12, 0.5f, Layers.Consumable);
-			Body (fruit);
-			fruit.AddComponent<CircleCollider2D> ();
-			fruit.AddComponent<SpriteRenderer> ();
-			fruit.AddComponent<Animator> ();
-			Fruits apple = fruit.AddComponent<Fruits> ();
-			apple.preInitialize = true;
-			apple.pickedSound = UnityHost.Clip ("Picked");
+			Pickup<Fruits> ("Apple", 12).pickedSound = UnityHost.Clip ("Picked");
+			Pickup<ValuableItem> ("Gem", 20).ItemName = "Diamond";
 
 			GameObject sao = Player ("Sao", false), sok = Player ("Sok", true);
 			GameObject camera = Object ("Main Camera", null, 2, 2);
@@ -83,6 +80,22 @@ namespace LanlaRia.Example
 			follow.maxY = 20;
 
 			Controls ();
+			Screens (final);
+		}
+
+		/// <summary>
+		/// A pick-up lying on the ground.
+		/// </summary>
+		static T Pickup<T> (string name, float x) where T : ConsumableItems
+		{
+			GameObject go = Object (name, null, x, 0.5f, Layers.Consumable);
+			Body (go);
+			go.AddComponent<CircleCollider2D> ();
+			go.AddComponent<SpriteRenderer> ();
+			go.AddComponent<Animator> ();
+			T item = go.AddComponent<T> ();
+			item.preInitialize = true;
+			return item;
 		}
 
 		static Checkpoints Checkpoint (string name, float x, Checkpoints end)

@@ -14,6 +14,8 @@ namespace LanlaRia.Example
 			UnityHost.RegisterScene ("Main Menu", MainMenu);
 			UnityHost.RegisterScene ("LoadingScreen", LoadingScreen);
 			UnityHost.RegisterScene ("Level 1(1)", Level);
+			UnityHost.RegisterScene ("Level 2(1)", Level);
+			UnityHost.RegisterScene ("Finale", () => Level (true));
 			UnityHost.RegisterScene ("Credits", Credits);
 		}
 

@@ -180,7 +180,8 @@ public class PauseMenu : MenuPopUp,IPopUpListener
 	void LateUpdate()
 	{
 		// Recovers from a pause left with no popup on screen by resuming.
-		if( Time.timeScale==0 && !justLoaded  && !gShop.IsShowing && !IsShowing && !settingMenu.IsShowing && !msgBox.IsShowing )
+		if( Time.timeScale==0 && !justLoaded  && !gShop.IsShowing && !IsShowing && !settingMenu.IsShowing && !msgBox.IsShowing
+		   && !gOverPopUp.IsShowing)
 		{
 			gameManager.Resume();
 		}
