@@ -1,8 +1,9 @@
 /*
  * The builder of "Level 1(1)" (and, with the same ground, "Level 2(1)" and "Finale"): ground with a
  * pit, the player (the heroes Sao and Sok, as their scripts read them), the camera, the on-screen
- * controls, checkpoints, a death area, a coin, a fruit and a diamond, the level's screens, and the
- * prefabs the player's scripts load by path. Art and sound are blank placeholders.
+ * controls, checkpoints, a death area, a coin, a fruit, a diamond, a moving platform, a gas leak and a
+ * car, the level's screens, and the prefabs the player's scripts load by path. Art and sound are
+ * blank placeholders.
  */
 using System;
 using UnityEngine;
@@ -47,7 +48,8 @@ namespace LanlaRia.Example
 			Prefabs ();
 			Box (Object ("Ground", null, 20, -1, Layers.Ground), 60, 2);
 			Box (Object ("Ground", null, 102, -1, Layers.Ground), 96, 2);
-			GameObject pit = Object ("DeathArea", null, 52, -6);
+			// Level triggers lie on the layer projectiles pass through.
+			GameObject pit = Object ("DeathArea", null, 52, -6, Layers.NoCollideProjectile);
 			Body (pit, 0);
 			Box (pit, 10, 2, true);
 			pit.AddComponent<DeathArea> ();
@@ -63,6 +65,8 @@ namespace LanlaRia.Example
 
 			Pickup<Fruits> ("Apple", 12).pickedSound = UnityHost.Clip ("Picked");
 			Pickup<ValuableItem> ("Gem", 20).ItemName = "Diamond";
+
+			LevelObjects ();
 
 			GameObject sao = Player ("Sao", false), sok = Player ("Sok", true);
 			GameObject camera = Object ("Main Camera", null, 2, 2);
@@ -84,6 +88,33 @@ namespace LanlaRia.Example
 		}
 
 		/// <summary>
+		/// A moving platform before the pit, a gas leak, and after the pit a car to ride.
+		/// </summary>
+		static void LevelObjects ()
+		{
+			GameObject platform = Object ("Elevator", null, 30, -0.25f, Layers.Ground);
+			Box (platform, 3, 0.5f);
+			Elevator elevator = platform.AddComponent<Elevator> ();
+			elevator.elevatorPoints = new[] { new Vector3 (30, 5, 0), new Vector3 (30, -1.2f, 0) };
+			elevator.waitTime = 1;
+			elevator.speed = 1;
+
+			GameObject leak = Object ("GasLeak", null, 40, 1);
+			Box (leak, 2, 2, true);
+			Effect ("Gas").transform.parent = leak.transform;
+			leak.AddComponent<GasLeak> ();
+
+			GameObject carObject = Object ("Car", null, 70, 0.5f, Layers.Vehicle);
+			Box (carObject, 4, 1);
+			carObject.AddComponent<Animator> ();
+			carObject.AddComponent<AudioSource> ().clip = UnityHost.Clip ("Engine", 2f);
+			Car car = carObject.AddComponent<Car> ();
+			car.mode = LanlaRia.Vehicle.VehicleMode.RequiredToRide;
+			car.endPoint = new Vector3 (100, 0.5f, 0);
+			car.drivingClip = UnityHost.Clip ("Driving", 2f);
+		}
+
+		/// <summary>
 		/// A pick-up lying on the ground.
 		/// </summary>
 		static T Pickup<T> (string name, float x) where T : ConsumableItems
@@ -100,7 +131,7 @@ namespace LanlaRia.Example
 
 		static Checkpoints Checkpoint (string name, float x, Checkpoints end)
 		{
-			GameObject go = Object (name, null, x, 1);
+			GameObject go = Object (name, null, x, 1, Layers.NoCollideProjectile);
 			Box (go, 2, 2, true);
 			Checkpoints checkpoint = go.AddComponent<Checkpoints> ();
 			checkpoint.endCheckPoint = end;

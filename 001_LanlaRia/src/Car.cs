@@ -83,6 +83,7 @@ public class Car : Vehicle
         {
             rigidbody2D.velocity = Vector2.zero;
         }
+        isMoving = false;
         if (engineClip)
         {
             audio.clip = engineClip;

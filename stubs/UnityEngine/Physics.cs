@@ -255,8 +255,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++) {
 					Collider2D a = all[i], b = all[j];
 					Rigidbody2D ba = Body (a), bb = Body (b);
-					// Two triggers never touch.
-					if ((!ba && !bb) || ba == bb || (a.isTrigger && b.isTrigger) || !Layers.Collide (a.gameObject.layer, b.gameObject.layer) || !Touch (a, b, 0.01f)) continue;
+					if ((!ba && !bb) || ba == bb || !Layers.Collide (a.gameObject.layer, b.gameObject.layer) || !Touch (a, b, 0.01f)) continue;
 					long key = Math.Min (a.GetInstanceID (), b.GetInstanceID ()) * 4294967296L + Math.Max (a.GetInstanceID (), b.GetInstanceID ());
 					now[key] = a.isTrigger || b.isTrigger;
 					pairs[key] = new[] { a, b };

@@ -350,7 +350,7 @@ namespace LanlaRia.Tests
 			int reached = 0;
 			EventManager.AddListener ("CutSceneReachDestination", () => reached++);
 			UnityHost.Build (() => {
-				GameObject trigger = Scenes.Object ("Cutscene", null, player.transform.position.x, 1);
+				GameObject trigger = Scenes.Object ("Cutscene", null, player.transform.position.x, player.transform.position.y);
 				Scenes.Box (trigger, 1, 2, true);
 				trigger.AddComponent<CutsceneSwitch> ().CutsceneTarget = Scenes.Object ("There", null, x + 20, 2).transform;
 			});
