@@ -57,7 +57,7 @@ namespace LanlaRia.Example
 			Checkpoints end = Checkpoint ("Checkpoint2", 60, null);
 			Checkpoint ("Checkpoint1", 0, end);
 
-			GameObject coin = Object ("Coin", null, 6, 1, Layers.Consumable);
+			GameObject coin = Object ("Coin", null, 6, 0.5f, Layers.Consumable);
 			coin.AddComponent<CircleCollider2D> ().isTrigger = true;
 			coin.AddComponent<Animator> ();
 			coin.AddComponent<SpriteRenderer> ();

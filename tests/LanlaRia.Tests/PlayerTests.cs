@@ -253,6 +253,7 @@ namespace LanlaRia.Tests
 		public void CoinAndFruitArePickedUp ()
 		{
 			player.RecieveDamage (new Hit (20));
+			UnityHost.Run (90);
 			string collected = null;
 			EventManager<string>.AddListener ("CollectedMissionItem", item => collected = item);
 			dfHost.SetJoystick ("MoveStick", new Vector2 (1, 0));

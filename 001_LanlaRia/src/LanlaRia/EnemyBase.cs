@@ -47,6 +47,7 @@ namespace LanlaRia
                 if (transform.position.x + 10 < Target.transform.position.x)
                 {
                     gameObject.SetActive(false);
+                    EventManager<GameObject>.Broadcast("EnemyDisabled", gameObject);
                 }
             }
         }

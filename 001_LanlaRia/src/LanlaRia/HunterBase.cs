@@ -56,7 +56,8 @@ namespace LanlaRia
         public override void Die()
         {
             IsDead = true;
-            hp = 0;
+            // With hp left, the hp setter calls Die again, and that call pays.
+            if (hp > 0) { hp = 0; return; }
             // Keeps the death animation playing even when the enemy is off-screen.
             animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;
             gameObject.layer = 19;
