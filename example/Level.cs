@@ -1,8 +1,8 @@
 /*
  * The builder of "Level 1(1)" (and, with the same ground, "Level 2(1)" and "Finale"): ground with a
  * pit, the player (the heroes Sao and Sok, as their scripts read them), the camera, the on-screen
- * controls, checkpoints, a death area, a coin, a fruit, a diamond, a moving platform, a gas leak and a
- * car, the level's screens, and the prefabs the player's scripts load by path. Art and sound are
+ * controls, checkpoints, a death area, a coin, a fruit, a diamond, a moving platform, a fly trap, a
+ * gas leak and a car, the level's screens, and the prefabs the player's scripts load by path. Art and sound are
  * blank placeholders.
  */
 using System;
@@ -88,7 +88,8 @@ namespace LanlaRia.Example
 		}
 
 		/// <summary>
-		/// A moving platform before the pit, a gas leak, and after the pit a car to ride.
+		/// A moving platform, an enemy (a fly trap) and a gas leak before the pit, and after the pit
+		/// a car to ride.
 		/// </summary>
 		static void LevelObjects ()
 		{
@@ -103,6 +104,16 @@ namespace LanlaRia.Example
 			Box (leak, 2, 2, true);
 			Effect ("Gas").transform.parent = leak.transform;
 			leak.AddComponent<GasLeak> ();
+
+			// Named for the mission's kill task.
+			GameObject venus = Object ("Venus", null, 16, 1, Layers.Enemy);
+			Box (venus, 1, 2);
+			venus.AddComponent<Animator> ();
+			venus.AddComponent<SpriteRenderer> ();
+			Box (Object ("Jaw", venus.transform, -0.4f, 0.5f, Layers.Enemy), 0.6f, 0.6f).gameObject.AddComponent<CollisionChecker> ();
+			FlyTrap trap = venus.AddComponent<FlyTrap> ();
+			trap.TotalHP = 45;
+			trap.DieClip = UnityHost.Clip ("VenusDie");
 
 			GameObject carObject = Object ("Car", null, 70, 0.5f, Layers.Vehicle);
 			Box (carObject, 4, 1);

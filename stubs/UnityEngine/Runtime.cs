@@ -69,8 +69,10 @@ namespace UnityEngine
 
 		internal static void Reset ()
 		{
-			foreach (GameObject go in objects.ToArray ())
-				if (!go.destroyed && go.transform.parent == null) DestroyNow (go);
+			// Teardown may make objects (a singleton asked for in OnDisable); they go too.
+			for (int round = 0; round < 10 && objects.Exists (go => !go.destroyed); round++)
+				foreach (GameObject go in objects.ToArray ())
+					if (!go.destroyed && go.transform.parent == null) DestroyNow (go);
 			objects.Clear ();
 			behaviours.Clear ();
 			invokes.Clear ();

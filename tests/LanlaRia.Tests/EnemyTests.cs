@@ -42,6 +42,18 @@ namespace LanlaRia.Tests
 			return weapon;
 		}
 
+		public static ScorpionTest Scorpion (float x, float y)
+		{
+			NPCWeapon hand = null, tail = null;
+			return Make<ScorpionTest> ("Scorpion", x, y, go => {
+				hand = Weapon<NPCWeapon> (go, "Hand");
+				tail = Weapon<NPCWeapon> (go, "Tail");
+			}, s => {
+				s.Hand = hand;
+				s.Tail = tail;
+			});
+		}
+
 		public static CollisionChecker WeakSpot (GameObject owner, bool trigger = true)
 		{
 			GameObject go = Scenes.Object ("WeakSpot", owner.transform, 0, 0, Layers.Enemy);
@@ -56,6 +68,18 @@ namespace LanlaRia.Tests
 		{
 			kills = 0;
 			EventManager<string>.AddListener ("EnemyKilled", count);
+		}
+
+		/// <summary>
+		/// Two lethal hits pay the reward and report the kill once.
+		/// </summary>
+		public static void AssertKilledOnce (Action<IDamager> hit, int reward)
+		{
+			int coins = Game.Coins;
+			hit (new Hit (1000));
+			hit (new Hit (1000));
+			Assert.Equal (coins + reward, Game.Coins);
+			Assert.Equal (1, kills);
 		}
 
 		public static bool IsIn (Component c, string state)
@@ -77,28 +101,18 @@ namespace LanlaRia.Tests
 			Enemies.CountKills ();
 		}
 
-		void AssertKilledOnce (HunterBase enemy)
+		static void AssertKilledOnce (HunterBase enemy)
 		{
-			int coins = Game.Coins;
-			enemy.RecieveDamage (new Hit (1000));
-			enemy.RecieveDamage (new Hit (1000));
+			Enemies.AssertKilledOnce (enemy.RecieveDamage, enemy.KillReward);
 			Assert.Equal (0, enemy.GetHP ());
-			Assert.Equal (coins + enemy.KillReward, Game.Coins);
-			Assert.Equal (1, Enemies.kills);
 			Assert.True (Enemies.IsIn (enemy, "Die"));
 		}
 
 		[Fact]
 		public void ScorpionChasesStrikesWithItsHandAndDies ()
 		{
-			NPCWeapon hand = null, tail = null;
-			ScorpionTest scorpion = Enemies.Make<ScorpionTest> ("Scorpion", 3.5f, 0.5f, go => {
-				hand = Enemies.Weapon<NPCWeapon> (go, "Hand");
-				tail = Enemies.Weapon<NPCWeapon> (go, "Tail");
-			}, s => {
-				s.Hand = hand;
-				s.Tail = tail;
-			});
+			ScorpionTest scorpion = Enemies.Scorpion (3.5f, 0.5f);
+			NPCWeapon hand = (NPCWeapon)scorpion.Hand;
 			UnityHost.Run (2);
 			Assert.True (scorpion.GetComponent<Animator> ().GetBool ("Moving"));
 			scorpion.GetComponent<Animator> ().Play ("Run");

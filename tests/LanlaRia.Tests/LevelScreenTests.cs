@@ -143,8 +143,9 @@ namespace LanlaRia.Tests
 			UnityHost.Run (150);
 			Assert.False (Game.Showing ("MissionItemPanel"));
 
+			Objects.Stand (player, 18, 1);
 			dfHost.SetJoystick ("MoveStick", new Vector2 (1, 0));
-			UnityHost.Run (150);
+			UnityHost.Run (20);
 			Assert.Equal (" 1 / 2", panel.itemLabel.Text);
 			Assert.Equal ("Diamond", panel.itemSprite.SpriteName);
 			Assert.Equal (1, MissionAndAchivement.instance.GetMission ("Level 1(1)").CollectTasks[0].remaining);
