@@ -1,0 +1,212 @@
+using System;
+using LanlaRia.Example;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace LanlaRia.Tests
+{
+	/// <summary>
+	/// The parts every boss fight shares: the hp bar, the banners, a body tagged "Boss".
+	/// </summary>
+	static class Bosses
+	{
+		public static dfProgressBar HpBar () { return Scenes.Control<dfProgressBar> ("BossHP", null, false); }
+
+		public static GameObject Banner ()
+		{
+			GameObject banner = Scenes.Object ("Banner");
+			banner.SetActive (false);
+			return banner;
+		}
+
+		public static GameObject Body (string name, float x, float y, bool active = true)
+		{
+			GameObject boss = Scenes.Object (name, null, x, y, Layers.Enemy);
+			boss.tag = "Boss";
+			Scenes.Box (boss, 2, 2, true);
+			Scenes.Body (boss, 0);
+			boss.AddComponent<Animator> ();
+			boss.AddComponent<SpriteRenderer> ();
+			if (!active) boss.SetActive (false);
+			return boss;
+		}
+
+		public static T WeakSpot<T> (GameObject boss, float x = 0, float y = 0) where T : BWeakSpot
+		{
+			GameObject spot = Scenes.Object ("WeakSpot", boss.transform, x, y, Layers.Enemy);
+			spot.tag = "Boss";
+			Scenes.Box (spot, 1, 1, true);
+			return spot.AddComponent<T> ();
+		}
+
+		/// <summary>
+		/// A damager on a switched-off trigger around the boss.
+		/// </summary>
+		public static T Damager<T> (Component parent, string name, float size = 6) where T : Component
+		{
+			GameObject go = Scenes.Object (name, parent.transform, 0, 0, Layers.Enemy);
+			Scenes.Box (go, size, size, true).enabled = false;
+			return go.AddComponent<T> ();
+		}
+
+		public static bool IsIn (Component c, string state) { return Enemies.IsIn (c, state); }
+
+		public static void Send (Component c, string message) { c.gameObject.SendMessage (message); }
+	}
+
+	/// <summary>
+	/// Boss fights 1 to 8 from their triggers to their defeat.
+	/// </summary>
+	public class BossTests
+	{
+		readonly PlayerStatus player = Game.Level ();
+
+		public BossTests () { Game.Click ("Start"); }
+
+		[Fact]
+		public void Boss1WalksInFightsAndFallsRevealingTheGoal ()
+		{
+			BossStatus boss = null;
+			GoalFlag goal = null;
+			GameObject banner = null, spawner = null;
+			BossCutscene cutscene = null;
+			UnityHost.Build (() => {
+				GameObject body = Bosses.Body ("Boss", 16, 1);
+				boss = body.AddComponent<BossStatus> ();
+				boss.TotalHP = 1000;
+				boss.limitedDistance = 1000;
+				boss.Chest = Bosses.WeakSpot<BossWeakspot> (body);
+				boss.Cannon = Scenes.Object ("Cannon", body.transform).transform;
+				boss.LCorner = Scenes.Object ("LCorner", null, -5, 4).transform;
+				boss.RCorner = Scenes.Object ("RCorner", null, 20, -1).transform;
+				boss.hpUI = Bosses.HpBar ();
+				boss.DieExplosionFX = Scenes.Object ("Explosion");
+				boss.DropFX = Scenes.Object ("Drop");
+				boss.RockProjectilePrefab = UnityHost.BuildPrefab (null, () => {
+					GameObject rock = Scenes.Object ("Rock", null, 0, 0, Layers.Enemy);
+					Scenes.Body (rock, 1);
+					return rock;
+				});
+				boss.Banners = new[] { banner = Bosses.Banner () };
+				goal = Scenes.Object ("Goal", null, 30, 1).AddComponent<GoalFlag> ();
+				goal.gameObject.AddComponent<Animator> ();
+				spawner = Scenes.Object ("AmmoDrops");
+				spawner.SetActive (false);
+				GameObject trigger = Scenes.Object ("BossGate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				cutscene = trigger.AddComponent<BossCutscene> ();
+				cutscene.Boss = body;
+				cutscene.sceneCamera = Camera.main.gameObject;
+				cutscene.endPos = new Vector3 (13, 1, 0);
+				cutscene.BulletRandomSpawn = spawner;
+				cutscene.bossClip = UnityHost.Clip ("BossMusic", 100);
+			});
+			UnityHost.Step ();
+			Assert.False (boss.enabled);
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (player.IsPaused);
+			Assert.True (Camera.main.GetComponent<SmoothFollow> ().Freeze);
+			Assert.Equal ("BossMusic", Game.Music.clip.name);
+			UnityHost.Run (400);
+			Assert.True (boss.enabled);
+			Assert.False (player.IsPaused);
+			Assert.True (spawner.activeSelf);
+			Assert.True (banner.activeSelf);
+			Assert.True (boss.hpUI.IsVisible);
+
+			Bosses.Send (boss, "OnIdleAnimationStart");
+			UnityHost.Run (30);
+			Assert.True (Bosses.IsIn (boss, "Shoot"));
+			Bosses.Send (boss, "OnAnimationShoot");
+			Assert.NotNull (GameObject.Find ("Rock(Clone)"));
+			Bosses.Send (boss, "EarthQuake");
+			Assert.Equal (10, player.GetHP ());
+
+			boss.Chest.RecieveDamage (new Hit (100));
+			Assert.Equal (1000, boss.HP);
+			Bosses.Send (boss, "OnChestOpened");
+			boss.Chest.RecieveDamage (new Hit (100));
+			Assert.Equal (950, boss.HP);
+			Assert.Equal (950f, boss.hpUI.Value);
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (boss.hpUI.IsVisible);
+			Assert.False (banner.activeSelf);
+			Assert.True (Bosses.IsIn (goal, "Check"));
+			Assert.Null (GameObject.Find ("Boss"));
+		}
+
+		[Fact]
+		public void Boss2RisesBreathesFireFlinchesAndFalls ()
+		{
+			Boss2AI boss = null;
+			Boss2Weakspot spot = null;
+			BossFigth2Platform platform = null;
+			GameObject banner = null, spawn = null, body = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss2", 12, 1, false);
+				boss = body.AddComponent<Boss2AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				boss.banners = new[] { banner = Bosses.Banner () };
+				boss.BreathTrails.Add (new Vector2 (9, 1));
+				boss.HitTrails.Add (new Vector2 (8, 1));
+				GameObject flames = Scenes.Object ("Flames", body.transform);
+				flames.AddComponent<ParticleSystem> ();
+				boss.Flame = Bosses.Damager<Boss2Damager> (flames.transform, "Flame", 12);
+				boss.Flame.IsFlame = true;
+				boss.Mace = Bosses.Damager<Boss2Damager> (body.transform, "Mace", 12);
+				spot = Bosses.WeakSpot<Boss2Weakspot> (body);
+				platform = Scenes.Object ("Platform").AddComponent<BossFigth2Platform> ();
+				GameObject rock = Scenes.Object ("Rock1", platform.transform, 4, 3, Layers.Ground);
+				Scenes.Box (rock, 2, 0.5f);
+				rock.AddComponent<Animator> ();
+				rock.AddComponent<FloatingRock> ();
+				platform.enabled = false;
+				spawn = Scenes.Object ("AmmoDrops");
+				spawn.SetActive (false);
+				GameObject trigger = Scenes.Object ("Boss2Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				Boss2Trigger gate = trigger.AddComponent<Boss2Trigger> ();
+				gate.boss2 = body;
+				gate.platform = platform;
+				gate.BulletSpawnPoint = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (platform.enabled);
+			Assert.True (spawn.activeSelf);
+			Assert.True (Camera.main.GetComponent<SmoothFollow> ().Freeze);
+			Assert.Equal (1000f, boss.hpUI.Value);
+
+			Bosses.Send (boss, "OnIdleAnimation");
+			UnityHost.Run (200);
+			Assert.True (Bosses.IsIn (boss, "Blow"));
+			Bosses.Send (boss, "OnActivateFlame");
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+
+			for (int i = 0; i < 5; i++) spot.RecieveDamage (new Hit (100));
+			Assert.Equal (750, boss.HP);
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			spot.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Assert.False (boss.hpUI.IsVisible);
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (Camera.main.GetComponent<SmoothFollow> ().Freeze);
+			Assert.False (banner.activeSelf);
+			Assert.Null (GameObject.Find ("Boss2"));
+		}
+	}
+}
