@@ -45,9 +45,8 @@ public class Boss3Weakspot : BWeakSpot
 
 		status.HP -= totalDamage;
 
-        damageRecieved += totalDamage;
-        // Checks the body's counter, not this part's own, so hits on other parts only count if
-        // this part is the body.
+        status.body.damageRecieved += totalDamage;
+        // Every part adds to the body's counter, so all parts share one flinch threshold.
         if (status.GetTotalDamageRecieved() >= LimitedPercentOfHP)
         {
             status.Hurt();

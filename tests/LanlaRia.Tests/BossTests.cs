@@ -208,5 +208,67 @@ namespace LanlaRia.Tests
 			Assert.False (banner.activeSelf);
 			Assert.Null (GameObject.Find ("Boss2"));
 		}
+	
+		[Fact]
+		public void Boss3ChasesShootsItsTongueFlinchesFromAnyPartAndFalls ()
+		{
+			Boss3AI boss = null;
+			Boss3Weakspot head = null;
+			GameObject body = null, banner = null, jumper = null, spawn = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss3", 12, 1, false);
+				body.GetComponent<Animator> ().Play ("Idle");
+				boss = body.AddComponent<Boss3AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.tongueDistance = 5;
+				boss.hpUI = Bosses.HpBar ();
+				boss.banners = new[] { banner = Bosses.Banner () };
+				boss.body = Bosses.WeakSpot<Boss3Weakspot> (body);
+				head = Bosses.WeakSpot<Boss3Weakspot> (body, -1, 1);
+				boss.tongue = Bosses.Damager<Boss3Damager> (body.transform, "Tongue", 1);
+				boss.tongue.collider2D.enabled = true;
+				boss.tail = Bosses.Damager<Boss3Damager> (body.transform, "Tail", 1);
+				jumper = Scenes.Object ("Jumper");
+				jumper.SetActive (false);
+				boss.jumper = jumper;
+				spawn = Scenes.Object ("AmmoDrops");
+				spawn.SetActive (false);
+				GameObject trigger = Scenes.Object ("Boss3Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				Boss3Trigger gate = trigger.AddComponent<Boss3Trigger> ();
+				gate.boss3 = body;
+				gate.BulletSpawnPoint = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (banner.activeSelf);
+			Assert.False (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+
+			UnityHost.Run (80);
+			body.GetComponent<Animator> ().Play ("Running");
+			UnityHost.Run (120);
+			Assert.True (Bosses.IsIn (boss, "Shoot"));
+			Bosses.Send (boss, "OnActivateTongue");
+			boss.tongue.transform.position = player.transform.position;
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+
+			head.RecieveDamage (new Hit (100));
+			Assert.Equal (950, boss.HP);
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			head.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+			Assert.Equal (0, boss.GetTotalDamageRecieved ());
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.True (jumper.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+			Assert.False (banner.activeSelf);
+		}
 	}
 }
