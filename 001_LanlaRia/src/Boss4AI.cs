@@ -261,7 +261,7 @@ public class Boss4AI : CustomGravity2D
 		if (isDead)
 		{
 			TransitionQue = null;
-			RotatingQue = null;
+			if (RotatingQue != null && !RotatingQue.MoveNext()) RotatingQue = null;
 			animator.SetBool("Moving", false);
 			return;
 		}
@@ -477,7 +477,8 @@ public class Boss4AI : CustomGravity2D
 
 	IEnumerator Rotating(Transform T, Vector3 eular, float delayStart = 0, float duration = 1)
 	{
-		yield return new WaitForSeconds(delayStart);
+		// Stepped by hand, so the delay is counted here rather than yielded.
+		for (float wait = delayStart; wait > 0; wait -= Time.deltaTime) yield return null;
 
 		float t = 0;
 

@@ -270,5 +270,84 @@ namespace LanlaRia.Tests
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.False (banner.activeSelf);
 		}
+	
+		[Fact]
+		public void Boss4ClimbsItsWallsBitesAndComesUprightWhenKilled ()
+		{
+			Boss4AI boss = null;
+			Boss4Weakspot spot = null;
+			GameObject body = null, door = null, blast = null, floor = null, spawn = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss4", 14, 1.2f, false);
+				body.GetComponent<BoxCollider2D> ().isTrigger = false;
+				boss = body.AddComponent<Boss4AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				boss.Head = Bosses.Damager<Boss4Damager> (body.transform, "Head", 1);
+				boss.Head.collider2D.enabled = true;
+				boss.bulletInitializer = body.transform;
+				boss.webBulletPrefab = UnityHost.BuildPrefab (null, () => {
+					GameObject web = Scenes.Object ("Web", null, 0, 0);
+					Scenes.Body (web, 0, true);
+					web.AddComponent<WebBullet> ().WebFXPrefab = Scenes.Object ("WebFX");
+					web.SetActive (false);
+					return web;
+				});
+				boss.AreaLimitPoints = new[] { Scenes.Object ("L", null, 10, 1).transform, Scenes.Object ("R", null, 20, 1).transform, Scenes.Object ("LT", null, 10, 6).transform, Scenes.Object ("RT", null, 20, 6).transform };
+				door = Scenes.Object ("Door");
+				blast = Scenes.Object ("DoorBlast");
+				blast.SetActive (false);
+				boss.Door = door;
+				boss.DoorExplosionFX = new[] { blast };
+				spot = Bosses.WeakSpot<Boss4Weakspot> (body);
+				floor = Scenes.Object ("UpperFloor");
+				floor.SetActive (false);
+				spawn = Scenes.Object ("AmmoDrops");
+				spawn.SetActive (false);
+				GameObject trigger = Scenes.Object ("Boss4Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				Boss4Trigger gate = trigger.AddComponent<Boss4Trigger> ();
+				gate.Boss4 = body;
+				gate.UpperFloor = floor;
+				gate.BulletRandomSpawn = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (floor.activeSelf);
+			Assert.True (boss.hpUI.IsVisible);
+
+			UnityHost.Run (90);
+			Assert.True (boss.GetComponent<Animator> ().GetBool ("Moving"));
+			body.GetComponent<Animator> ().Play ("Run");
+			UnityHost.Run (120);
+			Assert.True (Bosses.IsIn (boss, "Jump"));
+			Bosses.Send (boss, "OnJumpAnimation");
+			UnityHost.Run (10);
+			Assert.Equal (0f, boss.transform.rotation.eulerAngles.z, 1);
+			UnityHost.Run (60);
+			Assert.Equal (270f, boss.transform.rotation.eulerAngles.z, 1);
+
+			Bosses.Send (boss, "OnBiteAnimation");
+			boss.Head.transform.position = player.transform.position;
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+
+			for (int i = 0; i < 5; i++) spot.RecieveDamage (new Hit (100));
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			spot.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			UnityHost.Run (40);
+			Assert.Equal (0f, boss.transform.rotation.eulerAngles.z, 1);
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (door.activeSelf);
+			Assert.True (blast.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+		}
 	}
 }
