@@ -349,5 +349,68 @@ namespace LanlaRia.Tests
 			Assert.True (blast.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 		}
+	
+		[Fact]
+		public void Boss5FliesOverStrikesWithLightningBlowsWindFlinchesAndFalls ()
+		{
+			Boss5AI boss = null;
+			Boss5WeakSpot left = null, right = null;
+			GameObject body = null, banner = null, spawn = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss5", 10, 4, false);
+				body.GetComponent<BoxCollider2D> ().isTrigger = false;
+				body.GetComponent<Animator> ().Play ("Idle");
+				boss = body.AddComponent<Boss5AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				boss.banners = new[] { banner = Bosses.Banner () };
+				left = Bosses.WeakSpot<Boss5WeakSpot> (body, -1, 0);
+				right = Bosses.WeakSpot<Boss5WeakSpot> (body, 1, 0);
+				boss.wings = new[] { left, right };
+				boss.windArea = Bosses.Damager<Boss5Damager> (body.transform, "Wind", 12);
+				GameObject bolt = Scenes.Object ("Bolt", body.transform);
+				Scenes.Object ("Beam", bolt.transform).AddComponent<ParticleSystemRenderer> ();
+				boss.bolt = bolt.AddComponent<LightningBolt> ();
+				spawn = Scenes.Object ("AmmoDrops");
+				spawn.SetActive (false);
+				GameObject trigger = Scenes.Object ("Boss5Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				Boss5Trigger gate = trigger.AddComponent<Boss5Trigger> ();
+				gate.Boss5 = body;
+				gate.BulletSpawnPoint = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (banner.activeSelf);
+			Assert.False (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+
+			for (int i = 0; i < 400 && !Bosses.IsIn (boss, "ThunderBolt"); i++) UnityHost.Step ();
+			Assert.True (Bosses.IsIn (boss, "ThunderBolt"));
+			Assert.InRange (boss.transform.position.x, 1.5f, 4.5f);
+			Bosses.Send (boss, "OnShootAnimation");
+			Assert.Equal (30, player.GetHP ());
+			Bosses.Send (boss, "OnWindAttackAnimation");
+			UnityHost.Run (2);
+			Assert.Equal (10, player.GetHP ());
+			Bosses.Send (boss, "OnWindAttackEnded");
+
+			left.RecieveDamage (new Hit (100));
+			Assert.Equal (950, boss.HP);
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			right.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+			UnityHost.Run (60);
+			Assert.True (boss.isConfusing);
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (banner.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+		}
 	}
 }
