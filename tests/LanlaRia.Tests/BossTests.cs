@@ -412,5 +412,65 @@ namespace LanlaRia.Tests
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
 		}
+	
+		[Fact]
+		public void Boss6WalksUpPunchesFlinchesAndBreaksTheWallWhenKilled ()
+		{
+			Boss6AI boss = null;
+			Boss6WeakSpot spot = null;
+			GameObject body = null, wall = null, rubble = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss6", 12, 1, false);
+				body.GetComponent<Animator> ().Play ("Idle");
+				boss = body.AddComponent<Boss6AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				GameObject hit = UnityHost.BuildPrefab (null, () => Scenes.Effect ("PunchFX"));
+				boss.Fist = Scenes.Object ("Fist", body.transform, -1, 0.5f).AddComponent<Boss6Damager> ();
+				boss.Fist.HitFXPrefab = hit;
+				boss.Horn = Scenes.Object ("Horn", body.transform, -1, 1.5f).AddComponent<Boss6Damager> ();
+				boss.Horn.HitFXPrefab = hit;
+				spot = Bosses.WeakSpot<Boss6WeakSpot> (body);
+				boss.weakspots = new[] { spot };
+				boss.PowerFlameFX = Scenes.Object ("PowerFlame");
+				wall = Scenes.Object ("Wall");
+				rubble = Scenes.Object ("WallBreak");
+				rubble.SetActive (false);
+				boss.wall = wall;
+				boss.wallBreakFX = new[] { rubble };
+				GameObject trigger = Scenes.Object ("Boss6Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				trigger.AddComponent<Boss6Trigger> ().objectsToEnable = new[] { body };
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (boss.hpUI.IsVisible);
+			Assert.False (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+
+			UnityHost.Run (100);
+			body.GetComponent<Animator> ().Play ("Walking");
+			for (int i = 0; i < 300 && !Bosses.IsIn (boss, "Punch"); i++) UnityHost.Step ();
+			Assert.True (Bosses.IsIn (boss, "Punch"));
+			Bosses.Send (boss, "OnActivateFist");
+			boss.Fist.transform.position = player.transform.position + Vector3.up * 0.5f;
+			UnityHost.Step ();
+			Assert.Equal (20, player.GetHP ());
+			Assert.False (boss.Fist.canDamagePlayer);
+
+			spot.RecieveDamage (new Hit (100));
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			spot.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (wall.activeSelf);
+			Assert.True (rubble.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+		}
 	}
 }
