@@ -472,5 +472,91 @@ namespace LanlaRia.Tests
 			Assert.True (rubble.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 		}
+	
+		[Fact]
+		public void Boss7SlashesStabsTheGroundLosesAndRegrowsItsSwordAndFalls ()
+		{
+			Boss7AI boss = null;
+			Boss7WeakSpot spot = null;
+			SkelectonSword sword = null;
+			GroundSword trap = null;
+			GameObject body = null, banner = null, spawn = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss7", 12, 1, false);
+				body.GetComponent<Animator> ().Play ("Idle");
+				boss = body.AddComponent<Boss7AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				boss.banners = new[] { banner = Bosses.Banner () };
+				GameObject blade = Scenes.Object ("Sword", body.transform, -1, 0, Layers.Enemy);
+				blade.tag = "Boss";
+				Scenes.Box (blade, 1, 1, true);
+				blade.AddComponent<SpriteRenderer> ();
+				sword = blade.AddComponent<SkelectonSword> ();
+				sword.SwordDurable = 60;
+				boss.sword = sword;
+				spot = Bosses.WeakSpot<Boss7WeakSpot> (body);
+				boss.weakspots = new[] { spot };
+				GroundSwords swords = Scenes.Object ("GroundSwords").AddComponent<GroundSwords> ();
+				GameObject spike = Scenes.Object ("Spike", swords.transform, 3, 1, Layers.Enemy);
+				Scenes.Box (spike, 1, 2, true);
+				spike.AddComponent<Animator> ();
+				trap = spike.AddComponent<GroundSword> ();
+				spike.SetActive (false);
+				swords.swords = new[] { trap };
+				boss.gSwords = swords;
+				spawn = Scenes.Object ("AmmoDrops");
+				spawn.SetActive (false);
+				GameObject trigger = Scenes.Object ("Boss7Gate", null, 3, 1, Layers.NoCollideProjectile);
+				Scenes.Box (trigger, 1, 2, true);
+				Boss7Trigger gate = trigger.AddComponent<Boss7Trigger> ();
+				gate.boss7 = body;
+				gate.BulletSpawnPoint = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (body.activeSelf);
+			Assert.True (spawn.activeSelf);
+			Assert.True (banner.activeSelf);
+
+			UnityHost.Run (80);
+			body.GetComponent<Animator> ().Play ("Walking");
+			for (int i = 0; i < 300 && !Bosses.IsIn (boss, "Slash"); i++) UnityHost.Step ();
+			Assert.True (Bosses.IsIn (boss, "Slash"));
+			Bosses.Send (boss, "OnActivateSword");
+			sword.transform.position = player.transform.position;
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+
+			Bosses.Send (boss, "OnStabbedGround");
+			UnityHost.Run (2);
+			Assert.True (player.isDying);
+			Assert.False (sword.canDamagePlayer);
+
+			sword.RecieveDamage (new Hit (60));
+			Assert.True (boss.swordBroke);
+			Assert.False (sword.renderer.enabled);
+			UnityHost.Run (130);
+			Assert.False (boss.swordBroke);
+			Assert.True (Bosses.IsIn (boss, "SwordGrow"));
+			Assert.True (sword.renderer.enabled);
+
+			Bosses.Send (boss, "OnIdleAnimation");
+			body.GetComponent<Animator> ().Play ("Idle");
+			UnityHost.Step ();
+			spot.RecieveDamage (new Hit (100));
+			Assert.False (Bosses.IsIn (boss, "Hurt"));
+			spot.RecieveDamage (new Hit (100));
+			Assert.True (Bosses.IsIn (boss, "Hurt"));
+
+			boss.HP = 0;
+			Assert.True (Bosses.IsIn (boss, "Die"));
+			Bosses.Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+			Assert.False (banner.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+		}
 	}
 }
