@@ -50,6 +50,49 @@ namespace LanlaRia.Tests
 			return go.AddComponent<T> ();
 		}
 
+		/// <summary>
+		/// A switched-off object the fight turns on.
+		/// </summary>
+		public static GameObject Off (string name)
+		{
+			GameObject go = Scenes.Object (name);
+			go.SetActive (false);
+			return go;
+		}
+
+		/// <summary>
+		/// The trigger that starts the fight, in the player's way.
+		/// </summary>
+		public static T Gate<T> (string name) where T : Component
+		{
+			GameObject trigger = Scenes.Object (name, null, 3, 1, Layers.NoCollideProjectile);
+			Scenes.Box (trigger, 1, 2, true);
+			return trigger.AddComponent<T> ();
+		}
+
+		/// <summary>
+		/// Hits of 100 on the weak spot: those short of the threshold leave the boss standing, the
+		/// one that reaches it plays Hurt.
+		/// </summary>
+		public static void AssertFlinchesAt (Component boss, BWeakSpot spot, int hits)
+		{
+			for (int i = 1; i < hits; i++) spot.RecieveDamage (new Hit (100));
+			Assert.False (IsIn (boss, "Hurt"));
+			spot.RecieveDamage (new Hit (100));
+			Assert.True (IsIn (boss, "Hurt"));
+		}
+
+		/// <summary>
+		/// The killing blow plays Die; the end of that animation clears the arena.
+		/// </summary>
+		public static void Defeat (Component boss, Action kill)
+		{
+			kill ();
+			Assert.True (IsIn (boss, "Die"));
+			Send (boss, "OnDieAnimationEnded");
+			UnityHost.Step ();
+		}
+
 		public static bool IsIn (Component c, string state) { return Enemies.IsIn (c, state); }
 
 		public static void Send (Component c, string message) { c.gameObject.SendMessage (message); }
@@ -131,10 +174,7 @@ namespace LanlaRia.Tests
 			Assert.Equal (950, boss.HP);
 			Assert.Equal (950f, boss.hpUI.Value);
 
-			boss.HP = 0;
-			Assert.True (Bosses.IsIn (boss, "Die"));
-			Bosses.Send (boss, "OnDieAnimationEnded");
-			UnityHost.Step ();
+			Bosses.Defeat (boss, () => boss.HP = 0);
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.False (banner.activeSelf);
 			Assert.True (Bosses.IsIn (goal, "Check"));
@@ -169,11 +209,8 @@ namespace LanlaRia.Tests
 				rock.AddComponent<Animator> ();
 				rock.AddComponent<FloatingRock> ();
 				platform.enabled = false;
-				spawn = Scenes.Object ("AmmoDrops");
-				spawn.SetActive (false);
-				GameObject trigger = Scenes.Object ("Boss2Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				Boss2Trigger gate = trigger.AddComponent<Boss2Trigger> ();
+				spawn = Bosses.Off ("AmmoDrops");
+				Boss2Trigger gate = Bosses.Gate<Boss2Trigger> ("Boss2Gate");
 				gate.boss2 = body;
 				gate.platform = platform;
 				gate.BulletSpawnPoint = spawn;
@@ -193,11 +230,8 @@ namespace LanlaRia.Tests
 			UnityHost.Run (2);
 			Assert.Equal (20, player.GetHP ());
 
-			for (int i = 0; i < 5; i++) spot.RecieveDamage (new Hit (100));
-			Assert.Equal (750, boss.HP);
-			Assert.False (Bosses.IsIn (boss, "Hurt"));
-			spot.RecieveDamage (new Hit (100));
-			Assert.True (Bosses.IsIn (boss, "Hurt"));
+			Bosses.AssertFlinchesAt (boss, spot, 6);
+			Assert.Equal (700, boss.HP);
 
 			boss.HP = 0;
 			Assert.True (Bosses.IsIn (boss, "Die"));
@@ -232,11 +266,8 @@ namespace LanlaRia.Tests
 				jumper = Scenes.Object ("Jumper");
 				jumper.SetActive (false);
 				boss.jumper = jumper;
-				spawn = Scenes.Object ("AmmoDrops");
-				spawn.SetActive (false);
-				GameObject trigger = Scenes.Object ("Boss3Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				Boss3Trigger gate = trigger.AddComponent<Boss3Trigger> ();
+				spawn = Bosses.Off ("AmmoDrops");
+				Boss3Trigger gate = Bosses.Gate<Boss3Trigger> ("Boss3Gate");
 				gate.boss3 = body;
 				gate.BulletSpawnPoint = spawn;
 			});
@@ -262,10 +293,7 @@ namespace LanlaRia.Tests
 			Assert.True (Bosses.IsIn (boss, "Hurt"));
 			Assert.Equal (0, boss.GetTotalDamageRecieved ());
 
-			boss.HP = 0;
-			Assert.True (Bosses.IsIn (boss, "Die"));
-			Bosses.Send (boss, "OnDieAnimationEnded");
-			UnityHost.Step ();
+			Bosses.Defeat (boss, () => boss.HP = 0);
 			Assert.True (jumper.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.False (banner.activeSelf);
@@ -303,11 +331,8 @@ namespace LanlaRia.Tests
 				spot = Bosses.WeakSpot<Boss4Weakspot> (body);
 				floor = Scenes.Object ("UpperFloor");
 				floor.SetActive (false);
-				spawn = Scenes.Object ("AmmoDrops");
-				spawn.SetActive (false);
-				GameObject trigger = Scenes.Object ("Boss4Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				Boss4Trigger gate = trigger.AddComponent<Boss4Trigger> ();
+				spawn = Bosses.Off ("AmmoDrops");
+				Boss4Trigger gate = Bosses.Gate<Boss4Trigger> ("Boss4Gate");
 				gate.Boss4 = body;
 				gate.UpperFloor = floor;
 				gate.BulletRandomSpawn = spawn;
@@ -334,10 +359,7 @@ namespace LanlaRia.Tests
 			UnityHost.Run (2);
 			Assert.Equal (20, player.GetHP ());
 
-			for (int i = 0; i < 5; i++) spot.RecieveDamage (new Hit (100));
-			Assert.False (Bosses.IsIn (boss, "Hurt"));
-			spot.RecieveDamage (new Hit (100));
-			Assert.True (Bosses.IsIn (boss, "Hurt"));
+			Bosses.AssertFlinchesAt (boss, spot, 6);
 
 			boss.HP = 0;
 			Assert.True (Bosses.IsIn (boss, "Die"));
@@ -372,11 +394,8 @@ namespace LanlaRia.Tests
 				GameObject bolt = Scenes.Object ("Bolt", body.transform);
 				Scenes.Object ("Beam", bolt.transform).AddComponent<ParticleSystemRenderer> ();
 				boss.bolt = bolt.AddComponent<LightningBolt> ();
-				spawn = Scenes.Object ("AmmoDrops");
-				spawn.SetActive (false);
-				GameObject trigger = Scenes.Object ("Boss5Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				Boss5Trigger gate = trigger.AddComponent<Boss5Trigger> ();
+				spawn = Bosses.Off ("AmmoDrops");
+				Boss5Trigger gate = Bosses.Gate<Boss5Trigger> ("Boss5Gate");
 				gate.Boss5 = body;
 				gate.BulletSpawnPoint = spawn;
 			});
@@ -404,10 +423,7 @@ namespace LanlaRia.Tests
 			UnityHost.Run (60);
 			Assert.True (boss.isConfusing);
 
-			boss.HP = 0;
-			Assert.True (Bosses.IsIn (boss, "Die"));
-			Bosses.Send (boss, "OnDieAnimationEnded");
-			UnityHost.Step ();
+			Bosses.Defeat (boss, () => boss.HP = 0);
 			Assert.False (banner.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
@@ -439,9 +455,7 @@ namespace LanlaRia.Tests
 				rubble.SetActive (false);
 				boss.wall = wall;
 				boss.wallBreakFX = new[] { rubble };
-				GameObject trigger = Scenes.Object ("Boss6Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				trigger.AddComponent<Boss6Trigger> ().objectsToEnable = new[] { body };
+				Bosses.Gate<Boss6Trigger> ("Boss6Gate").objectsToEnable = new[] { body };
 			});
 			Objects.Stand (player, 3, 1);
 			UnityHost.Run (3);
@@ -459,15 +473,9 @@ namespace LanlaRia.Tests
 			Assert.Equal (20, player.GetHP ());
 			Assert.False (boss.Fist.canDamagePlayer);
 
-			spot.RecieveDamage (new Hit (100));
-			Assert.False (Bosses.IsIn (boss, "Hurt"));
-			spot.RecieveDamage (new Hit (100));
-			Assert.True (Bosses.IsIn (boss, "Hurt"));
+			Bosses.AssertFlinchesAt (boss, spot, 2);
 
-			boss.HP = 0;
-			Assert.True (Bosses.IsIn (boss, "Die"));
-			Bosses.Send (boss, "OnDieAnimationEnded");
-			UnityHost.Step ();
+			Bosses.Defeat (boss, () => boss.HP = 0);
 			Assert.False (wall.activeSelf);
 			Assert.True (rubble.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
@@ -506,11 +514,8 @@ namespace LanlaRia.Tests
 				spike.SetActive (false);
 				swords.swords = new[] { trap };
 				boss.gSwords = swords;
-				spawn = Scenes.Object ("AmmoDrops");
-				spawn.SetActive (false);
-				GameObject trigger = Scenes.Object ("Boss7Gate", null, 3, 1, Layers.NoCollideProjectile);
-				Scenes.Box (trigger, 1, 2, true);
-				Boss7Trigger gate = trigger.AddComponent<Boss7Trigger> ();
+				spawn = Bosses.Off ("AmmoDrops");
+				Boss7Trigger gate = Bosses.Gate<Boss7Trigger> ("Boss7Gate");
 				gate.boss7 = body;
 				gate.BulletSpawnPoint = spawn;
 			});
@@ -545,18 +550,119 @@ namespace LanlaRia.Tests
 			Bosses.Send (boss, "OnIdleAnimation");
 			body.GetComponent<Animator> ().Play ("Idle");
 			UnityHost.Step ();
-			spot.RecieveDamage (new Hit (100));
+			Bosses.AssertFlinchesAt (boss, spot, 2);
+
+			Bosses.Defeat (boss, () => boss.HP = 0);
+			Assert.False (banner.activeSelf);
+			Assert.False (boss.hpUI.IsVisible);
+			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+		}
+	
+		[Fact]
+		public void Boss8WaitsAtTheTopOfTheLiftCutsSummonsAndFalls ()
+		{
+			Boss8AI boss = null;
+			Boss8Elevator lift = null;
+			GameObject body = null, spawn = null;
+			UnityHost.Build (() => {
+				body = Bosses.Body ("Boss8", 14, 7, false);
+				body.GetComponent<Animator> ().Play ("Idle");
+				body.AddComponent<EnemyPortal> ();
+				boss = body.AddComponent<Boss8AI> ();
+				boss.TotalHP = 1000;
+				boss.brainUpdateFreq = 0.2f;
+				boss.hpUI = Bosses.HpBar ();
+				boss.head = Bosses.WeakSpot<Boss8WeakSpot> (body, 0, 1);
+				boss.body = Bosses.WeakSpot<Boss8WeakSpot> (body);
+				boss.scythe = Bosses.Damager<Boss8Damager> (body.transform, "Scythe", 1);
+				boss.scythe.collider2D.enabled = true;
+				EnemyPortal portal = body.GetComponent<EnemyPortal> ();
+				portal.autoSpawn = false;
+				portal.spawnFXPrefab = UnityHost.BuildPrefab (null, () => Scenes.Effect ("SpawnFX"));
+				portal.enemyPrefabs = new[] { UnityHost.BuildPrefab (null, () => {
+					GameObject go = Scenes.Object ("Larval", null, 0, 0, Layers.Enemy);
+					go.AddComponent<Animator> ();
+					go.AddComponent<Larval> ().InitCurve ();
+					return go;
+				}) };
+				spawn = Bosses.Off ("AmmoDrops");
+				GameObject liftObject = Scenes.Object ("Lift", null, 3, 0);
+				Scenes.Box (liftObject, 2, 3, true);
+				Scenes.Box (Scenes.Object ("Floor", liftObject.transform, 0, -0.25f, Layers.Ground), 3, 0.5f);
+				lift = liftObject.AddComponent<Boss8Elevator> ();
+				lift.skyPosition = new Vector3 (3, 6, 0);
+				lift.boss8 = body;
+				lift.BulletSpawnPoint = spawn;
+			});
+			Objects.Stand (player, 3, 1);
+			UnityHost.Run (3);
+			Assert.True (player.IsPaused);
+			UnityHost.Run (150);
+			Assert.True (body.activeSelf);
+			Assert.True (spawn.activeSelf);
+			Assert.False (player.IsPaused);
+			Assert.True (player.transform.position.y > 5);
+			Assert.True (boss.hpUI.IsVisible);
+
+			Bosses.Send (boss, "OnVisible");
+			for (int i = 0; i < 300 && !Bosses.IsIn (boss, "NormalCut"); i++) UnityHost.Step ();
+			Assert.True (Bosses.IsIn (boss, "NormalCut"));
+			Bosses.Send (boss, "OnActivateSword");
+			boss.scythe.transform.position = player.transform.position;
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+			for (int i = 0; i < 3; i++) Bosses.Send (boss, "OnDeactivateSword");
+			Assert.Equal (2, Object.FindObjectsOfType<Larval> ().Length);
+
+			boss.head.RecieveDamage (new Hit (100));
 			Assert.False (Bosses.IsIn (boss, "Hurt"));
-			spot.RecieveDamage (new Hit (100));
+			boss.body.RecieveDamage (new Hit (100));
 			Assert.True (Bosses.IsIn (boss, "Hurt"));
 
 			boss.HP = 0;
 			Assert.True (Bosses.IsIn (boss, "Die"));
 			Bosses.Send (boss, "OnDieAnimationEnded");
-			UnityHost.Step ();
-			Assert.False (banner.activeSelf);
+			UnityHost.Run (150);
 			Assert.False (boss.hpUI.IsVisible);
+			Assert.True (lift.transform.position.y < 1.5f);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
+		}
+
+		[Fact]
+		public void TheFinaleBossFadesAndOpensTheWayWhenBeaten ()
+		{
+			BossFinale finale = null;
+			GameObject banner = null, exit = null;
+			SmoothFollow follow = Camera.main.GetComponent<SmoothFollow> ();
+			UnityHost.Build (() => {
+				GameObject heart = Scenes.Object ("Heart", null, 10, 2, Layers.Enemy);
+				heart.tag = "Boss";
+				Scenes.Box (heart, 2, 2, true);
+				SpriteRenderer look = heart.AddComponent<SpriteRenderer> ();
+				finale = heart.AddComponent<BossFinale> ();
+				finale.HP = 200;
+				finale.HPBar = Bosses.HpBar ();
+				finale.sm = follow;
+				finale.banner = banner = Scenes.Object ("FinaleBanner");
+				exit = Scenes.Object ("Exit");
+				exit.SetActive (false);
+				finale.ObjectsToEnable = new[] { exit };
+				finale.fadeDuration = 0.5f;
+			});
+			UnityHost.Run (200);
+			Assert.True (finale.HPBar.IsVisible);
+			Assert.Equal (70f, Camera.main.fieldOfView);
+
+			finale.RecieveDamage (new Hit (200));
+			Assert.Equal (100f, finale.HPBar.Value);
+			finale.RecieveDamage (new Hit (200));
+			Assert.False (finale.HPBar.IsVisible);
+			UnityHost.Run (40);
+			Assert.Equal (0f, finale.GetComponent<SpriteRenderer> ().color.a, 2);
+			Assert.True (exit.activeSelf);
+			Assert.False (banner.activeSelf);
+			UnityHost.Run (200);
+			Assert.Equal (45f, Camera.main.fieldOfView);
 		}
 	}
 }

@@ -1,0 +1,77 @@
+using LanlaRia.Example;
+using UnityEngine;
+using Xunit;
+
+namespace LanlaRia.Tests
+{
+	/// <summary>
+	/// The rules the boss fights rest on.
+	/// </summary>
+	public class BossRuleTests
+	{
+		readonly PlayerStatus player = Game.Level ();
+
+		static BossStatus Boss (int hp)
+		{
+			BossStatus boss = null;
+			UnityHost.Build (() => {
+				GameObject body = Bosses.Body ("Boss", 16, 1);
+				boss = body.AddComponent<BossStatus> ();
+				boss.TotalHP = 1000;
+				boss.limitedDistance = 1000;
+				boss.Chest = Bosses.WeakSpot<BossWeakspot> (body);
+				boss.LCorner = Scenes.Object ("LCorner", null, 10, 4).transform;
+				boss.RCorner = Scenes.Object ("RCorner", null, 20, -1).transform;
+			});
+			boss.HP = hp;
+			UnityHost.Step ();
+			Bosses.Send (boss, "OnIdleAnimationStart");
+			UnityHost.Run (30);
+			return boss;
+		}
+
+		[Fact]
+		public void BossOneOpensWithShotsAboveHalfAndWithJumpsBelow ()
+		{
+			Assert.True (Bosses.IsIn (Boss (600), "Shoot"));
+			Game.Level ();
+			Assert.True (Bosses.IsIn (Boss (300), "Jump"));
+			Game.Level ();
+			Assert.True (Bosses.IsIn (Boss (50), "Jump"));
+		}
+
+		[Fact]
+		public void AWeakSpotTakesItsShareRoundedDown ()
+		{
+			BossStatus boss = Boss (1000);
+			boss.Chest.damageReduceRate = 25;
+			Bosses.Send (boss, "OnChestOpened");
+			boss.Chest.RecieveDamage (new Hit (22));
+			Assert.Equal (1000 - 17, boss.HP);
+			Bosses.Send (boss, "OnChestClosed");
+			boss.Chest.RecieveDamage (new Hit (22));
+			Assert.Equal (1000 - 17, boss.HP);
+		}
+
+		[Fact]
+		public void ADamagerHitsOncePerWindow ()
+		{
+			Boss7Damager blade = Objects.Make<Boss7Damager> ("Blade", 10, 1, Layers.Enemy, go => Scenes.Box (go, 1, 1, true));
+			blade.canDamagePlayer = true;
+			Objects.Stand (player, 10, 1);
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+			Objects.Stand (player, 0, 1);
+			UnityHost.Run (2);
+			Objects.Stand (player, 10, 1);
+			UnityHost.Run (2);
+			Assert.Equal (20, player.GetHP ());
+			blade.canDamagePlayer = true;
+			Objects.Stand (player, 0, 1);
+			UnityHost.Run (2);
+			Objects.Stand (player, 10, 1);
+			UnityHost.Run (2);
+			Assert.Equal (0, player.GetHP ());
+		}
+	}
+}
