@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static Vector2 operator - (Vector2 a) { return new Vector2 (-a.x, -a.y); }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
 		public static Vector2 operator * (float d, Vector2 a) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
 
@@ -54,7 +53,7 @@ namespace UnityEngine
 		public Vector3 (float x, float y) { this.x = x; this.y = y; z = 0; }
 
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
-		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
+		internal static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
 		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }

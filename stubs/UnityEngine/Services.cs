@@ -46,11 +46,8 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		WP8Player = 20
+		Android = 11
 	}
 
 	public static class Application
@@ -223,11 +220,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Menu = 319
+		Escape = 27
 	}
 
 	public enum TouchPhase
