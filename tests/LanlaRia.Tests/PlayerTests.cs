@@ -247,6 +247,8 @@ namespace LanlaRia.Tests
 			Assert.Equal (40, player.GetHP ());
 			Assert.Equal (0f, player.transform.position.x, 1);
 			Assert.True (player.Grounded);
+			UnityHost.Run (250);
+			Assert.InRange (Camera.main.transform.position.x, 0.5f, 3.5f);
 		}
 
 		[Fact]
