@@ -119,6 +119,19 @@ namespace LanlaRia.Tests
 		}
 
 		[Fact]
+		public void ACoinLeftTwentyBehindIsHidden ()
+		{
+			PlayerStatus player = Game.Level ();
+			GameObject coin = GameObject.Find ("Coin");
+			player.transform.position = new Vector3 (25, 1, 0);
+			UnityHost.Run (70);
+			Assert.True (coin.activeSelf);
+			player.transform.position = new Vector3 (27, 1, 0);
+			UnityHost.Run (70);
+			Assert.False (coin.activeSelf);
+		}
+
+		[Fact]
 		public void LevelStartsWithTheBombsTheShopSold ()
 		{
 			Game.Boot ();
