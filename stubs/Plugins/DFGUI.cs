@@ -8,6 +8,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -111,7 +112,7 @@ public class dfControl : MonoBehaviour
 				if (c) found.Add (c);
 			}
 			dfList<dfControl> list = new dfList<dfControl> ();
-			foreach (dfControl c in found.ToArray ().OrderByZ ()) list.Add (c);
+			foreach (dfControl c in found.OrderBy (c => c.ZOrder)) list.Add (c);
 			return list;
 		}
 	}
@@ -143,18 +144,6 @@ public class dfControl : MonoBehaviour
 			MouseEventHandler handler = kind == Kind.Down ? c.MouseDown : kind == Kind.Up ? c.MouseUp : c.Click;
 			if (handler != null) handler (c, args);
 		}
-	}
-}
-
-static class dfControlOrder
-{
-	internal static IEnumerable<dfControl> OrderByZ (this dfControl[] controls)
-	{
-		dfControl[] sorted = (dfControl[])controls.Clone ();
-		int[] index = new int[sorted.Length];
-		for (int i = 0; i < index.Length; i++) index[i] = i;
-		Array.Sort (index, (a, b) => sorted[a].ZOrder != sorted[b].ZOrder ? sorted[a].ZOrder.CompareTo (sorted[b].ZOrder) : a.CompareTo (b));
-		foreach (int i in index) yield return sorted[i];
 	}
 }
 

@@ -29,13 +29,11 @@ public class PurchasableItem
 
 public class PurchaseEvent
 {
-	public PurchasableItem PurchasedItem { get; internal set; }
 }
 
 public static class Unibiller
 {
 	static readonly List<UnibillError> errors = new List<UnibillError> ();
-	static readonly HashSet<string> currencies = new HashSet<string> ();
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
@@ -48,7 +46,7 @@ public static class Unibiller
 	public static UnibillError[] Errors { get { return errors.ToArray (); } }
 
 	/// <summary>
-	/// Reads "unibillInventory.json" from Resources: its items, in order, and its currencies.
+	/// Reads the items of "unibillInventory.json" from Resources, in order.
 	/// </summary>
 	public static void Initialise ()
 	{
@@ -63,8 +61,6 @@ public static class Unibiller
 		using (JsonDocument doc = JsonDocument.Parse (inventory.text)) {
 			foreach (JsonElement item in doc.RootElement.GetProperty ("items").EnumerateArray ())
 				items.Add (new PurchasableItem { Id = item.GetProperty ("id").GetString () });
-			foreach (JsonElement currency in doc.RootElement.GetProperty ("currencies").EnumerateArray ())
-				currencies.Add (currency.GetProperty ("id").GetString ());
 		}
 		AllPurchasableItems = items.ToArray ();
 		Initialised = true;

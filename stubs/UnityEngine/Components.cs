@@ -215,29 +215,20 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>
-	/// Nothing is drawn; what the game would show is kept for the host to read.
-	/// </summary>
+	// Nothing is drawn.
 	public static class GUI
 	{
-		internal static readonly List<string> shown = new List<string> ();
-
-		public static void Box (Rect position, string text) { shown.Add (text); }
-		public static void Label (Rect position, string text) { shown.Add (text); }
+		public static void Box (Rect position, string text) { }
+		public static void Label (Rect position, string text) { }
 	}
 
 	public static class GUILayout
 	{
 		public static void BeginHorizontal (params GUILayoutOption[] options) { }
 		public static void EndHorizontal () { }
-		public static void Box (string text, params GUILayoutOption[] options) { GUI.shown.Add (text); }
-		public static void Label (string text, params GUILayoutOption[] options) { GUI.shown.Add (text); }
-
-		public static bool Button (string text, params GUILayoutOption[] options)
-		{
-			GUI.shown.Add (text);
-			return false;
-		}
+		public static void Box (string text, params GUILayoutOption[] options) { }
+		public static void Label (string text, params GUILayoutOption[] options) { }
+		public static bool Button (string text, params GUILayoutOption[] options) { return false; }
 	}
 
 	public static class Gizmos

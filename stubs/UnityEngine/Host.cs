@@ -30,7 +30,6 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.Android;
 			Screen.width = 800;
 			Screen.height = 480;
-			GUI.shown.Clear ();
 			if (dataFolder != null) Application.folder = dataFolder;
 			PlayerPrefs.Load ();
 		}
@@ -72,8 +71,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void RegisterAsset (string path, Object asset) { Resources.assets[path] = asset; }
-
 		public static AudioClip Clip (string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
 
 		public static void PressKey (KeyCode key) { Input.down.Add (key); }
@@ -92,7 +89,6 @@ namespace UnityEngine
 		public static bool QuitCalled { get { return Application.quit; } }
 		public static IList<string> OpenedUrls { get { return Application.urls.AsReadOnly (); } }
 		public static IList<string> Errors { get { return Runtime.Errors.AsReadOnly (); } }
-		public static IList<string> GuiText { get { return GUI.shown.AsReadOnly (); } }
 
 		public static void SendToAll (string message, object value = null) { Runtime.SendToAll (message, value); }
 	}

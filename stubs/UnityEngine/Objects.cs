@@ -202,7 +202,7 @@ namespace UnityEngine
 		public void SendMessage (string methodName, object value = null)
 		{
 			foreach (Component c in components.ToArray ())
-				if (c is MonoBehaviour && !c.destroyed) Runtime.Send ((MonoBehaviour)c, methodName, value);
+				if (c is MonoBehaviour && !c.destroyed) Runtime.Call ((MonoBehaviour)c, methodName, value);
 		}
 
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D> (); } }

@@ -151,8 +151,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Send (MonoBehaviour mb, string name, object arg) { Call (mb, name, arg); }
-
 		static bool Alive (MonoBehaviour mb) { return !mb.destroyed && !mb.gameObject.destroyed && !mb.gameObject.asset; }
 
 		static bool Running (MonoBehaviour mb) { return Alive (mb) && mb.enabled && mb.gameObject.activeInHierarchy; }
@@ -450,22 +448,16 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object> ();
 			bool wasBuilding = BuildingAsset;
 			BuildingAsset = false;
-			List<MonoBehaviour> outer = building;
-			building = new List<MonoBehaviour> ();
-			GameObject copy;
 			try {
-				copy = CopyTree (source, null, map);
-				foreach (KeyValuePair<Object, Object> pair in map)
-					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields (pair.Key, pair.Value, map);
+				Build (() => {
+					CopyTree (source, null, map).name = source.name + "(Clone)";
+					foreach (KeyValuePair<Object, Object> pair in map)
+						if (pair.Key is Component && !(pair.Key is Transform)) CopyFields (pair.Key, pair.Value, map);
+				});
 			}
 			finally {
 				BuildingAsset = wasBuilding;
-				List<MonoBehaviour> woken = building;
-				building = outer;
-				if (outer != null) outer.AddRange (woken);
-				else foreach (MonoBehaviour mb in woken) Wake (mb);
 			}
-			copy.name = source.name + "(Clone)";
 			return map[original];
 		}
 

@@ -14,15 +14,7 @@ namespace LanlaRia.Tests
 		static BossStatus Boss (int hp)
 		{
 			BossStatus boss = null;
-			UnityHost.Build (() => {
-				GameObject body = Bosses.Body ("Boss", 16, 1);
-				boss = body.AddComponent<BossStatus> ();
-				boss.TotalHP = 1000;
-				boss.limitedDistance = 1000;
-				boss.Chest = Bosses.WeakSpot<BossWeakspot> (body);
-				boss.LCorner = Scenes.Object ("LCorner", null, 10, 4).transform;
-				boss.RCorner = Scenes.Object ("RCorner", null, 20, -1).transform;
-			});
+			UnityHost.Build (() => boss = Bosses.One (10));
 			boss.HP = hp;
 			UnityHost.Step ();
 			Bosses.Send (boss, "OnIdleAnimationStart");

@@ -26,9 +26,25 @@ namespace LanlaRia.Tests
 			boss.tag = "Boss";
 			Scenes.Box (boss, 2, 2, true);
 			Scenes.Body (boss, 0);
-			boss.AddComponent<Animator> ();
+			// The state a controller would enter first.
+			boss.AddComponent<Animator> ().Play ("Idle");
 			boss.AddComponent<SpriteRenderer> ();
 			if (!active) boss.SetActive (false);
+			return boss;
+		}
+
+		/// <summary>
+		/// Boss 1 with its chest, its fight area from left to x = 20, and the whole field in range.
+		/// </summary>
+		public static BossStatus One (float left)
+		{
+			GameObject body = Body ("Boss", 16, 1);
+			BossStatus boss = body.AddComponent<BossStatus> ();
+			boss.TotalHP = 1000;
+			boss.limitedDistance = 1000;
+			boss.Chest = WeakSpot<BossWeakspot> (body);
+			boss.LCorner = Scenes.Object ("LCorner", null, left, 4).transform;
+			boss.RCorner = Scenes.Object ("RCorner", null, 20, -1).transform;
 			return boss;
 		}
 
@@ -115,14 +131,9 @@ namespace LanlaRia.Tests
 			GameObject banner = null, spawner = null;
 			BossCutscene cutscene = null;
 			UnityHost.Build (() => {
-				GameObject body = Bosses.Body ("Boss", 16, 1);
-				boss = body.AddComponent<BossStatus> ();
-				boss.TotalHP = 1000;
-				boss.limitedDistance = 1000;
-				boss.Chest = Bosses.WeakSpot<BossWeakspot> (body);
+				boss = Bosses.One (-5);
+				GameObject body = boss.gameObject;
 				boss.Cannon = Scenes.Object ("Cannon", body.transform).transform;
-				boss.LCorner = Scenes.Object ("LCorner", null, -5, 4).transform;
-				boss.RCorner = Scenes.Object ("RCorner", null, 20, -1).transform;
 				boss.hpUI = Bosses.HpBar ();
 				boss.DieExplosionFX = Scenes.Object ("Explosion");
 				boss.DropFX = Scenes.Object ("Drop");
@@ -251,7 +262,6 @@ namespace LanlaRia.Tests
 			GameObject body = null, banner = null, jumper = null, spawn = null;
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss3", 12, 1, false);
-				body.GetComponent<Animator> ().Play ("Idle");
 				boss = body.AddComponent<Boss3AI> ();
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
@@ -381,7 +391,6 @@ namespace LanlaRia.Tests
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss5", 10, 4, false);
 				body.GetComponent<BoxCollider2D> ().isTrigger = false;
-				body.GetComponent<Animator> ().Play ("Idle");
 				boss = body.AddComponent<Boss5AI> ();
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
@@ -437,7 +446,6 @@ namespace LanlaRia.Tests
 			GameObject body = null, wall = null, rubble = null;
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss6", 12, 1, false);
-				body.GetComponent<Animator> ().Play ("Idle");
 				boss = body.AddComponent<Boss6AI> ();
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
@@ -491,7 +499,6 @@ namespace LanlaRia.Tests
 			GameObject body = null, banner = null, spawn = null;
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss7", 12, 1, false);
-				body.GetComponent<Animator> ().Play ("Idle");
 				boss = body.AddComponent<Boss7AI> ();
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
@@ -566,7 +573,6 @@ namespace LanlaRia.Tests
 			GameObject body = null, spawn = null;
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss8", 14, 7, false);
-				body.GetComponent<Animator> ().Play ("Idle");
 				body.AddComponent<EnemyPortal> ();
 				boss = body.AddComponent<Boss8AI> ();
 				boss.TotalHP = 1000;

@@ -10,9 +10,7 @@ namespace LanlaRia.Tests
 	/// </summary>
 	public class EnemyRuleTests
 	{
-		readonly PlayerStatus player = Game.Level ();
-
-		public EnemyRuleTests () { Enemies.CountKills (); }
+		readonly PlayerStatus player = Enemies.Level ();
 
 		[Fact]
 		public void HurtOnlyOnAHitThatLeavesHpAndNothingOnceDead ()

@@ -61,10 +61,21 @@ namespace LanlaRia.Tests
 			return go.AddComponent<CollisionChecker> ();
 		}
 
+		/// <summary>
+		/// "Level 1(1)" started, its kills counted.
+		/// </summary>
+		public static PlayerStatus Level ()
+		{
+			PlayerStatus player = Game.Level ();
+			Game.Click ("Start");
+			CountKills ();
+			return player;
+		}
+
 		public static int kills;
 		static readonly Callback<string> count = name => kills++;
 
-		public static void CountKills ()
+		static void CountKills ()
 		{
 			kills = 0;
 			EventManager<string>.AddListener ("EnemyKilled", count);
@@ -93,13 +104,7 @@ namespace LanlaRia.Tests
 	/// </summary>
 	public class HunterTests
 	{
-		readonly PlayerStatus player = Game.Level ();
-
-		public HunterTests ()
-		{
-			Game.Click ("Start");
-			Enemies.CountKills ();
-		}
+		readonly PlayerStatus player = Enemies.Level ();
 
 		static void AssertKilledOnce (HunterBase enemy)
 		{

@@ -13,13 +13,7 @@ namespace LanlaRia.Tests
 	/// </summary>
 	public class EStatusEnemyTests
 	{
-		readonly PlayerStatus player = Game.Level ();
-
-		public EStatusEnemyTests ()
-		{
-			Game.Click ("Start");
-			Enemies.CountKills ();
-		}
+		readonly PlayerStatus player = Enemies.Level ();
 
 		static void AssertKilledOnce (EStatus enemy)
 		{
@@ -124,12 +118,11 @@ namespace LanlaRia.Tests
 	/// </summary>
 	public class GolemAndEggTests
 	{
-		readonly PlayerStatus player = Game.Level ();
+		readonly PlayerStatus player = Enemies.Level ();
 
 		[Fact]
 		public void GolemRollsIntoThePlayerAndPaysWhenKilled ()
 		{
-			Enemies.CountKills ();
 			Golem golem = Enemies.Make<Golem> ("Rock_man", 3.5f, 0.5f, go => {
 				go.GetComponent<BoxCollider2D> ().isTrigger = true;
 				go.rigidbody2D.isKinematic = false;

@@ -64,12 +64,17 @@ namespace LanlaRia.Tests
 			Assert.Empty (UnityHost.Errors);
 		}
 
-		[Fact]
-		public void LoadingScreenHoldsTheLevelThenActivatesIt ()
+		static void LoadThroughTheLoadingScreen (int frames)
 		{
 			LoaderScript.LevelToLoad = "Level 1(1)";
 			Application.LoadLevel ("LoadingScreen");
-			UnityHost.Run (2);
+			UnityHost.Run (frames);
+		}
+
+		[Fact]
+		public void LoadingScreenHoldsTheLevelThenActivatesIt ()
+		{
+			LoadThroughTheLoadingScreen (2);
 			dfProgressBar bar = Game.Find<dfProgressBar> ("ProgressBar");
 			dfLabel label = Game.Find<dfLabel> ("LoadingLabel");
 			UnityHost.Run (50);
@@ -88,9 +93,7 @@ namespace LanlaRia.Tests
 		[Fact]
 		public void ResumingTheAppWhileALevelWaitsActivatesIt ()
 		{
-			LoaderScript.LevelToLoad = "Level 1(1)";
-			Application.LoadLevel ("LoadingScreen");
-			UnityHost.Run (80);
+			LoadThroughTheLoadingScreen (80);
 			Assert.Equal ("LoadingScreen", Application.loadedLevelName);
 
 			UnityHost.SendToAll ("OnApplicationPause", false);
