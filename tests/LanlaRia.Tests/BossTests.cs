@@ -253,7 +253,7 @@ namespace LanlaRia.Tests
 			Assert.False (banner.activeSelf);
 			Assert.Null (GameObject.Find ("Boss2"));
 		}
-	
+
 		[Fact]
 		public void Boss3ChasesShootsItsTongueFlinchesFromAnyPartAndFalls ()
 		{
@@ -308,7 +308,7 @@ namespace LanlaRia.Tests
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.False (banner.activeSelf);
 		}
-	
+
 		[Fact]
 		public void Boss4ClimbsItsWallsBitesAndComesUprightWhenKilled ()
 		{
@@ -381,7 +381,7 @@ namespace LanlaRia.Tests
 			Assert.True (blast.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 		}
-	
+
 		[Fact]
 		public void Boss5FliesOverStrikesWithLightningBlowsWindFlinchesAndFalls ()
 		{
@@ -437,7 +437,7 @@ namespace LanlaRia.Tests
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
 		}
-	
+
 		[Fact]
 		public void Boss6WalksUpPunchesFlinchesAndBreaksTheWallWhenKilled ()
 		{
@@ -488,7 +488,7 @@ namespace LanlaRia.Tests
 			Assert.True (rubble.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 		}
-	
+
 		[Fact]
 		public void Boss7SlashesStabsTheGroundLosesAndRegrowsItsSwordAndFalls ()
 		{
@@ -564,7 +564,7 @@ namespace LanlaRia.Tests
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);
 		}
-	
+
 		[Fact]
 		public void Boss8WaitsAtTheTopOfTheLiftCutsSummonsAndFalls ()
 		{
