@@ -163,7 +163,8 @@ namespace LanlaRia.Example
 			PlayerStatus status = root.AddComponent<PlayerStatus> ();
 			status.Sok = sok;
 			status.groundChecker = Object ("GroundChecker", root.transform, 0, -1);
-			status.SpawningFX = Object ("SpawningFX", root.transform);
+			status.SpawningFX = Effect ("SpawningFX");
+			status.SpawningFX.transform.parent = root.transform;
 			status.SpawningFX.SetActive (false);
 			foreach (string clip in new[] { "respawn", "running", "Die", "jump", "grounded", "normalHit", "throwGrenade", "shield", "shieldDeflect", "hurt" })
 				typeof(PlayerStatus).GetField (clip + "Clip").SetValue (status, UnityHost.Clip (name + " " + clip, 0.3f));

@@ -25,7 +25,8 @@ namespace LanlaRia.Example
 				for (; errors < UnityHost.Errors.Count; errors++) Console.WriteLine ("error: " + UnityHost.Errors[errors]);
 				for (; urls < UnityHost.OpenedUrls.Count; urls++) Console.WriteLine ("opened " + UnityHost.OpenedUrls[urls]);
 			}
-			if (UnityHost.QuitCalled) Console.WriteLine ("The game quit.");
+			if (!UnityHost.QuitCalled) Application.Quit ();
+			Console.WriteLine ("The game quit.");
 			return 0;
 		}
 

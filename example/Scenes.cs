@@ -13,8 +13,9 @@ namespace LanlaRia.Example
 		{
 			UnityHost.RegisterScene ("Main Menu", MainMenu);
 			UnityHost.RegisterScene ("LoadingScreen", LoadingScreen);
-			UnityHost.RegisterScene ("Level 1(1)", Level);
-			UnityHost.RegisterScene ("Level 2(1)", Level);
+			for (int world = 1; world <= 4; world++)
+				for (int level = 1; level <= 4; level++)
+					UnityHost.RegisterScene ("Level " + level + "(" + world + ")", Level);
 			UnityHost.RegisterScene ("Finale", () => Level (true));
 			UnityHost.RegisterScene ("Credits", Credits);
 		}

@@ -292,6 +292,7 @@ public class Boss5AI : LanlaRia.ManualPausable {
 	{
 		windArea.Deactivate();
 		wingID = soundManager.StopAudio(wingID, wingClip);
+		flyingID = soundManager.StopAudio(flyingID, flyingClip);
 		flyingID = soundManager.PlaySound(flyingClip, true, DXSoundManager.AudioPriority.Enemies);
 	}
 

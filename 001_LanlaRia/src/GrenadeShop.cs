@@ -61,7 +61,7 @@ public class GrenadeShop : GamePopUp
 								else {
 										// Without enough coins the coin shop opens, returning here
 										// once closed.
-										Hide ();
+										Hide (false);
 										FindObjectOfType<GoldShop> ().Show (this);
 								}
 						}
@@ -92,7 +92,7 @@ public class GrenadeShop : GamePopUp
 										ObscuredPrefs.Save ();
 								}
 								else {
-										Hide ();
+										Hide (false);
 										FindObjectOfType<GoldShop> ().Show (this);
 								}
 						}

@@ -190,7 +190,7 @@ public class SmoothFollow : MonoBehaviour
         {
             // Defaults to 1 when the key was never saved, so Sao is picked unless another value
             // was stored.
-            int sel = (PlayerPrefs.GetInt("SaoSelected", 1));
+            int sel = (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SaoSelected", 1));
 
             if (sel == 1)
             {

@@ -247,7 +247,7 @@ namespace UnityEngine
 				if (c.isTrigger || !Dynamic (body)) continue;
 				foreach (Collider2D o in all) {
 					if (o.isTrigger || Dynamic (Body (o)) || !Layers.Collide (c.gameObject.layer, o.gameObject.layer) || !Touch (c, o, 0)) continue;
-					PushOut (body, c, o);
+					PushOut (body, c, o, dt);
 				}
 			}
 			Dictionary<long, bool> now = new Dictionary<long, bool> ();
@@ -276,8 +276,9 @@ namespace UnityEngine
 			foreach (KeyValuePair<long, bool> p in now) contacts[p.Key] = p.Value;
 		}
 
-		// Along the axis of least overlap; the velocity into the collider is cancelled.
-		static void PushOut (Rigidbody2D body, Collider2D c, Collider2D o)
+		// Along the axis of least overlap; the velocity into the collider is cancelled. A body resting
+		// on top is slowed by friction x gravity, friction being the root of the materials' product.
+		static void PushOut (Rigidbody2D body, Collider2D c, Collider2D o, float dt)
 		{
 			Vector2 ca = c.Center, ea = c.Extents, cb = o.Center, eb = o.Extents;
 			float dx = ea.x + eb.x - Math.Abs (ca.x - cb.x), dy = ea.y + eb.y - Math.Abs (ca.y - cb.y);
@@ -288,6 +289,10 @@ namespace UnityEngine
 				float sign = ca.y >= cb.y ? 1 : -1;
 				move = new Vector3 (0, dy * sign, 0);
 				if (v.y * sign < 0) v.y = 0;
+				if (sign > 0) {
+					float slow = (float)Math.Sqrt (Friction (c) * Friction (o)) * -gravity.y * body.gravityScale * dt;
+					v.x = v.x > 0 ? Math.Max (0, v.x - slow) : Math.Min (0, v.x + slow);
+				}
 			}
 			else {
 				float sign = ca.x >= cb.x ? 1 : -1;
@@ -297,6 +302,8 @@ namespace UnityEngine
 			body.transform.position = body.transform.position + move;
 			body.velocity = v;
 		}
+
+		static float Friction (Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.friction : 0.4f; }
 
 		static void Send (Collider2D[] pair, string message, bool trigger)
 		{

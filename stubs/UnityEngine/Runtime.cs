@@ -385,6 +385,7 @@ namespace UnityEngine
 			if (!obj) return;
 			GameObject go = obj as GameObject;
 			if (go != null) {
+				DisableAll (go);
 				foreach (Transform child in go.transform.children.ToArray ()) DestroyNow (child.gameObject);
 				foreach (Component c in go.components.ToArray ()) Remove (c);
 				go.destroyed = true;
@@ -402,6 +403,16 @@ namespace UnityEngine
 				return;
 			}
 			obj.destroyed = true;
+		}
+
+		// As Unity: every OnDisable of the object and its children comes before any of them is destroyed.
+		static void DisableAll (GameObject go)
+		{
+			foreach (Component c in go.components.ToArray ()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && !mb.destroyed && mb.onEnableSent) Disable (mb);
+			}
+			foreach (Transform child in go.transform.children.ToArray ()) DisableAll (child.gameObject);
 		}
 
 		static void Remove (Component c)

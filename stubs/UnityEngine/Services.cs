@@ -90,7 +90,11 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync (string name) { return LoadLevelAsync (Runtime.SceneIndex (name)); }
 
 		public static void OpenURL (string url) { urls.Add (url); }
-		public static void Quit () { quit = true; }
+		public static void Quit ()
+		{
+			quit = true;
+			PlayerPrefs.Save ();
+		}
 		public static void CancelQuit () { quit = false; }
 	}
 

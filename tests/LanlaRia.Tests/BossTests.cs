@@ -394,6 +394,7 @@ namespace LanlaRia.Tests
 				boss = body.AddComponent<Boss5AI> ();
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
+				boss.flyingClip = UnityHost.Clip ("flying", 1);
 				boss.hpUI = Bosses.HpBar ();
 				boss.banners = new[] { banner = Bosses.Banner () };
 				left = Bosses.WeakSpot<Boss5WeakSpot> (body, -1, 0);
@@ -433,6 +434,7 @@ namespace LanlaRia.Tests
 			Assert.True (boss.isConfusing);
 
 			Bosses.Defeat (boss, () => boss.HP = 0);
+			Assert.False (Game.Playing ("flying"));
 			Assert.False (banner.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);

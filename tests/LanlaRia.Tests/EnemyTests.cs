@@ -233,6 +233,9 @@ namespace LanlaRia.Tests
 			UnityHost.Run (3);
 			Assert.Equal (10, player.GetHP ());
 			AssertKilledOnce (larva);
+			UnityHost.Run (80);
+			Assert.False (larva);
+			Assert.Empty (UnityHost.Errors);
 		}
 
 		[Fact]

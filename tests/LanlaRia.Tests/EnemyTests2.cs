@@ -222,7 +222,11 @@ namespace LanlaRia.Tests
 		[Fact]
 		public void BeetleRollsDungAndTheElephantTramples ()
 		{
-			Dung dung = Creature<Dung> ("Dung", 3, go => go.GetComponent<BoxCollider2D> ().isTrigger = false);
+			// A ball that rolls on; the stand-in does not turn bodies, so its rolling is a frictionless slide.
+			Dung dung = Creature<Dung> ("Dung", 3, go => {
+				go.GetComponent<BoxCollider2D> ().isTrigger = false;
+				go.GetComponent<BoxCollider2D> ().sharedMaterial = new PhysicsMaterial2D { friction = 0 };
+			});
 			dung.Damage = 10;
 			dung.rigidbody2D.gravityScale = 0;
 			BeetleBehavior beetle = Objects.Make<BeetleBehavior> ("Beetle", 6, 0.5f, 0, go => {

@@ -15,8 +15,6 @@ namespace LanlaRia.Tests
 		static LevelCompletePopUp Complete (string level, params string[] done)
 		{
 			Game.Boot ();
-			UnityHost.RegisterScene ("Level 4(1)", () => Scenes.Level (false));
-			UnityHost.RegisterScene ("Level 4(4)", () => Scenes.Level (false));
 			UnityHost.LoadScene (level);
 			UnityHost.Run (2);
 			Game.Click ("Start");
@@ -58,6 +56,8 @@ namespace LanlaRia.Tests
 			Assert.Equal (0, ObscuredPrefs.GetInt ("Level 1(2) Locked", 1));
 			Game.Click ("continue");
 			Assert.Equal ("Level 1(2)", LoaderScript.LevelToLoad);
+			UnityHost.Run (200);
+			Assert.Equal ("Level 1(2)", Application.loadedLevelName);
 
 			Complete ("Level 4(4)");
 			Game.Click ("continue");

@@ -185,6 +185,7 @@ namespace LanlaRia.Tests
 			Game.Click ("GrenadePanel");
 			Game.Click (Scenes.Child (UnityEngine.Object.FindObjectOfType<GrenadeShop> ().Pack3, "upgrade"));
 			Assert.True (Game.Showing ("GoldShop"));
+			Assert.False (Game.Showing ("StorePopUp"));
 			Assert.Equal (3, ObscuredPrefs.GetInt ("OwnedBombs", 3));
 			Assert.Equal (29999, Game.Coins);
 		}
@@ -206,8 +207,12 @@ namespace LanlaRia.Tests
 			Game.Coins = 90000;
 			Game.Click ("unlock");
 			Assert.Equal (5000, Game.Coins);
-			Assert.Equal (1, ObscuredPrefs.GetInt ("SokUnlocked", 0));
 			Assert.False (popUp.unlockButton.IsVisible);
+			Program.Run ("quit");
+			Game.Restart ();
+			Assert.Equal (1, ObscuredPrefs.GetInt ("SokUnlocked", 0));
+			Game.Click ("heroes");
+			popUp = UnityEngine.Object.FindObjectOfType<HeroeSelectPopUp> ();
 
 			Game.Click ("SokButton");
 			Assert.Equal (0, ObscuredPrefs.GetInt ("SaoSelected", 1));

@@ -249,6 +249,18 @@ namespace LanlaRia.Tests
 			Assert.True (player.Grounded);
 			UnityHost.Run (250);
 			Assert.InRange (Camera.main.transform.position.x, 0.5f, 3.5f);
+			player.RecieveDamage (new Hit (15));
+			Assert.Equal (25, player.GetHP ());
+
+			// Killed while running, he slides to rest by friction short of the pit.
+			UnityHost.Run (90);
+			player.transform.position = new Vector3 (20, 0.5f, 0);
+			dfHost.SetJoystick ("MoveStick", new Vector2 (1, 0));
+			UnityHost.Run (30);
+			player.RecieveDamage (new Hit (100));
+			UnityHost.Run (300);
+			Assert.Equal (0f, Body.velocity.x);
+			Assert.InRange (player.transform.position.x, 30, 50);
 		}
 
 		[Fact]
