@@ -29,7 +29,7 @@ public class AboutPopUp : GamePopUp
 
 		protected override void OnFullyShown ()
 		{
-				// Handlers are attached once, on first full show.
+				// Handlers are attached on first full show, and again by OnEnable after a disable.
 				if (!scrollPanel) {
 						scrollPanel = gameObject.GetComponentInChildren<dfScrollPanel> ();
 						scrollPanel.MouseDown += scrollPanel_MouseDown;
@@ -48,6 +48,15 @@ public class AboutPopUp : GamePopUp
 		void scrollPanel_MouseDown (dfControl control, dfMouseEventArgs mouseEvent)
 		{
 				mouseDown = true;
+		}
+
+		protected override void OnEnable ()
+		{
+				base.OnEnable ();
+				if (scrollPanel) {
+						scrollPanel.MouseDown += scrollPanel_MouseDown;
+						scrollPanel.MouseUp += scrollPanel_MouseUp;
+				}
 		}
 
 		protected override void OnDisable ()

@@ -13,6 +13,13 @@ public class AddGoldButton : MonoBehaviour
 				self.Click += OnAddGoldButtonClicked;
 		}
 
+		void OnEnable ()
+		{
+				// Start subscribes first; an enabled-again button subscribes again.
+				if (self)
+						self.Click += OnAddGoldButtonClicked;
+		}
+
 		void OnDisable ()
 		{
 				self.Click -= OnAddGoldButtonClicked;

@@ -36,9 +36,13 @@ public class AddbombButton : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Unsubscribing on disable, while subscribing happens only in Start, means a re-enabled button
-    /// no longer reacts to clicks.
+    /// Start subscribes first; a button enabled again subscribes again.
     /// </summary>
+    void OnEnable() {
+        if(_myControl)
+            _myControl.Click += OnAddButtonClicked;
+    }
+
     void OnDisable() {
         if(_myControl)
             _myControl.Click -= OnAddButtonClicked;	

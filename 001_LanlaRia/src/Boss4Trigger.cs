@@ -8,6 +8,8 @@ public class Boss4Trigger : MonoBehaviour
 
 	public float offsetIncrease = 3;
 
+	bool offsetRaised;
+
 	void OnTriggerEnter2D(Collider2D col)
 	{
 		// Runs only while the boss is inactive, so re-entering during the fight doesn't stack the
@@ -21,6 +23,7 @@ public class Boss4Trigger : MonoBehaviour
 		SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
 		Camera.main.transform.GetChild(0).gameObject.SetActive(false);
 		follow.offset += Vector3.up * offsetIncrease;
+		offsetRaised = true;
 		follow.useInfo = false;
 
 		BulletRandomSpawn.SetActive(true);
@@ -35,11 +38,13 @@ public class Boss4Trigger : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Undoes the camera offset and child toggle from entering; exiting after the boss is gone
-	/// still subtracts it.
+	/// Undoes the camera offset and child toggle from entering, once for each enter that raised it.
 	/// </summary>
 	void OnTriggerExit2D(Collider2D col)
 	{
+		if (!offsetRaised)
+			return;
+		offsetRaised = false;
 		SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
 		Camera.main.transform.GetChild(0).gameObject.SetActive(true);
 		follow.offset -= Vector3.up * offsetIncrease;

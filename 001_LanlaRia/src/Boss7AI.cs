@@ -207,6 +207,9 @@ public class Boss7AI : LanlaRia.ManualPausable
         sword.canDamagePlayer = false;
         TransitionQue = null;
         animator.SetBool("Moving", false);
+        // A walk cut off here leaves its speed and loop running, so both stop with it.
+        rigidbody2D.velocity = Vector2.zero;
+        walkID = soundManager.StopAudio(walkID, walkClip);
         soundManager.PlaySound(swordBreakClip, priority: DXSoundManager.AudioPriority.Effect);
         // Cancelling first keeps a single pending regrow when breaks repeat.
         CancelInvoke("GenerateSwordBack");

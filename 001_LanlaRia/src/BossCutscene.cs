@@ -53,18 +53,18 @@ public class BossCutscene : MonoBehaviour
 
 	IEnumerator Walk()
 	{
-		float d = ( Boss.transform.position - endPos ).sqrMagnitude;
+		float d = Mathf.Abs( Boss.transform.position.x - endPos.x );
 		float dirX = Boss.transform.position.x > endPos.x ? -1 : +1;
 		var bAnimator = Boss.GetComponent<Animator>();
 		bAnimator.SetFloat( "Speed" , 1f );
 
 		
-		// The distance is squared, so the walk ends once the boss is within 1 unit of endPos; only
-		// x changes, at the boss's walkSpeed.
+		// Only x changes, at the boss's walkSpeed, so only x is measured: the walk ends once the boss
+		// is within 1 unit of endPos.x.
 		while( d > 1 )
 		{
 			Boss.transform.position += dirX * Time.deltaTime * Boss.GetComponent<BossStatus>().walkSpeed * Vector3.right;
-			d = ( Boss.transform.position - endPos ).sqrMagnitude;
+			d = Mathf.Abs( Boss.transform.position.x - endPos.x );
 			yield return null;
 		}
 		bAnimator.SetFloat( "Speed" , 0f );

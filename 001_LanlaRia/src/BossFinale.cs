@@ -36,7 +36,8 @@ public class BossFinale : BWeakSpot {
             {
                 dieFX.SetActive(true);
             }
-            HPBar.SetControlActive(false);
+            if (HPBar)
+                HPBar.SetControlActive(false);
             // Replaces any blink with the fade, which ends by calling OnDieAnimationEnded.
             TransitionQue = FadeOut();
         }

@@ -52,6 +52,8 @@ public class DXSoundManager : MonoBehaviour {
 	private AudioSource[] _audios;
 
 	private List <AudioSource> _additionalAudios;
+	// The registered sources that PauseAudios paused while playing, the only ones ResumeAudios restarts.
+	private List <AudioSource> _pausedAdditionalAudios = new List<AudioSource>();
 	
 	void Awake() {
 		
@@ -191,6 +193,8 @@ public class DXSoundManager : MonoBehaviour {
 					_additionalAudios.RemoveAt (i);
 				} else {
 					if (aS.gameObject.activeInHierarchy) {
+						if (aS.isPlaying)
+							_pausedAdditionalAudios.Add (aS);
 						aS.Pause();
 					}
 				}
@@ -298,12 +302,13 @@ public class DXSoundManager : MonoBehaviour {
 					_additionalAudios.RemoveAt (i);
 				} else {
 					if (aS.gameObject.activeInHierarchy) {
-						if (!aS.isPlaying)
+						if (!aS.isPlaying && _pausedAdditionalAudios.Contains (aS))
 						aS.Play ();
 					}
 				}
 				
 			}
+			_pausedAdditionalAudios.Clear ();
 		}
 	}
 

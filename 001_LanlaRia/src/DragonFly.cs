@@ -40,8 +40,9 @@ public class DragonFly : MonoBehaviour {
       transform.Translate(direction * flySpeed * Time.deltaTime);
       if(!rend.isVisible && !isAboutToDestruct){
          if(transform.position.x - distanceToReposition > player.position.x){
-            // Set so the removal runs only once during the 1 s delay before Destroy.
-            isAboutToDestruct = true;
+            // Set so the removal runs only once during the 1 s delay before Destroy; a pooled one
+            // leaves it clear, so it is removed again after reuse.
+            isAboutToDestruct = !disableOnly;
             if(!disableOnly){
                Destroy(gameObject, 1);
             }else{

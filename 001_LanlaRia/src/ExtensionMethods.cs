@@ -125,10 +125,9 @@ public static class ExtensionMethods  {
     /// <param name="v"></param>
     /// <param name="propName"></param>
     /// <param name="value"></param>
-    public static void SetVector(this Vector3 v, string propName = "x", float value = 0)
+    public static void SetVector(ref this Vector3 v, string propName = "x", float value = 0)
     {
-        // Vector3 is a struct passed by value, so this assignment changes only the local copy and
-        // the caller's vector stays the same.
+        // Vector3 is a struct, so it is taken by reference for the assignment to reach the caller.
         switch (propName.ToLower())
         {
             case "x":
@@ -151,9 +150,9 @@ public static class ExtensionMethods  {
     /// <param name="v"></param>
     /// <param name="propName"></param>
     /// <param name="value"></param>
-    public static void SetVector(this Vector2 v, string propName = "x", float value = 0)
+    public static void SetVector(ref this Vector2 v, string propName = "x", float value = 0)
     {
-        // Same as the Vector3 overload: the reassignment does not reach the caller's Vector2.
+        // Taken by reference, as in the Vector3 overload.
         switch (propName.ToLower())
         {
             case "x":

@@ -64,6 +64,19 @@ public abstract class GamePopUp : MonoBehaviour
 		{
 		}
 
+		/// <summary>
+		/// Start subscribes first; a popup enabled again subscribes again what OnDisable removed.
+		/// </summary>
+		protected virtual void OnEnable ()
+		{
+				if (self) {
+						self.Click += OnPopUpClicked;
+
+						PopTween.TweenCompleted += OnPopUpTweenCompleted;
+						HideTween.TweenCompleted += OnPopUpTweenCompleted;
+				}
+		}
+
 		protected virtual void OnDisable ()
 		{
 				if (self) {

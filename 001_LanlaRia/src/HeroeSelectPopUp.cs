@@ -72,7 +72,7 @@ public class HeroeSelectPopUp : GamePopUp {
 			sokSelectedSprite.SetControlActive(true);
 		}
 		
-		// Subscribed here and removed in OnDisable, so each show adds one handler.
+		// Subscribed here and again in OnEnable, and removed in OnDisable.
 		unlockButton.Click += OnUnlockButtonClicked;
 	}
 
@@ -93,6 +93,12 @@ public class HeroeSelectPopUp : GamePopUp {
 			Hide(false);
 			FindObjectOfType<GoldShop>().Show(this);
 		}
+	}
+
+	protected override void OnEnable() {
+		base.OnEnable();
+		if (self)
+			unlockButton.Click += OnUnlockButtonClicked;
 	}
 
 	protected override void OnDisable() {

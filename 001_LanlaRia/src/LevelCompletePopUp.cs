@@ -199,6 +199,15 @@ public class LevelCompletePopUp : GamePopUp
             mIP = FindObjectOfType<MissionItemPanel>();
         }
     }
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        if (mission)
+        {
+            EventManager<string>.AddListener("EnemyKilled", OnEnemyKilled);
+            EventManager<string>.AddListener("CollectedMissionItem", OnCollectedMissionItem);
+        }
+    }
     protected override void OnDisable()
     {
         base.OnDisable();

@@ -50,10 +50,10 @@ public class LoaderScript : MonoBehaviour {
             yield return 0;
         }
 
-        // Activation only happens at normal time scale. Otherwise the coroutine ends without
-        // activating, and Update then starts a fresh load.
-        if (Time.timeScale == 1)
-            op.allowSceneActivation = true;
+        // Activation only happens at normal time scale, so it waits until the time scale is 1.
+        while (Time.timeScale != 1)
+            yield return 0;
+        op.allowSceneActivation = true;
     }
 
     void OnApplicationPause(bool paused)

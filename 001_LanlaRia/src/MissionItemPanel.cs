@@ -68,6 +68,15 @@ public class MissionItemPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// Start subscribes first; a panel enabled again subscribes again.
+    /// </summary>
+    void OnEnable()
+    {
+        if(FadeOut)
+            FadeOut.TweenCompleted += OnFullHidden;
+    }
+
+    /// <summary>
     /// Unsubscribes so a disabled panel holds no handler on the tween.
     /// </summary>
     void OnDisable()

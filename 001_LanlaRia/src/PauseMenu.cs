@@ -116,7 +116,7 @@ public class PauseMenu : MenuPopUp,IPopUpListener
 
 		// Back key pauses only when no other popup is open; a second press while paused closes the
 		// menu.
-		if( Time.timeScale!=0 && !darkBG.show && !justLoaded && !settingMenu.IsShowing && !gShop.IsShowing && !msgBox.IsShowing )
+		if( Time.timeScale!=0 && !(darkBG && darkBG.show) && !justLoaded && !settingMenu.IsShowing && !gShop.IsShowing && !msgBox.IsShowing )
 		{
 			if( darkBG )
 			{

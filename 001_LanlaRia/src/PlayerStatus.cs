@@ -128,10 +128,10 @@ public class PlayerStatus : CharacterStatus
     /// </summary>
     void Awake()
     {
+        _cacheHP = HP;
+        cacheHeightVel = MaxHeightVel;
         if (!manager)
         {
-            _cacheHP = HP;
-            cacheHeightVel = MaxHeightVel;
             manager = DXGameManager.instance;
             soundManager = DXSoundManager.instance;
         }

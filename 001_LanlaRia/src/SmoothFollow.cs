@@ -205,9 +205,8 @@ public class SmoothFollow : MonoBehaviour
 
                 target = Sok.transform;
             }
-            
-            pStatus = target.GetComponent<PlayerStatus>();
         }
+        pStatus = target.GetComponent<PlayerStatus>();
     }
     
     void Start()

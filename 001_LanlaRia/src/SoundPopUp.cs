@@ -66,6 +66,17 @@ public class SoundPopUp : GamePopUp
         }
     }
     
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        if (self)
+        {
+            self.IsEnabledChanged += HandleIsEnabledChanged;
+            SFXSlider.MouseUp += SFXSlider_MouseUp;
+            MusicSlider.ValueChanged += MusicSlider_ValueChanged;
+        }
+    }
+
     protected override void OnDisable()
     {
         base.OnDisable();

@@ -65,5 +65,46 @@ namespace LanlaRia.Tests
 			UnityHost.Run (2);
 			Assert.Equal (0, player.GetHP ());
 		}
+
+		[Fact]
+		public void TheBoss4GateLowersTheCameraOnlyAsOftenAsItRaisedIt ()
+		{
+			UnityHost.Build (() => {
+				Boss4Trigger gate = Bosses.Gate<Boss4Trigger> ("Boss4Gate");
+				gate.Boss4 = Bosses.Off ("Boss4");
+				gate.UpperFloor = Bosses.Off ("UpperFloor");
+				gate.BulletRandomSpawn = Bosses.Off ("AmmoDrops");
+			});
+			SmoothFollow follow = Camera.main.GetComponent<SmoothFollow> ();
+			float y = follow.offset.y;
+			for (int i = 0; i < 2; i++) {
+				Objects.Stand (player, 3, 1);
+				UnityHost.Run (3);
+				Objects.Stand (player, 8, 1);
+				UnityHost.Run (3);
+			}
+			Assert.Equal (y, follow.offset.y, 3);
+		}
+
+		[Fact]
+		public void TheFinaleBossWithoutAnHpBarStillOpensTheWay ()
+		{
+			BossFinale finale = null;
+			GameObject exit = null;
+			UnityHost.Build (() => {
+				GameObject heart = Scenes.Object ("Heart", null, 10, 2, Layers.Enemy);
+				Scenes.Box (heart, 2, 2, true);
+				finale = heart.AddComponent<BossFinale> ();
+				finale.HP = 100;
+				finale.sm = Camera.main.GetComponent<SmoothFollow> ();
+				finale.banner = Scenes.Object ("FinaleBanner");
+				exit = Bosses.Off ("Exit");
+				finale.ObjectsToEnable = new[] { exit };
+			});
+			UnityHost.Run (60);
+			finale.RecieveDamage (new Hit (200));
+			UnityHost.Run (70);
+			Assert.True (exit.activeSelf);
+		}
 	}
 }

@@ -152,7 +152,8 @@ namespace LanlaRia.Tests
 				cutscene = trigger.AddComponent<BossCutscene> ();
 				cutscene.Boss = body;
 				cutscene.sceneCamera = Camera.main.gameObject;
-				cutscene.endPos = new Vector3 (13, 1, 0);
+				// A mark higher than the boss: the walk is along x alone.
+				cutscene.endPos = new Vector3 (13, 3, 0);
 				cutscene.BulletRandomSpawn = spawner;
 				cutscene.bossClip = UnityHost.Clip ("BossMusic", 100);
 			});
@@ -502,6 +503,7 @@ namespace LanlaRia.Tests
 			UnityHost.Build (() => {
 				body = Bosses.Body ("Boss7", 12, 1, false);
 				boss = body.AddComponent<Boss7AI> ();
+				boss.walkClip = UnityHost.Clip ("Walk");
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
 				boss.hpUI = Bosses.HpBar ();
@@ -535,6 +537,16 @@ namespace LanlaRia.Tests
 			Assert.True (banner.activeSelf);
 
 			UnityHost.Run (80);
+			body.GetComponent<Animator> ().Play ("Walking");
+			UnityHost.Run (5);
+			Assert.True (Game.Playing ("Walk"));
+			sword.RecieveDamage (new Hit (60));
+			Assert.Equal (Vector2.zero, boss.rigidbody2D.velocity);
+			Assert.False (Game.Playing ("Walk"));
+			UnityHost.Run (130);
+			Bosses.Send (boss, "OnIdleAnimation");
+			body.GetComponent<Animator> ().Play ("Idle");
+			UnityHost.Run (30);
 			body.GetComponent<Animator> ().Play ("Walking");
 			for (int i = 0; i < 300 && !Bosses.IsIn (boss, "Slash"); i++) UnityHost.Step ();
 			Assert.True (Bosses.IsIn (boss, "Slash"));

@@ -45,6 +45,7 @@ namespace LanlaRia.Tests
 			status.RecieveDamage (new Hit (10));
 			Assert.True (Enemies.IsIn (status, "Hurt"));
 			AssertKilledOnce (status);
+			Assert.Empty (UnityHost.Errors);
 		}
 
 		[Fact]
@@ -278,6 +279,20 @@ namespace LanlaRia.Tests
 			UnityHost.Run (5);
 			Assert.Equal (coins + 300, Game.Coins);
 			Assert.True (cyclist.rigidbody2D.velocity.x > 0);
+		}
+
+		[Fact]
+		public void APooledDragonFlyOffScreenAheadIsSwitchedOffAgainAfterReuse ()
+		{
+			DragonFly fly = Objects.Make<DragonFly> ("DragonFly", 60, 3, Layers.Enemy, go => go.AddComponent<Animator> (), d => {
+				d.rend = d.gameObject.AddComponent<SpriteRenderer> ();
+				d.disableOnly = true;
+				d.flySpeed = 0;
+			});
+			Assert.False (fly.gameObject.activeSelf);
+			fly.gameObject.SetActive (true);
+			UnityHost.Step ();
+			Assert.False (fly.gameObject.activeSelf);
 		}
 	}
 

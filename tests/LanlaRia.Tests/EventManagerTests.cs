@@ -58,4 +58,18 @@ namespace LanlaRia.Tests
 			Assert.Empty (EventManagerBase.eventTable);
 		}
 	}
+
+	public class ExtensionMethodTests
+	{
+		[Fact]
+		public void SetVectorChangesTheCallersVector ()
+		{
+			UnityEngine.Vector3 v3 = UnityEngine.Vector3.zero;
+			v3.SetVector ("z", 2);
+			UnityEngine.Vector2 v2 = UnityEngine.Vector2.zero;
+			v2.SetVector ("Y", 3);
+			Assert.Equal (2f, v3.z);
+			Assert.Equal (3f, v2.y);
+		}
+	}
 }

@@ -71,6 +71,16 @@ namespace LanlaRia.Tests
 			return Player;
 		}
 
+		/// <summary>
+		/// Switches the object off and on again, as hiding and showing its panel does.
+		/// </summary>
+		public static void OffAndOn (string name)
+		{
+			GameObject go = GameObject.Find (name);
+			go.SetActive (false);
+			go.SetActive (true);
+		}
+
 		public static PlayerStatus Player { get { return UnityEngine.Object.FindObjectOfType<PlayerStatus> (); } }
 
 		/// <summary>

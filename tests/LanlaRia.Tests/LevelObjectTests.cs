@@ -67,7 +67,8 @@ namespace LanlaRia.Tests
 				paddle = go.AddComponent<Animator> ();
 			}, b => {
 				b.animators = new[] { paddle };
-				b.endPoint = new Vector3 (9, 0.5f, 0);
+				// A mark at another height: the boat goes along x alone.
+				b.endPoint = new Vector3 (9, -1, 0);
 				b.waterSplashPrefab = UnityHost.BuildPrefab (null, () => Scenes.Effect ("Splash"));
 			});
 			boat.Move ();

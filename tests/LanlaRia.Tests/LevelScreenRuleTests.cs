@@ -112,5 +112,35 @@ namespace LanlaRia.Tests
 			UnityHost.Run (20);
 			Assert.False (Game.Showing ("PauseMenu"));
 		}
+
+		[Fact]
+		public void TheBackKeyPausesALevelWithoutTheBlackBanner ()
+		{
+			Game.Level ();
+			Game.Click ("Start");
+			Object.Destroy (GameObject.Find ("BlackBanner"));
+			UnityHost.Step ();
+			UnityHost.PressKey (KeyCode.Escape);
+			UnityHost.Run (30);
+			Assert.True (Game.Showing ("PauseMenu"));
+			Assert.Empty (UnityHost.Errors);
+		}
+
+		[Fact]
+		public void AMessageBoxWithNoListenerClosesOnItsButtonAndShowsItsButtonsAgain ()
+		{
+			Game.Level ();
+			Game.Click ("Start");
+			YNMessageBox box = YNMessageBox.instance;
+			box.RemoveAllListeners ();
+			box.Show ("Title", "Message", "None");
+			UnityHost.Run (30);
+			Game.Click ("Yes");
+			Assert.False (Game.Showing ("YNMessageBox"));
+
+			box.Show ("Title", "Message", "None");
+			UnityHost.Run (30);
+			Assert.All (box.GetComponent<dfControl> ().Controls, c => Assert.True (c.IsVisible && c.IsEnabled));
+		}
 	}
 }

@@ -134,6 +134,7 @@ namespace LanlaRia.Tests
 		public void KillsAndPickUpsCountTheMissionDown ()
 		{
 			Started ();
+			Game.OffAndOn ("LevelCompletePopUp");
 			EventManager<string>.Broadcast ("EnemyKilled", "Mosquito(Clone)");
 			UnityHost.Step ();
 			MissionItemPanel panel = Object.FindObjectOfType<MissionItemPanel> ();
@@ -143,12 +144,15 @@ namespace LanlaRia.Tests
 			UnityHost.Run (150);
 			Assert.False (Game.Showing ("MissionItemPanel"));
 
+			Game.OffAndOn ("MissionItemPanel");
 			Objects.Stand (player, 18, 1);
 			dfHost.SetJoystick ("MoveStick", new Vector2 (1, 0));
 			UnityHost.Run (20);
 			Assert.Equal (" 1 / 2", panel.itemLabel.Text);
 			Assert.Equal ("Diamond", panel.itemSprite.SpriteName);
 			Assert.Equal (1, MissionAndAchivement.instance.GetMission ("Level 1(1)").CollectTasks[0].remaining);
+			UnityHost.Run (150);
+			Assert.False (Game.Showing ("MissionItemPanel"));
 		}
 
 		[Fact]
@@ -261,6 +265,7 @@ namespace LanlaRia.Tests
 			Game.Coins = 1000;
 			UnityHost.Run (30);
 			Assert.Equal ("1000", coins.Text);
+			Game.OffAndOn ("AddBomb");
 			Game.Click ("AddBomb");
 			Assert.Equal (4, (int)Object.FindObjectOfType<ActualGun> ().BombsLeft);
 			Assert.Equal (" x 4", hud.BombLabel.Text);

@@ -24,6 +24,7 @@ namespace LanlaRia.Tests
 				Assert.False (Game.Showing ("HomeMenu"));
 				Assert.True (Game.Showing ("BlackBackground"));
 
+				Game.OffAndOn (pair[1]);
 				Game.Click (dfHost.Find ("close"));
 				Assert.False (Game.Showing (pair[1]), pair[1]);
 				Assert.True (Game.Showing ("HomeMenu"));
@@ -88,6 +89,15 @@ namespace LanlaRia.Tests
 			UnityHost.Run (125);
 			Assert.Equal ("Level 1(1)", Application.loadedLevelName);
 			Assert.Empty (UnityHost.Errors);
+
+			// A hold that ends off normal time waits for it.
+			LoadThroughTheLoadingScreen (82);
+			Time.timeScale = 0.5f;
+			UnityHost.Run (300);
+			Assert.Equal ("LoadingScreen", Application.loadedLevelName);
+			Time.timeScale = 1;
+			UnityHost.Run (3);
+			Assert.Equal ("Level 1(1)", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -205,6 +215,7 @@ namespace LanlaRia.Tests
 			Assert.Equal (0, ObscuredPrefs.GetInt ("SokUnlocked", 0));
 
 			Game.Coins = 90000;
+			Game.OffAndOn ("HeroeSelectPopUp");
 			Game.Click ("unlock");
 			Assert.Equal (5000, Game.Coins);
 			Assert.False (popUp.unlockButton.IsVisible);
@@ -275,6 +286,7 @@ namespace LanlaRia.Tests
 		{
 			UnityHost.Build (() => Scenes.Control<dfButton> ("AddGold").gameObject.AddComponent<AddGoldButton> ());
 			UnityHost.Step ();
+			Game.OffAndOn ("AddGold");
 			Game.Click ("AddGold");
 			Assert.True (Game.Showing ("GoldShop"));
 			Assert.True (DXGameManager.instance.IsPaused);
@@ -285,6 +297,7 @@ namespace LanlaRia.Tests
 		public void SoundPopUpAppliesVolumesAndTheyAreKeptAfterARestart ()
 		{
 			Game.Click ("sound");
+			Game.OffAndOn ("SoundPopUp");
 			dfSlider sfx = Game.Find<dfSlider> ("SFX"), music = Game.Find<dfSlider> ("Music");
 			Assert.Equal (0.5f, sfx.Value);
 			Assert.Equal (0.5f, music.Value);
@@ -345,6 +358,11 @@ namespace LanlaRia.Tests
 			Assert.NotEqual (first, second);
 			Assert.Equal (-1, sound.PlaySound (null));
 			Assert.True (sound.GetAudioSourceByID (second).loop);
+			AudioSource idle = new GameObject ("Idle").AddComponent<AudioSource> (), running = new GameObject ("Running").AddComponent<AudioSource> ();
+			idle.clip = running.clip = shot;
+			running.Play ();
+			sound.RegisterAudioToList (idle);
+			sound.RegisterAudioToList (running);
 
 			sound.PauseAudios ();
 			Assert.False (sound.GetAudioSourceByID (first).isPlaying);
@@ -354,6 +372,8 @@ namespace LanlaRia.Tests
 			Assert.False (sound.GetAudioSourceByID (second).isPlaying);
 			sound.ResumeAudios ();
 			Assert.True (sound.GetAudioSourceByID (second).isPlaying);
+			Assert.True (running.isPlaying);
+			Assert.False (idle.isPlaying);
 
 			Assert.Equal (first, sound.StopAudio (first, UnityHost.Clip ("Other")));
 			Assert.Equal (-1, sound.StopAudio (first, shot));
@@ -381,6 +401,7 @@ namespace LanlaRia.Tests
 			UnityHost.Run (10);
 			Assert.Equal (y + 20, scroll.ScrollPosition.y);
 
+			Game.OffAndOn ("AboutPopUp");
 			dfHost.Press (scroll);
 			UnityHost.Run (10);
 			Assert.Equal (y + 20, scroll.ScrollPosition.y);

@@ -1,5 +1,6 @@
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
+using LanlaRia.Example;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,30 @@ namespace LanlaRia.Tests
 	/// </summary>
 	public class PlayerRuleTests
 	{
+		[Fact]
+		public void AHeroAndCameraWiredInTheSceneRespawnWithFullHPAndFollow ()
+		{
+			Game.Boot ();
+			UnityHost.RegisterScene ("Wired", () => {
+				Scenes.Level (false);
+				SmoothFollow follow = GameObject.Find ("Main Camera").GetComponent<SmoothFollow> ();
+				follow.Sao.SetActive (true);
+				follow.target = follow.Sao.transform;
+				follow.Sao.GetComponent<PlayerStatus> ().manager = DXGameManager.instance;
+			});
+			UnityHost.LoadScene ("Wired");
+			UnityHost.Run (2);
+			PlayerStatus hero = Game.Player;
+			int hp = hero.GetHP ();
+			hero.RecieveDamage (new Hit (15));
+			hero.Respawn ();
+			Assert.Equal (hp, hero.GetHP ());
+
+			dfHost.SetJoystick ("MoveStick", new Vector2 (1, 0));
+			UnityHost.Run (120);
+			Assert.True (Camera.main.transform.position.x > 10);
+		}
+
 		[Fact]
 		public void LivesFloorAtMinusOneAndAddLifeCapsAtThree ()
 		{

@@ -66,11 +66,9 @@ namespace LanlaRia {
 			float dirX = goRight ? 1 : -1;
 			Vector3 destination = goRight ? endPoint: basePos;
 			// Squared distance, so stoppingDistance is compared as a squared value: 1 means within
-			// 1 unit, 4 means within 2 units.
-			float dis = (destination - transform.position).sqrMagnitude;
+			// 1 unit, 4 means within 2 units. Only X is moved, so only X is measured.
+			float dis = (destination.x - transform.position.x) * (destination.x - transform.position.x);
 
-			// Only X is moved, so if destination differs in Y or Z the distance never drops below
-			// stoppingDistance and the loop keeps going.
 			while (dis > stoppingDistance) {
 				if(useRigidBody){
 					rigidbody2D.velocity = Vector2.right * dirX * speed;
@@ -78,7 +76,7 @@ namespace LanlaRia {
 				else {					
 					transform.position += dirX * Vector3.right * speed * Time.deltaTime;
 				}
-				dis = (destination - transform.position).sqrMagnitude;
+				dis = (destination.x - transform.position.x) * (destination.x - transform.position.x);
 				yield return null;
 			}
 			if(useRigidBody){

@@ -53,8 +53,9 @@ namespace PopUP
 				/// </summary>
 				protected virtual void OnAnyButtonsPressed (dfControl control, dfMouseEventArgs mouseEvent)
 				{
-						if (Listeners == null || Listeners.Count == 0)
-								return;
+						// With no listeners a button still closes the popup.
+						if (Listeners == null)
+								Listeners = new dfList<IPopUpListener> ();
 						if (self != mouseEvent.Source) {
 								// Only an exact dfButton maps to a button result and closes the
 								// popup; any other child, including subclasses of dfButton, is
@@ -110,11 +111,10 @@ namespace PopUP
 										foreach (var listener in Listeners) {
 												listener.OnPopUpShowed (this, true);
 										}
-										// Children are re-enabled only when a listener exists, so
-										// a popup with no listeners keeps the state its children
-										// had before.
-										SetChildrenEnabled (true);
 								}
+								// The children that hiding disabled come back with or without
+								// listeners.
+								SetChildrenEnabled (true);
 						}
 				}
 

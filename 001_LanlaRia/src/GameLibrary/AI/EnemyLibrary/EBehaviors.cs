@@ -200,6 +200,11 @@ namespace GameLibrary.AI.EnemyLibrary
 			isSeen    = false;
 			EventManager<Transform>.AddListener("TouchedBanner", OnTouchedBanner );
 
+			// The first enable comes before Start, which is where the animator is otherwise found.
+			if( !animator )
+			{
+				animator = GetComponent<Animator>();
+			}
 			Respawn();
 		}
 
