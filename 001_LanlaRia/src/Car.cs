@@ -34,6 +34,7 @@ public class Car : Vehicle
         {
             EventManager<Transform>.AddListener("BeforeRespawn", OnBeforeRespawn);
         }
+        started = true;
     }
 
     protected override void Update()

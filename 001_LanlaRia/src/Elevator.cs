@@ -18,6 +18,7 @@ public class Elevator : MonoBehaviour
     bool playerOn = false;
     int pIndex = -1;
     Vector3 basePos;
+    bool started;
 
     // Use this for initialization
     void Start () {
@@ -27,6 +28,13 @@ public class Elevator : MonoBehaviour
             EventManager.AddListener("Respawn", OnRespawn);
         else
             Trans = MoveToNextPos();
+        started = true;
+    }
+
+    // Start listens first; an elevator switched off and on again (as culling does) listens again.
+    void OnEnable() {
+        if (started && requiredToRide)
+            EventManager.AddListener("Respawn", OnRespawn);
     }
 
     void OnRespawn() {

@@ -23,6 +23,7 @@ namespace LanlaRia.Tests
 			boat.Move ();
 			UnityHost.Run (60);
 			Assert.True (boat.transform.position.x > -3);
+			Game.OffAndOn ("Raft");
 			EventManager<Transform>.Broadcast ("BeforeRespawn", player.transform);
 			UnityHost.Run (60);
 			Assert.True (boat.transform.position.x < -4);
@@ -45,6 +46,7 @@ namespace LanlaRia.Tests
 			UnityHost.Run (120);
 			Assert.Equal (top, lift.transform.position.y);
 
+			Game.OffAndOn ("Lift");
 			EventManager.Broadcast ("Respawn");
 			Assert.Equal (2f, lift.transform.position.y);
 		}

@@ -53,6 +53,7 @@ namespace LanlaRia.Tests
 			Assert.True (player.transform.position.x > 98);
 			Assert.True (car.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("Ignition"));
 
+			Game.OffAndOn ("Car");
 			EventManager<Transform>.Broadcast ("BeforeRespawn", player.transform);
 			UnityHost.Run (600);
 			Assert.True (car.transform.position.x < 72);

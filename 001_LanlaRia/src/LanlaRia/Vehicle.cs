@@ -17,6 +17,7 @@ namespace LanlaRia {
 		
 		protected IEnumerator moveTransition;
 		protected Vector3 basePos;
+		protected bool started;
 		
 		protected virtual void Start() {
 			if(useRigidBody){
@@ -27,6 +28,16 @@ namespace LanlaRia {
 			if(mode == VehicleMode.RequiredToRide){
 				// Riding vehicles return to the start when the player respawns; the listener is
 				// removed in OnDisable.
+				EventManager<Transform>.AddListener("BeforeRespawn", OnBeforeRespawn);
+			}
+			started = true;
+		}
+
+		/// <summary>
+		/// Start listens first; a vehicle switched off and on again (as culling does) listens again.
+		/// </summary>
+		protected virtual void OnEnable() {
+			if(started && mode == VehicleMode.RequiredToRide){
 				EventManager<Transform>.AddListener("BeforeRespawn", OnBeforeRespawn);
 			}
 		}
