@@ -15,7 +15,7 @@ public class AddGoldButton : MonoBehaviour
 
 		void OnEnable ()
 		{
-				// Start subscribes first; an enabled-again button subscribes again.
+				// Start subscribes first; a button enabled again subscribes again.
 				if (self)
 						self.Click += OnAddGoldButtonClicked;
 		}

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace LanlaRia.Tests
@@ -64,9 +65,9 @@ namespace LanlaRia.Tests
 		[Fact]
 		public void SetVectorChangesTheCallersVector ()
 		{
-			UnityEngine.Vector3 v3 = UnityEngine.Vector3.zero;
+			Vector3 v3 = Vector3.zero;
 			v3.SetVector ("z", 2);
-			UnityEngine.Vector2 v2 = UnityEngine.Vector2.zero;
+			Vector2 v2 = Vector2.zero;
 			v2.SetVector ("Y", 3);
 			Assert.Equal (2f, v3.z);
 			Assert.Equal (3f, v2.y);
