@@ -24,7 +24,7 @@ public abstract class BWeakSpot : MonoBehaviour
 		colorCurve.AddKey( animationLength / 2 , 1 );
 		colorCurve.AddKey( animationLength , 0 );
 
-		if( spr == null )
+		if( spr == null || spr.Length == 0 )
 		{
 			spr = GetComponentsInChildren<SpriteRenderer>();
 		}

@@ -59,7 +59,7 @@ public class Bomb : MonoBehaviour, IDamager
         }
         // Any layer 9 collider within one unit sets the bomb off early, even while the fuse is
         // running.
-        Collider2D col = Physics2D.OverlapCircle((Vector2)transform.position, 1f);
+        Collider2D col = Physics2D.OverlapCircle((Vector2)transform.position, 1f, Mask.Enemy);
         if (col)
         {
             if (col.gameObject.layer == 9)

@@ -151,7 +151,7 @@ public class Boss2AI : ManualPausable
         // no effect.
         isDead = true;
         animator.Play("Die");
-        hpUI.SetControlActive(false);
+        if (hpUI) hpUI.SetControlActive(false);
 
         idleID = soundManager.StopAudio(idleID, IdlingClip);
         hitID = soundManager.StopAudio(hitID, HitClip);

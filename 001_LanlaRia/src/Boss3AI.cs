@@ -63,13 +63,15 @@ public class Boss3AI : ManualPausable
 
     /// <summary>
     /// Runs on every activation, unlike Start, so the bar and banners show each time the boss is
-    /// turned on.
+    /// turned on, and the listener that OnDisable removed comes back once Start has run.
     /// </summary>
     void OnEnable()
     {
         if (hpUI) hpUI.SetControlActive(true);
         if (banners != null && banners.Length > 0)
             foreach (GameObject o in banners) o.SetActive(true);
+        if (soundManager)
+            EventManager.AddListener("CutSceneReachDestination", OnCutSceneReachDestination);
     }
 
     // Use this for initialization
@@ -425,6 +427,7 @@ public class Boss3AI : ManualPausable
         if (_hp <= 0) return;
 
         TransitionQue = null;
+        canTurn = true;
         tongue.canDamagePlayer = false;
         tail.canDamagePlayer = false;
         IsBusy = true;

@@ -188,6 +188,7 @@ public class Boss5AI : LanlaRia.ManualPausable {
 		{
 			animator.Play("Confuse");
 			flyingID = soundManager.StopAudio(flyingID, flyingClip);
+			confusingID = soundManager.StopAudio(confusingID, confuseClip);
 			confusingID = soundManager.PlaySound(confuseClip, true, DXSoundManager.AudioPriority.Effect);
 			isConfusing = true;
 			// Re-hitting restarts the two-second stun instead of stacking several SnapOut calls.

@@ -53,8 +53,8 @@ public class BulletPakage : MonoBehaviour
     public void IterateNext()
     {
         cBulletIndex++;
-        // Wraps at maxBulletOut - 1, so with 10 bullets only indices 0 to 8 are used.
-        if (cBulletIndex >= maxBulletOut - 1)
+        // Wraps at maxBulletOut, so with 10 bullets indices 0 to 9 are used.
+        if (cBulletIndex >= maxBulletOut)
         {
             cBulletIndex = 0;
         }

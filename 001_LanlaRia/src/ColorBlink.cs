@@ -79,7 +79,7 @@ public class ColorBlink : MonoBehaviour {
 
     /// <summary>
     /// Builds a curve with blinkTimes peaks. E.g. duration 1 and blinkTimes 2: peaks at 0.25 and
-    /// 0.5, zeros at 0.5 and 1, then one more peak at 0.75.
+    /// 0.75, zeros at 0.5 and 1; the closing key falls on the last peak.
     /// </summary>
     public void InitializeDefaultCurve()
     {
@@ -92,7 +92,7 @@ public class ColorBlink : MonoBehaviour {
         for (int i = 1; i <= blinkTimes; ++i)
         {
             float time = offset * i;
-            blinkCurve.AddKey(time / 2f, 1f);
+            blinkCurve.AddKey(time - offset / 2f, 1f);
             blinkCurve.AddKey(time, 0f);
         }
 

@@ -64,6 +64,7 @@ public class Controller : MonoBehaviour {
 		if ( lastFingerID == id )
 		{
 			EventManager.Broadcast("ActionButtonUp");
+			lastFingerID = -1;
 		}
 	}
 	

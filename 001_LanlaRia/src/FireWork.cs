@@ -48,6 +48,7 @@ public class FireWork : MonoBehaviour
     public void Stop()
     {
         trans = null;
+        isPlaying = false;
         gameObject.SetActive(false);
     }
 
@@ -68,6 +69,7 @@ public class FireWork : MonoBehaviour
             i--;
         }
 
+        isPlaying = false;
         gameObject.SetActive(false);
     }
 

@@ -7,7 +7,6 @@ using UnityEngine;
 public class LifeItem : ConsumableItems
 {
     #region Cache
-    [SerializeField]
     protected override void Start()
     {
         base.Start();

@@ -42,7 +42,8 @@ public class MissionItemPanel : MonoBehaviour
 
         // Deactivating the control only when the fade-out finishes keeps it visible for the whole
         // fade.
-        FadeOut.TweenCompleted += OnFullHidden;
+        if(FadeOut)
+            FadeOut.TweenCompleted += OnFullHidden;
 	}
 
     void OnFullHidden(dfTweenPlayableBase sender)

@@ -10,7 +10,7 @@ public class MoneyspendLabel : MonoBehaviour
 
     public dfTweenFloat FadeOut;
 
-    void Start()
+    void OnEnable()
     {
         // Chaining the fade-out to the fade-in completion keeps the two tweens in order.
         FadeIn.TweenCompleted += OnTweenCompleted;

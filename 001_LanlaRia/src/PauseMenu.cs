@@ -191,6 +191,16 @@ public class PauseMenu : MenuPopUp,IPopUpListener
 
 	#endregion
 
+	/// <summary>
+	/// Start subscribes first; a menu enabled again subscribes again.
+	/// </summary>
+	protected override void OnEnable ()
+	{
+		base.OnEnable ();
+		if( gameManager )
+		gameManager.OnGamePaused += OnGamePaused;
+	}
+
 	protected override void OnDisable ()
 	{
 		base.OnDisable ();

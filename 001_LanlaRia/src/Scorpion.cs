@@ -213,6 +213,7 @@ public class Scorpion : LanlaRia.HunterBase {
 				cPos = transform.position;
 				tPos.y = cPos.y;
 				d = (tPos - cPos).sqrMagnitude;
+				dirX = (cPos.x > tPos.x ? Vector3.left : Vector3.right) * speed;
 			}
 			yield return null;
 		}
@@ -222,14 +223,13 @@ public class Scorpion : LanlaRia.HunterBase {
 	}
 	
 	private IEnumerator StepBack(bool toOriginPos = false, float speed = 1, float sDistance = 0.3f){
-		// cPos starts at the player's position, so the first distance is measured from the player
-		// rather than from the scorpion; later iterations use the scorpion's own position.
 		Vector2 cPos = Target.transform.position;
 		// Non-origin target: a point beside the player (stoppingDistance - sDistance) away, on the
 		// side set by the current facing.
 		Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) *
 			(transform.rotation.eulerAngles.y == 0 ? -1 : 1) : originPos;
 		tPos.y = transform.position.y;
+		cPos = transform.position;
 		float d = (tPos - cPos).sqrMagnitude;
 		Vector3 dirX = (transform.position.x > tPos.x ? Vector3.left : Vector3.right) * speed;
 		while(d >= sDistance){

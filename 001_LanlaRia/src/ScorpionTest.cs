@@ -83,7 +83,7 @@ using UnityEngine;
                     }
                 }
             }
-            else if (chasePlayerTrans != null || (transform.position.ToVector2() - originPos).sqrMagnitude >= 2)
+            else if (chasePlayerTrans != null || (fallbackTrans == null && (transform.position.ToVector2() - originPos).sqrMagnitude >= 2))
             {
                 chasePlayerTrans = null;
                 fallbackTrans = StepBack(true, speed * 0.7f, 0.3f);
@@ -295,6 +295,7 @@ using UnityEngine;
                     cPos = transform.position;
                     tPos.y = cPos.y;
                     d = (tPos - cPos).sqrMagnitude;
+                    dirX = (cPos.x > tPos.x ? -1 : 1) * _speed;
                 }
 
                 cancelTime -= Time.deltaTime;
@@ -321,9 +322,9 @@ using UnityEngine;
             float cancelTime = 7;
 
             Vector2 cPos = Target.transform.position;
-            // With stoppingDistance 4 and sDistance 0.3, the target point is the player's x + 3.7,
-            // always on the player's right.
-            Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) * -1 : originPos;
+            // With stoppingDistance 4 and sDistance 0.3, the target point is 3.7 from the player's
+            // x, on the side the scorpion faces from.
+            Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) * (transform.localScale.x > 0 ? -1 : 1) : originPos;
             tPos.y = transform.position.y;
             cPos = transform.position;
             float d = (tPos - cPos).sqrMagnitude;

@@ -15,13 +15,18 @@ public class SettingMenuUI : MenuPopUp
 		{
 				base.Awake ();
 
+				soundManager = DXSoundManager.instance;
+		}
+
+		protected override void OnEnable ()
+		{
+				base.OnEnable ();
+
 				self.IsEnabledChanged  += HandleIsEnabledChanged;
 				// SFX volume is applied on release so the click sample plays once at the new
 				// level; music follows the slider live.
 				SFXSlider.MouseUp += SFXSlider_MouseUp;
 				MusicSlider.ValueChanged += MusicSlider_ValueChanged;
-
-				soundManager = DXSoundManager.instance;
 		}
 
 		void MusicSlider_ValueChanged (dfControl control, float value)

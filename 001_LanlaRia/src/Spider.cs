@@ -232,11 +232,11 @@ public class Spider : HunterBase
 
     /// <summary>
     /// Moves along x at fixed speed until squared x distance to the target drops below sDistance;
-    /// direction is chosen once, so passing the target keeps it going.
+    /// it turns when the target gets past it.
     /// </summary>
     IEnumerator Chase(float speed = 4, float sDistance = 1)
     {
-        // The target is tracked each frame while direction stays fixed.
+        // The target and the direction to it are tracked each frame.
         UnityEngine.Vector2 tPos = Target.transform.position;
         UnityEngine.Vector2 cPos = transform.position;
         tPos.y = cPos.y;
@@ -251,6 +251,7 @@ public class Spider : HunterBase
             cPos = transform.position;
             tPos.y = cPos.y;
             d = (tPos - cPos).sqrMagnitude;
+            dirX = (cPos.x > tPos.x ? Vector3.left : Vector3.right) * speed;
 
             yield return null;
         }
@@ -274,8 +275,7 @@ public class Spider : HunterBase
             : originPos;
 
         tPos.y = transform.position.y;
-        // The first distance is measured from the player, the rest from the spider, so an initial
-        // gap below sDistance ends the loop at once.
+        cPos = transform.position;
         float d = (tPos - cPos).sqrMagnitude;
 
         Vector3 dirX = (transform.position.x > tPos.x ? Vector3.left : Vector3.right) * speed;

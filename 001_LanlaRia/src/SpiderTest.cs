@@ -84,7 +84,7 @@ using UnityEngine;
                         fallbackTrans = StepBack(false, speed * 0.7f, 0.3f);
                 }
             }
-            else if (chasePlayerTrans != null || (transform.position.ToVector2() - originPos).sqrMagnitude >= 2)
+            else if (chasePlayerTrans != null || (fallbackTrans == null && (transform.position.ToVector2() - originPos).sqrMagnitude >= 2))
             {
                 chasePlayerTrans = null;
                 fallbackTrans = StepBack(true, speed * 0.7f, 0.3f);
@@ -267,6 +267,7 @@ using UnityEngine;
                     cPos = transform.position;
                     tPos.y = cPos.y;
                     d = (tPos - cPos).sqrMagnitude;
+                    dirX = (cPos.x > tPos.x ? -1 : 1) * _speed;
                 }
 
                 cancelTime -= Time.deltaTime;
@@ -285,15 +286,15 @@ using UnityEngine;
 
 
         /// <summary>
-        /// With stoppingDistance 4 and sDistance 0.3, the target point is the player's x + 3.7,
-        /// always on the player's right.
+        /// With stoppingDistance 4 and sDistance 0.3, the target point is 3.7 from the player's x,
+        /// on the side the spider faces from.
         /// </summary>
         IEnumerator StepBack(bool toOriginPos = false, float _speed = 1, float sDistance = 0.3f)
         {
             float cancelTime = 7;
 
             Vector2 cPos = Target.transform.position;
-            Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) * -1 : originPos;
+            Vector2 tPos = !toOriginPos ? cPos - Vector2.right * (stoppingDistance - sDistance) * (transform.localScale.x > 0 ? -1 : 1) : originPos;
             tPos.y = transform.position.y;
             cPos = transform.position;
             float d = (tPos - cPos).sqrMagnitude;

@@ -302,6 +302,7 @@ namespace UnityEngine
 	{
 	}
 
+	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
 	}

@@ -396,6 +396,7 @@ namespace LanlaRia.Tests
 				boss.TotalHP = 1000;
 				boss.brainUpdateFreq = 0.2f;
 				boss.flyingClip = UnityHost.Clip ("flying", 1);
+				boss.confuseClip = UnityHost.Clip ("confuse", 1);
 				boss.hpUI = Bosses.HpBar ();
 				boss.banners = new[] { banner = Bosses.Banner () };
 				left = Bosses.WeakSpot<Boss5WeakSpot> (body, -1, 0);
@@ -433,9 +434,13 @@ namespace LanlaRia.Tests
 			Assert.True (Bosses.IsIn (boss, "Hurt"));
 			UnityHost.Run (60);
 			Assert.True (boss.isConfusing);
+			// A second landing while stunned keeps a single stun loop.
+			boss.transform.position += Vector3.up;
+			UnityHost.Run (30);
 
 			Bosses.Defeat (boss, () => boss.HP = 0);
 			Assert.False (Game.Playing ("flying"));
+			Assert.False (Game.Playing ("confuse"));
 			Assert.False (banner.activeSelf);
 			Assert.False (boss.hpUI.IsVisible);
 			Assert.True (Camera.main.GetComponent<SmoothFollow> ().useInfo);

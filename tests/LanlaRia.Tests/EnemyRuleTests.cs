@@ -41,6 +41,40 @@ namespace LanlaRia.Tests
 		}
 
 		[Fact]
+		public void HuntersTurnWhenThePlayerGetsPastThemAndStepBackOnTheirOwnSide ()
+		{
+			NPCWeapon leg = null, hand = null, oldLeg = null;
+			HunterBase[] hunters = {
+				Enemies.Scorpion (3.5f, 0.5f),
+				Enemies.Make<SpiderTest> ("Spider", 3.5f, 0.5f, go => leg = Enemies.Weapon<NPCWeapon> (go, "Leg"), s => s.Leg = leg),
+				Enemies.Make<Scorpion> ("OldScorpion", 3.5f, 0.5f, go => {
+					Enemies.WeakSpot (go);
+					hand = Enemies.Weapon<NPCWeapon> (go, "Hand");
+				}, s => s.Hand = s.Tail = hand),
+				Enemies.Make<Spider> ("OldSpider", 3.5f, 0.5f, go => {
+					Enemies.WeakSpot (go);
+					oldLeg = Enemies.Weapon<NPCWeapon> (go, "Leg");
+				}, s => s.Leg = oldLeg),
+			};
+			foreach (HunterBase hunter in hunters) {
+				foreach (HunterBase other in hunters) other.gameObject.SetActive (other == hunter);
+				Objects.Stand (player, 0, 1);
+				UnityHost.Run (2);
+				hunter.GetComponent<Animator> ().Play ("Run");
+				UnityHost.Run (5);
+				float x = hunter.transform.position.x;
+				Objects.Stand (player, x + 2.8f, 1);
+				UnityHost.Run (40);
+				Assert.InRange (hunter.transform.position.x, x + 0.8f, x + 1.3f);
+
+				hunter.gameObject.SendMessage ("OnAttackAnimationEnded");
+				hunter.GetComponent<Animator> ().Play ("Run");
+				UnityHost.Run (120);
+				Assert.True (hunter.transform.position.x < x, hunter.name);
+			}
+		}
+
+		[Fact]
 		public void AnEnemyIsCulledOnlyWhenUnseenAndTenBehind ()
 		{
 			GameObject handed = null;

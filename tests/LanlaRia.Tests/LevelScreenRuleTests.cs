@@ -133,6 +133,7 @@ namespace LanlaRia.Tests
 			Game.Click ("Start");
 			YNMessageBox box = YNMessageBox.instance;
 			box.RemoveAllListeners ();
+			Game.OffAndOn ("YNMessageBox");
 			box.Show ("Title", "Message", "None");
 			UnityHost.Run (30);
 			Game.Click ("Yes");

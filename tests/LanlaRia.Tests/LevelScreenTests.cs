@@ -26,6 +26,7 @@ namespace LanlaRia.Tests
 		public void PauseMenuPausesResumesAndConfirmsRestartHomeAndQuit ()
 		{
 			Started ();
+			Game.OffAndOn ("PauseMenu");
 			Game.Click ("PauseButton");
 			Assert.Equal (0f, Time.timeScale);
 			Assert.True (Game.Showing ("PauseMenu"));
@@ -266,11 +267,14 @@ namespace LanlaRia.Tests
 			UnityHost.Run (30);
 			Assert.Equal ("1000", coins.Text);
 			Game.OffAndOn ("AddBomb");
+			Game.OffAndOn ("MoneySpend");
 			Game.Click ("AddBomb");
 			Assert.Equal (4, (int)Object.FindObjectOfType<ActualGun> ().BombsLeft);
 			Assert.Equal (" x 4", hud.BombLabel.Text);
 			Assert.Equal ("500", coins.Text);
 			Assert.Equal ("-500 [color yellow]G[/color]", Game.Find<dfLabel> ("MoneySpend").Text);
+			UnityHost.Run (30);
+			Assert.Equal (0f, Game.Find<dfLabel> ("MoneySpend").Opacity);
 
 			Game.Coins = 100;
 			Game.Click ("AddBomb");

@@ -334,6 +334,7 @@ namespace LanlaRia.Tests
 				Scenes.Control<dfButton> ("Setting").gameObject.AddComponent<SettingButton> ().settingMenu = menu;
 			});
 			UnityHost.Step ();
+			Game.OffAndOn ("SettingMenu");
 			Game.Click ("Setting");
 			Assert.True (menu.IsShowing);
 			Assert.True (DXGameManager.instance.IsPaused);

@@ -15,7 +15,6 @@ namespace PopUP
 		protected virtual void Awake()
 		{
 			self = GetComponent<dfControl>();
-			self.Click += OnAnyButtonsPressed;
 			
 			if( !MaximizeTween || !MinimizeTween )
 			{
@@ -33,7 +32,14 @@ namespace PopUP
 					}
 				}
 			}
-			
+		}
+		
+		/// <summary>
+		/// Subscribes on every enable, as OnDisable unsubscribes on every disable.
+		/// </summary>
+		protected virtual void OnEnable()
+		{
+			self.Click += OnAnyButtonsPressed;
 			MaximizeTween.TweenCompleted += OnPopUpTweenCompleted;
 			MinimizeTween.TweenCompleted += OnPopUpTweenCompleted;
 		}

@@ -33,7 +33,13 @@ namespace PopUP
 				protected virtual void Awake ()
 				{
 						self = GetComponent<dfControl> ();
+				}
 
+				/// <summary>
+				/// Subscribes on every enable, as OnDisable unsubscribes on every disable.
+				/// </summary>
+				protected virtual void OnEnable ()
+				{
 						self.Click += OnAnyButtonsPressed;
 
 						MaximizeTween.TweenCompleted += OnPopUpTweenCompleted;
