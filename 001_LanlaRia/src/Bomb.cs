@@ -12,6 +12,7 @@ public class Bomb : MonoBehaviour, IDamager
     public float ExplosionRadius = 3;
     private string bombName;
     private IEnumerator transition;
+    private bool exploded;
 
     void OnCollisionEnter2D(Collision2D col)
     {
@@ -82,6 +83,9 @@ public class Bomb : MonoBehaviour, IDamager
 
     void Explode()
     {
+        // A collision and the overlap check can both fire before the deferred destroy.
+        if (exploded) return;
+        exploded = true;
         GameObject fx = DXFXManager.instance.GetAvailableFX(bombName);
         if (!fx)
         {

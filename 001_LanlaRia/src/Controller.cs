@@ -88,7 +88,7 @@ public class Controller : MonoBehaviour {
 				{	
 					OnTouchMoved ( t.fingerId , t.position );
 				}
-				else if ( t.phase == TouchPhase.Ended )
+				else if ( t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled )
 				{	
 					OnTouchEnded( t.fingerId );	
 				}

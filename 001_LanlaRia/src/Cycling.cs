@@ -55,9 +55,9 @@ public class Cycling : MonoBehaviour {
             return;
          }
          AnimatorStateInfo sinfo = animator.GetCurrentAnimatorStateInfo(0);
-         // Escape starts only in the state with hash idle; any other state drops it, so a later
-         // idle state runs Escape again and pays the reward again.
-         if(sinfo.nameHash == idle){
+         // Escape starts only in the state with hash idle; once started it runs on in any state,
+         // so the reward is paid once.
+         if(sinfo.nameHash == idle || RunTransition != null){
             RunTransition = (RunTransition == null)? Escape() : RunTransition;
             if(!RunTransition.MoveNext()){
                RunTransition = null;

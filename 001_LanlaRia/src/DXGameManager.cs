@@ -92,11 +92,12 @@ public class DXGameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every new scene resets time scale and the per-level coin count, so a pause never carries
-	/// over into the next level.
+	/// Every new scene resets time scale, the pause flags and the per-level coin count, so a pause
+	/// never carries over into the next level.
 	/// </summary>
 	void OnLevelWasLoaded(int levelIndex) {
 		Time.timeScale = 1;
+		IsPaused = HalfPaused = false;
 
 		CollectedCoins = 0;
 

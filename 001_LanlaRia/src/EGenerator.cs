@@ -37,12 +37,12 @@ public class EGenerator : MonoBehaviour {
    
    IEnumerator YieldEnable(GameObject obj){
       obj.transform.position = transform.position;
-      // Enabling waits until end of frame, after the disable event has completed.
-      yield return new WaitForEndOfFrame();
-      obj.SetActive(true);
       pIndex++;
       if(pIndex < Positions.Count){
          transform.position = Positions[pIndex];
       }
+      // Enabling waits until end of frame, after the disable event has completed.
+      yield return new WaitForEndOfFrame();
+      obj.SetActive(true);
    }
 }

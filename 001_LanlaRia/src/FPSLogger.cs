@@ -91,6 +91,8 @@ public class FPSLogger : MonoBehaviour
 
     void Update()
     {
+        // A paused frame (time scale 0) has no delta, so it is not counted.
+        if (Time.deltaTime == 0) return;
         timeleft -= Time.deltaTime;
   
         // Adds each frame's rate scaled by timeScale, so a time scale of 0.5 halves the reported

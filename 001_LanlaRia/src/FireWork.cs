@@ -22,6 +22,9 @@ public class FireWork : MonoBehaviour
         // restart when reenabled.
         if (!isPlaying)
         trans = FireWorkPlayer();
+        // Start subscribes first; enabled again, it subscribes again.
+        if (manager)
+            manager.OnGamePaused += manager_OnGamePaused;
     }
 
     void Start()

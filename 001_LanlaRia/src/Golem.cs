@@ -59,7 +59,7 @@ public class Golem : CharacterStatus , IDamager
 
     public override void RecieveDamage(IDamager damager)
     {
-        if (HP < 0)
+        if (HP <= 0)
         { 
             return;
         }

@@ -49,10 +49,10 @@ public class NewMessageBox : MonoBehaviour
     /// </summary>
     void OnControlClicked(dfControl control, dfMouseEventArgs mouseEvent)
     {
-        IsShowing = false;
         dfControl source = mouseEvent.Source;
         if (source != self)
         {
+            IsShowing = false;
             // Buttons are identified by their object name, so renaming them in the scene needs
             // YesButtonName or NoButtonName updated.
             if (source.name == YesButtonName && yCallback != null)

@@ -35,6 +35,17 @@ public class PauseButton : MonoBehaviour
 				}
 		}
 
+		/// <summary>
+		/// Start subscribes first; a button enabled again subscribes again.
+		/// </summary>
+		void OnEnable ()
+		{
+				if (self) {
+						self.Click +=  OnPauseButtonClicked;
+						manager.OnGamePaused += OnGamePaused;
+				}
+		}
+
 		void OnDisable ()
 		{
 				if (self)

@@ -81,6 +81,7 @@ public class Scorpion : LanlaRia.HunterBase {
 
 	public override void Die() {
 		base.Die ();
+		Hand.enabled = Tail.enabled = false;
 		animator.Play("Die");
 		animator.SetBool( "ContinueAttack", false );
 		animator.SetBool( "Moving", false );

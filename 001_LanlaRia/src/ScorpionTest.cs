@@ -43,6 +43,7 @@ using UnityEngine;
             if (z >= 90 && z <= 270 && !IsDead)
             {
                 Die();
+                return;
             }
 
 
@@ -107,6 +108,7 @@ using UnityEngine;
         public override void Die()
         {
             base.Die();
+            Hand.enabled = Tail.enabled = false;
             animator.Play("Die");
             animator.SetBool("ContinueAttack", false);
             animator.SetBool("Moving", false);
@@ -255,7 +257,8 @@ using UnityEngine;
             {
                 isAttacking = false;
 
-                fallbackTrans = null;
+                // A hit during the attack may have started a chase; the step back replaces it.
+                chasePlayerTrans = fallbackTrans = null;
                 fallbackTrans = StepBack(!IsSensedPlayerPresent, speed * 0.7f, 0.3f);
             }
             

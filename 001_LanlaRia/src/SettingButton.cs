@@ -21,6 +21,17 @@ public class SettingButton : MonoBehaviour
 				manager.OnGamePaused += OnGamePaused;
 		}
 
+		/// <summary>
+		/// Start subscribes first; a button enabled again subscribes again.
+		/// </summary>
+		void OnEnable ()
+		{
+				if (self) {
+						self.Click +=  OnSettingButtonClicked;
+						manager.OnGamePaused += OnGamePaused;
+				}
+		}
+
 		void OnDisable ()
 		{
 				if (self)

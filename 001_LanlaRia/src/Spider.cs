@@ -125,6 +125,7 @@ public class Spider : HunterBase
     public override void Die()
     {
         base.Die();
+        Leg.enabled = false;
         animator.Play("Die");
         animator.SetBool("Moving", false);
         fallbackTrans = countDownTimer = chasePlayerTrans = null;

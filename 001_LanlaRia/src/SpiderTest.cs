@@ -40,6 +40,7 @@ using UnityEngine;
             if (z >= 90 && z <= 270)
             {
                 Die();
+                return;
             }
 
 
@@ -111,6 +112,7 @@ using UnityEngine;
             // Setting hp to 0 makes the hp checks in Update and the callbacks stop further
             // behaviour.
             hp = 0;
+            Leg.enabled = false;
             animator.Play("Die");
             animator.SetBool("Moving", false);
             chasePlayerTrans = countDownTimer = fallbackTrans = null;
@@ -230,7 +232,8 @@ using UnityEngine;
             Leg.enabled = false;
             isAttacking = false;
 
-            fallbackTrans = null;
+            // A hit during the attack may have started a chase; the step back replaces it.
+            chasePlayerTrans = fallbackTrans = null;
             fallbackTrans = StepBack(!IsSensedPlayerPresent, speed * 0.7f, 0.3f);
            
         }

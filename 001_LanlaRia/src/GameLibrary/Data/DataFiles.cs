@@ -77,6 +77,8 @@ namespace GameLibrary.Data
             // A null resolver stops external entities and DTDs from being fetched while
             // deserializing.
             settings.XmlResolver = null;
+            // The reader closes the file when it is disposed, even when deserializing throws.
+            settings.CloseInput = true;
             using (XmlReader reader = XmlReader.Create(fs, settings))
             {
                 data = (T)xs.Deserialize(reader);
