@@ -62,8 +62,6 @@ public class Cycling : MonoBehaviour {
             if(!RunTransition.MoveNext()){
                RunTransition = null;
             }
-         }else{
-            RunTransition = null;
          }
       }
    }
