@@ -52,7 +52,7 @@ public class BeetleBehavior : MonoBehaviour {
       animator = GetComponent<Animator> ();
    }
    void OnCollisionEnter2D (Collision2D coli) {
-      if (coli.gameObject.layer == 8) {
+      if (coli.gameObject.layer == Layers.Player) {
          coli.gameObject.GetComponent<CharacterStatus> ().RecieveDamage (this);
          // Turning the collider off keeps it from hitting again.
          collider2D.enabled = false;

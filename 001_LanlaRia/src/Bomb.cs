@@ -16,13 +16,13 @@ public class Bomb : MonoBehaviour, IDamager
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        // Touching layer 10 starts a one-second fuse only once; further layer 10 hits leave the
+        // Touching Ground starts a one-second fuse only once; further Ground hits leave the
         // running fuse alone.
-        if (col.gameObject.layer == 10 && transition == null)
+        if (col.gameObject.layer == Layers.Ground && transition == null)
         {
             transition = TriggerExplosion();
         }
-        else if(col.gameObject.layer == 9 || col.gameObject.tag == "Boss")
+        else if(col.gameObject.layer == Layers.Enemy || col.gameObject.tag == "Boss")
         {
             Explode();
         }
@@ -30,7 +30,7 @@ public class Bomb : MonoBehaviour, IDamager
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.tag == "Boss" || col.gameObject.layer == 9)
+        if (col.gameObject.tag == "Boss" || col.gameObject.layer == Layers.Enemy)
         {
             Explode();
         }
@@ -58,12 +58,12 @@ public class Bomb : MonoBehaviour, IDamager
         {
             transition = null;
         }
-        // Any layer 9 collider within one unit sets the bomb off early, even while the fuse is
+        // Any Enemy collider within one unit sets the bomb off early, even while the fuse is
         // running.
         Collider2D col = Physics2D.OverlapCircle((Vector2)transform.position, 1f, Mask.Enemy);
         if (col)
         {
-            if (col.gameObject.layer == 9)
+            if (col.gameObject.layer == Layers.Enemy)
             {
                 Explode();
             }

@@ -18,13 +18,13 @@ public class Boss2Damager : MonoBehaviour, IDamager
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        // Layer 8 is the player; the flag drops after one hit so one swing damages once.
-        if (col.gameObject.layer == 8 && canDamagePlayer)
+        // The flag drops after one hit so one swing damages once.
+        if (col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             col.gameObject.GetComponent<PlayerStatus>().RecieveDamage(this);
             canDamagePlayer = false;
         }
-        else if (col.gameObject.layer == 10 && !IsFlame)
+        else if (col.gameObject.layer == Layers.Ground && !IsFlame)
         {
             col.gameObject.GetComponent<FloatingRock>().Collapse();
         }

@@ -20,7 +20,7 @@ public class Boss3Damager : MonoBehaviour, IDamager
     /// </summary>
     public void OnTailPartCollide(Collider2D col)
     {
-        if (col.gameObject.layer == 8 && canDamagePlayer)
+        if (col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             col.gameObject.GetComponent<PlayerStatus>().RecieveDamage(this);
             // One hit per activation; the animation must raise OnActivateTail again.
@@ -30,7 +30,7 @@ public class Boss3Damager : MonoBehaviour, IDamager
 
     public void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.layer == 8 && canDamagePlayer)
+        if (col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             col.gameObject.GetComponent<PlayerStatus>().RecieveDamage(this);
             canDamagePlayer = false;

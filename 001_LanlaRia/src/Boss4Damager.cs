@@ -15,8 +15,7 @@ public class Boss4Damager : MonoBehaviour, IDamager
 
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		// Layer 8 is treated as the player layer.
-		if (col.gameObject.layer == 8 && canDamagePlayer)
+		if (col.gameObject.layer == Layers.Player && canDamagePlayer)
 		{
 			PlayerStatus pStatus = col.gameObject.GetComponent<PlayerStatus>();
 			pStatus.RecieveDamage(this);

@@ -176,15 +176,15 @@ public class Boss5AI : LanlaRia.ManualPausable {
 
 	void OnCollisionEnter2D(Collision2D col)
 	{
-		// Layer 10 collisions: when dead, the fall ends in the Die animation; when alive, they
+		// Ground collisions: when dead, the fall ends in the Die animation; when alive, they
 		// stun the boss.
-		if(isDead && col.gameObject.layer == 10)
+		if(isDead && col.gameObject.layer == Layers.Ground)
 		{
 			animator.Play("Die");
 			return;
 		}
 
-		if(!isDead && col.gameObject.layer == 10)
+		if(!isDead && col.gameObject.layer == Layers.Ground)
 		{
 			animator.Play("Confuse");
 			flyingID = soundManager.StopAudio(flyingID, flyingClip);
@@ -208,7 +208,7 @@ public class Boss5AI : LanlaRia.ManualPausable {
 		rigidbody2D.velocity = Vector2.zero;
 
 		// The Die clip is played here only if the boss is airborne or stunned; gravity 3 then
-		// drops it so the layer 10 collision replays Die on landing.
+		// drops it so the Ground collision replays Die on landing.
 		if(rigidbody2D.gravityScale == 0 || isConfusing)
 		{
 			animator.Play("Die");

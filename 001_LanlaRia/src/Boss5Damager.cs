@@ -33,9 +33,9 @@ public class Boss5Damager : MonoBehaviour, IDamager {
 
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		// Layer 8 is treated as the player; the flag stops a second collider on the player from
+		// The flag stops a second collider on the player from
 		// restarting the tick.
-		if(col.gameObject.layer == 8 && !playerInRange)
+		if(col.gameObject.layer == Layers.Player && !playerInRange)
 		{
 			StopCoroutine("DamageInflict");
 			StartCoroutine("DamageInflict");
@@ -47,7 +47,7 @@ public class Boss5Damager : MonoBehaviour, IDamager {
 
 	void OnTriggerExit2D(Collider2D col)
 	{
-		if(col.gameObject.layer == 8)
+		if(col.gameObject.layer == Layers.Player)
 		{
 			StopCoroutine("DamageInflict");
 			playerInRange = false;

@@ -43,9 +43,9 @@ public class Boss6Damager : MonoBehaviour, IDamager
             {
                 Boss6AI AI = FindObjectOfType<Boss6AI>();
 
-                // Layer 8 is the player layer here; any other hit means the Ground part of the
+                // Any hit but the player's means the Ground part of the
                 // mask matched.
-                if (col.gameObject.layer == 8)
+                if (col.gameObject.layer == Layers.Player)
                 {
                     if (HitFX)
                     {

@@ -23,8 +23,7 @@ public class Boss7Damager : MonoBehaviour, IDamager
 
     protected virtual void OnTriggerEnter2D (Collider2D col)
     {
-        // Layer 8 is treated as the player layer.
-        if (col && col.gameObject.layer == 8 && canDamagePlayer)
+        if (col && col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             PlayerStatus pStatus = col.GetComponent<PlayerStatus>();
             pStatus.RecieveDamage(this);

@@ -29,7 +29,7 @@ public class Boss8Elevator : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (checkCollision && col.gameObject.layer == 8)
+        if (checkCollision && col.gameObject.layer == Layers.Player)
         {
             // One-shot: later entries do not restart the ride.
             checkCollision = false;
@@ -75,8 +75,8 @@ public class Boss8Elevator : MonoBehaviour
     IEnumerator MoveToPosition(Vector3 desiredPos, Callback c = null)
     {
         elevatorSoundID = DXSoundManager.instance.PlaySound(elevatorClip, true, DXSoundManager.AudioPriority.Effect);
-        // The platform child is set to layer 14 during travel and back to 10 on arrival.
-        transform.GetChild(0).gameObject.layer = 14;
+        // The platform child is set to the Vehicle layer during travel and back to Ground on arrival.
+        transform.GetChild(0).gameObject.layer = Layers.Vehicle;
 
         PlayerStatus pStatus = FindObjectOfType<PlayerStatus>();
 
@@ -106,7 +106,7 @@ public class Boss8Elevator : MonoBehaviour
             pStatus.ResumeBack();
         }
 
-        transform.GetChild(0).gameObject.layer = 10;
+        transform.GetChild(0).gameObject.layer = Layers.Ground;
         elevatorSoundID = DXSoundManager.instance.StopAudio(elevatorSoundID, elevatorClip);
 
         if (c != null)

@@ -24,7 +24,7 @@ public class BossCutscene : MonoBehaviour
 	
 	void OnTriggerEnter2D( Collider2D col )
 	{
-		if( col.gameObject.layer != 8)
+		if( col.gameObject.layer != Layers.Player)
 		{
 			return;
 		}

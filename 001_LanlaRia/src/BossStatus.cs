@@ -353,7 +353,7 @@ public class BossStatus : ManualPausable , IDamager
 	
 	void OnCollisionExit2D( Collision2D col )
 	{
-		if( col.gameObject.layer == 10 )
+		if( col.gameObject.layer == Layers.Ground )
 		{
 			IsGrounded = false;
 		}
@@ -361,8 +361,8 @@ public class BossStatus : ManualPausable , IDamager
 	
 	void OnCollisionEnter2D( Collision2D col )
 	{
-		// Landing after leaving layer 10 plays LandDrop once; isDead stops it after death.
-		if( col.gameObject.layer == 10 && !IsGrounded && !isDead )
+		// Landing after leaving Ground plays LandDrop once; isDead stops it after death.
+		if( col.gameObject.layer == Layers.Ground && !IsGrounded && !isDead )
 		{
 			IsGrounded = true;
 			animator.Play("LandDrop");

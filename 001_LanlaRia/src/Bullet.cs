@@ -55,7 +55,7 @@ public class Bullet : MonoBehaviour, IDamager
         if (col != null)
         {
             int layer = col.gameObject.layer;
-            if (layer == 9)
+            if (layer == Layers.Enemy)
             {
                 if (col.gameObject.tag != "Boss")
                 {
@@ -116,18 +116,18 @@ public class Bullet : MonoBehaviour, IDamager
                     }
                 }
             }
-            else if (layer == 13)
+            else if (layer == Layers.Consumable)
             {
                 ConsumableItems ci = col.gameObject.GetComponent<ConsumableItems>();
                 if (ci)
                 {
                     ci.Fall();
-                    // Hitting an item on layer 13 drops it and returns early, so the bullet stays
+                    // Hitting an item on the Consumable layer drops it and returns early, so the bullet stays
                     // active and no impact effect plays.
                     return;
                 }
             }
-            else if (layer == 10)
+            else if (layer == Layers.Ground)
             {
                 BackgroundEnemy be = col.gameObject.GetComponent<BackgroundEnemy>();
                 if (be)
@@ -140,7 +140,7 @@ public class Bullet : MonoBehaviour, IDamager
             // through Init, or this call gets a null name.
             if (!bulletName.HasIn(new string[]{"PoisonBullet", "FireBullet"}))
             {
-                if (col.gameObject.layer == 4)
+                if (col.gameObject.layer == Layers.Water)
                 {
                     GameObject fx = DXFXManager.instance.GetAvailableFX("WaterSplash");
                     if (fx)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Gives returnGold (5) to both coin totals when touched on layer 8, then pops and is destroyed.
+/// Gives returnGold (5) to both coin totals when the player touches it, then pops and is destroyed.
 /// </summary>
 public class Coin : MonoBehaviour {
    private GameObject player;
@@ -17,7 +17,7 @@ public class Coin : MonoBehaviour {
       StartCoroutine(CullingCheck());
    }
    void OnTriggerEnter2D(Collider2D col){
-      if(col.gameObject.layer == 8){
+      if(col.gameObject.layer == Layers.Player){
          DXGameManager.instance.AllCoins += returnGold;
          DXGameManager.instance.CollectedCoins += returnGold;
          animator.Play("Pop");

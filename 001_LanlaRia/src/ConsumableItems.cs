@@ -72,14 +72,14 @@ public abstract class ConsumableItems : MonoBehaviour
     #region CollisionEvent
     protected virtual void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.layer == 10)
+        if (col.gameObject.layer == Layers.Ground)
         {
             //如果還沒掉落到地面上的話
             if (!isGrounded)
             {
-                // On first contact with layer 10 the item moves to layer 19 and settles; later
+                // On first contact with Ground the item moves to CollideGroundOnly and settles; later
                 // contacts are ignored.
-                gameObject.layer = 19;
+                gameObject.layer = Layers.CollideGroundOnly;
                 OnGrounded();
             }
         }

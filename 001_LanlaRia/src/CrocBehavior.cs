@@ -46,8 +46,8 @@ public class CrocBehavior : BackgroundEnemy {
    }
    protected override void Action () {
       animator.Play("Surprise");
-      // Layer 19 is also set on pupal death.
-      gameObject.layer = 19; 
+      // CollideGroundOnly is also set on pupal death.
+      gameObject.layer = Layers.CollideGroundOnly; 
    }
    public override void OnBulletHit () {
       base.OnBulletHit ();

@@ -12,7 +12,7 @@ public class CutsceneSwitch : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.layer == 8)
+        if (col.gameObject.layer == Layers.Player)
         {
             col.GetComponent<PlayerStatus>().TempDisable();
             Camera.main.GetComponent<SmoothFollow>().BeginCutscene(CutsceneTarget.position, delayReturnBack ,camSpeed);

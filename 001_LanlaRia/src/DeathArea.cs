@@ -32,9 +32,9 @@ public class DeathArea : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col && col.gameObject.layer == 8 && _active)
+        if (col && col.gameObject.layer == Layers.Player && _active)
         {
-            // Layer 8 colliders must carry a PlayerStatus, or this throws.
+            // Player layer colliders must carry a PlayerStatus, or this throws.
             col.GetComponent<PlayerStatus>().LoseOneLife();
             _active = false;
         }

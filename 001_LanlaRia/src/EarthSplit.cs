@@ -25,7 +25,7 @@ public class EarthSplit : MonoBehaviour {
     }
 
     void OnCollisionEnter2D(Collision2D col) {
-        if (col.gameObject.layer == 8 && trans == null)
+        if (col.gameObject.layer == Layers.Player && trans == null)
             trans = MoveDown();
     }
 

@@ -108,7 +108,7 @@ public class Elevator : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D col) {
         // playerOn is only cleared on respawn, so each life triggers one leg.
-        if (requiredToRide && col.gameObject.layer == 8 && !playerOn) {
+        if (requiredToRide && col.gameObject.layer == Layers.Player && !playerOn) {
             playerOn = true;
             Trans = MoveToNextPos();
         }

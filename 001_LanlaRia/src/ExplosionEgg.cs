@@ -66,9 +66,9 @@ public class ExplosionEgg : CharacterStatus, IDamager {
 
         if (cols != null && cols.Length > 0) {
             foreach (Collider2D hit in cols) {
-                // Layer 8 is the player; any other layer falls back from CharacterBase to
+                // Any layer but Player's falls back from CharacterBase to
                 // CharacterStatus, so each target takes damage once.
-                if (hit.gameObject.layer == 8) {
+                if (hit.gameObject.layer == Layers.Player) {
                     PlayerStatus ps = hit.gameObject.GetComponent<PlayerStatus>();
 
                     if (ps)

@@ -15,7 +15,7 @@ public class FallingGround : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D col) {
         // Zero gravity marks the resting state, so landing on a falling platform doesn't restart
         // the timers.
-        if (col.gameObject.layer == 8 && rigidbody2D.gravityScale == 0) {
+        if (col.gameObject.layer == Layers.Player && rigidbody2D.gravityScale == 0) {
             // Stopping both timers first keeps a second landing from running duplicate timers.
             StopCoroutine("DelayFall");
             StopCoroutine("DelayReturn");

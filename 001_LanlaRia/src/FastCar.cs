@@ -39,7 +39,7 @@ public class FastCar : MonoBehaviour, IDamager {
     /// hit.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col) {
-        if (col.gameObject.layer == 8) {
+        if (col.gameObject.layer == Layers.Player) {
             PlayerStatus ps = col.GetComponent<PlayerStatus>();
 
             if (ps) {

@@ -18,9 +18,9 @@ public class FireBullet : Bullet {
 
     protected override void OnTriggerEnter2D(Collider2D col)
     {
-        // Layer 10 colliders are ignored here, so the fire bullet passes through them without
+        // Ground colliders are ignored here, so the fire bullet passes through them without
         // triggering the base hit handling.
-        if (col.gameObject.layer == 10)
+        if (col.gameObject.layer == Layers.Ground)
             return;
         base.OnTriggerEnter2D(col);
     }

@@ -25,7 +25,7 @@ public class FloatingRock : MonoBehaviour
 
 	void OnCollisionEnter2D( Collision2D col )
 	{
-		if( col.gameObject.layer == 8 )
+		if( col.gameObject.layer == Layers.Player )
 		{
 			animator.Play("On");
 
@@ -42,7 +42,7 @@ public class FloatingRock : MonoBehaviour
 
 	void OnCollisionExit2D( Collision2D col )
 	{
-		if( col.gameObject.layer == 8 )
+		if( col.gameObject.layer == Layers.Player )
 		{
 			col.gameObject.transform.parent = null;
 		}

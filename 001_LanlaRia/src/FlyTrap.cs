@@ -131,7 +131,7 @@ public class FlyTrap : HunterBase , IDamager
 
     void OnTouchObject(Collision2D col)
     {
-        if (col.collider && col.gameObject.layer == 8 && canDamagePlayer)
+        if (col.collider && col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             // One hit per attack window; only the next trigger event sets the flag again.
             canDamagePlayer = false;

@@ -65,7 +65,7 @@ public class GasLeak : MonoBehaviour, IDamager {
 
     void OnTriggerStay2D(Collider2D col) {
         if (col != null) {
-            if (col.gameObject.layer == 8 && canDamagePlayer) {
+            if (col.gameObject.layer == Layers.Player && canDamagePlayer) {
                 PlayerStatus ps = col.GetComponent<PlayerStatus>();
 
                 if (ps) {
@@ -75,7 +75,7 @@ public class GasLeak : MonoBehaviour, IDamager {
                 // One hit per burst: the flag stays off until EnableGas turns it on again.
                 canDamagePlayer = false;
             }
-            else if (col.gameObject.layer == 9) {
+            else if (col.gameObject.layer == Layers.Enemy) {
                 HunterBase enemy = col.GetComponent<HunterBase>();
 
                 if (enemy) {

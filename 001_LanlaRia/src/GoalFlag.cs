@@ -15,7 +15,7 @@ public class GoalFlag:MonoBehaviour {
 	
 	void OnTriggerEnter2D( Collider2D col )
 	{
-		if( col.gameObject.layer == 8 )
+		if( col.gameObject.layer == Layers.Player )
 		{
 			collider2D.enabled = false;
 			FinishLevelChecked();

@@ -97,11 +97,11 @@ public class Golem : CharacterStatus , IDamager
         ds.PlaySound(dieClip);
 
         gameObject.tag = "Untagged";
-        gameObject.layer = 19; 
+        gameObject.layer = Layers.CollideGroundOnly; 
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            transform.GetChild(i).gameObject.layer = 19;
+            transform.GetChild(i).gameObject.layer = Layers.CollideGroundOnly;
         }
         animator.Play("Die");
 
@@ -175,7 +175,7 @@ public class Golem : CharacterStatus , IDamager
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col && col.gameObject.layer == 8 && canDamagePlayer)
+        if (col && col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             canDamagePlayer = false;
             var status = col.gameObject.GetComponent<CharacterStatus>();

@@ -21,7 +21,7 @@ public class GroundSword : MonoBehaviour, IDamager
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col && col.gameObject.layer == 8 && canDamagePlayer)
+        if (col && col.gameObject.layer == Layers.Player && canDamagePlayer)
         {
             PlayerStatus pStatus = col.GetComponent<PlayerStatus>();
             pStatus.RecieveDamage(this);

@@ -2,8 +2,8 @@ using UnityEngine;
 using LanlaRia;
 
 /// <summary>
-/// Container that hurts only while airborne; landing on layer 10 marks it grounded and moves it to
-/// layer 21.
+/// Container that hurts only while airborne; landing on Ground marks it grounded and moves it to
+/// NoCollideNPC.
 /// </summary>
 public class HeavyContainer : MonoBehaviour, IDamager {
 
@@ -32,7 +32,7 @@ public class HeavyContainer : MonoBehaviour, IDamager {
         if (col != null) {
             // The player is hit once for the container's whole life; collidedPlayer is never
             // reset.
-            if (col.gameObject.layer == 8 && !collidedPlayer) {
+            if (col.gameObject.layer == Layers.Player && !collidedPlayer) {
                 collidedPlayer = true;
                 PlayerStatus ps = col.GetComponent<PlayerStatus>();
 
@@ -40,7 +40,7 @@ public class HeavyContainer : MonoBehaviour, IDamager {
                     ps.RecieveDamage(this);
                 }
             }
-            else if (col.gameObject.layer == 9) {
+            else if (col.gameObject.layer == Layers.Enemy) {
                 HunterBase hb = col.GetComponent<HunterBase>();
 
                 if (hb)
@@ -56,11 +56,11 @@ public class HeavyContainer : MonoBehaviour, IDamager {
     }
 
     void OnCollisionEnter2D(Collision2D col) {
-        if (col.gameObject.layer == 10) {
+        if (col.gameObject.layer == Layers.Ground) {
             
-            // Layer 21 means it was already grounded, so extra contacts with the ground play no
+            // NoCollideNPC means it was already grounded, so extra contacts with the ground play no
             // second landing sound.
-            if (groundedClip &&  gameObject.layer != 21) {
+            if (groundedClip &&  gameObject.layer != Layers.NoCollideNPC) {
                 DXSoundManager sManager = DXSoundManager.instance;
                 AudioSource source = sManager.GetAudioSourceByID(audioID);
 
@@ -75,15 +75,15 @@ public class HeavyContainer : MonoBehaviour, IDamager {
             }
 
             isGrounded = true;
-            gameObject.layer = 21;
+            gameObject.layer = Layers.NoCollideNPC;
         }
     }
 
     void OnCollisionExit2D(Collision2D col) {
-        if (col.gameObject.layer == 10) {
+        if (col.gameObject.layer == Layers.Ground) {
             isGrounded = false;
-            // Leaving the ground switches to layer 15 and restarts the damage checks.
-            gameObject.layer = 15;
+            // Leaving the ground switches to NoCollidePlayer and restarts the damage checks.
+            gameObject.layer = Layers.NoCollidePlayer;
         }
     }
 }

@@ -34,9 +34,9 @@ public class HeavyCrate : MonoBehaviour, IDamager {
 
 	void OnCollisionEnter2D(Collision2D col)
     {
-        // A layer 8 hit only counts while the crate is falling. A layer 10 hit always counts and
+        // A Player hit only counts while the crate is falling. A Ground hit always counts and
         // grounds the crate.
-        if ((!IsGrounded && col.gameObject.layer == 8) || col.gameObject.layer == 10)
+        if ((!IsGrounded && col.gameObject.layer == Layers.Player) || col.gameObject.layer == Layers.Ground)
         {
             var player = col.gameObject.GetComponent<PlayerStatus>();
             if(player)
@@ -47,11 +47,11 @@ public class HeavyCrate : MonoBehaviour, IDamager {
 
             // Hit runs before grounding is set, so the first landing still plays the FX and
             // schedules removal.
-            if (col.gameObject.layer == 10)
+            if (col.gameObject.layer == Layers.Ground)
             {
-                // Moving the crate to layer 21 on landing changes which layers it collides with
+                // Moving the crate to NoCollideNPC on landing changes which layers it collides with
                 // afterwards.
-                gameObject.layer = 21;
+                gameObject.layer = Layers.NoCollideNPC;
                 IsGrounded = true;
                 if (groundedClip)
                 {
@@ -66,7 +66,7 @@ public class HeavyCrate : MonoBehaviour, IDamager {
         if (!IsGrounded && col != null)
         {
             int layer = col.gameObject.layer;
-            if(layer == 9)
+            if(layer == Layers.Enemy)
             {
                 // Non-boss enemies are looked up on the collider, then on its parent. Bosses take
                 // damage only through a weak spot.

@@ -66,7 +66,7 @@ public class HommingMissle : Bullet
             foreach (var c in cols)
             {
                 int layer = c.gameObject.layer;
-                if (layer == 9)
+                if (layer == Layers.Enemy)
                 {
                     if (c.tag != "Boss")
                     {
@@ -124,16 +124,16 @@ public class HommingMissle : Bullet
                         }
                     }
                 }
-                else if (layer == 13)
+                else if (layer == Layers.Consumable)
                 {
-                    // Layer 13 consumables caught in the blast are knocked down, not destroyed.
+                    // Consumables caught in the blast are knocked down, not destroyed.
                     var cons = c.gameObject.GetComponent<ConsumableItems>();
                     if (cons)
                     {
                         cons.Fall();
                     }
                 }
-                else if (layer == 10)
+                else if (layer == Layers.Ground)
                 {
                     var bgEnemy = c.gameObject.GetComponent<BackgroundEnemy>();
                     if (bgEnemy)

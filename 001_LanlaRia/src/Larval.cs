@@ -57,8 +57,8 @@ public class Larval : HunterBase
 
     public override void Die()
     {
-        // Moves the dying body to layer 19 and removes it after 1 s.
-        gameObject.layer = 19;
+        // Moves the dying body to CollideGroundOnly and removes it after 1 s.
+        gameObject.layer = Layers.CollideGroundOnly;
         animator.Play("Die");
         base.Die();
         Destroy(gameObject, 1.0f);
@@ -71,8 +71,8 @@ public class Larval : HunterBase
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        // Layer 4 is the water layer; a splash plays on both entering and leaving.
-        if (col.gameObject.layer == 4)
+        // A splash plays on both entering and leaving.
+        if (col.gameObject.layer == Layers.Water)
         {
             GameObject ob = DXFXManager.instance.GetAvailableFX("WaterSplash");
 
@@ -86,7 +86,7 @@ public class Larval : HunterBase
 
     void OnTriggerExit2D(Collider2D col)
     {
-        if (col.gameObject.layer == 4)
+        if (col.gameObject.layer == Layers.Water)
         {
             GameObject ob = DXFXManager.instance.GetAvailableFX("WaterSplash");
 

@@ -1,6 +1,5 @@
 /// <summary>
-/// Physics layer indices as constants. The literal layer checks in the wind, spear and tire scripts
-/// match these values: 8 for Player, 10 for Ground, 11 for Projectile.
+/// Physics layer indices as constants.
 /// </summary>
 public struct Layers
 {

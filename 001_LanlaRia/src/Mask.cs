@@ -6,7 +6,7 @@ using UnityEngine;
 public struct Mask
 {
     /// <summary>
-    /// Bit positions match Unity layer indices; EStatus and EDamager check layer 8 directly.
+    /// Bit positions match the Layers indices.
     /// </summary>
     public static LayerMask Player           = 1 << 8;
     public static LayerMask Enemy            = 1 << 9;

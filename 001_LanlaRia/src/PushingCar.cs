@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Car that drives to endPoint once, started by player contact on layer 8 or by first becoming
+/// Car that drives to endPoint once, started by player contact or by first becoming
 /// visible.
 /// </summary>
 [RequireComponent(typeof(Rigidbody2D))]
@@ -88,7 +88,7 @@ public class PushingCar : MonoBehaviour
     void OnCollisionEnter2D(Collision2D col)
     {
         // playerOn stays true afterwards, so contact starts the drive only once.
-        if (col.gameObject.layer == 8 && !playerOn && !activateWhenSeen)
+        if (col.gameObject.layer == Layers.Player && !playerOn && !activateWhenSeen)
         {
             playerOn = true;
             trans = Move();

@@ -13,15 +13,15 @@ public class Rhino : BackgroundEnemies, IDamager {
 
 	void OnCollisionEnter2D(Collision2D col) {
 		// A running rhino that hits a solid object plays Hurt, freezes and stops updating;
-		// touching the player moves it to layer 14.
+		// touching the player moves it to the Vehicle layer.
 		if(col.gameObject && col.gameObject.tag == "SolidObjects" && run) {
 			GetComponent<Animator>().Play( "Hurt" );
 			rigidbody2D.isKinematic = true;
-			gameObject.layer = 14;
+			gameObject.layer = Layers.Vehicle;
 			enabled = false;
 		}
-		else if(col.gameObject.layer == 8) {
-			gameObject.layer = 14;
+		else if(col.gameObject.layer == Layers.Player) {
+			gameObject.layer = Layers.Vehicle;
 		}
 	}
 
@@ -38,11 +38,11 @@ public class Rhino : BackgroundEnemies, IDamager {
 
 	protected override void Update( ){
 		base.Update();
-		// Layer 19 marks it as having hit, so the player takes damage only once.
-		if(run && gameObject.layer != 19){
+		// CollideGroundOnly marks it as having hit, so the player takes damage only once.
+		if(run && gameObject.layer != Layers.CollideGroundOnly){
 			RaycastHit2D hit = Physics2D.Raycast(transform.position, rayDir, 5, Mask.Player);
 			if(hit){
-				gameObject.layer = 19;
+				gameObject.layer = Layers.CollideGroundOnly;
 				PlayerStatus p = hit.collider.GetComponent<PlayerStatus>();
 				if(p) {
 					p.RecieveDamage(this);

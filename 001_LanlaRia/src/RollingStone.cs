@@ -81,7 +81,7 @@ public class RollingStone : MonoBehaviour, IDamager
     //現世碰撞
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.layer == 8)
+        if (col.gameObject.layer == Layers.Player)
         {
             col.gameObject.GetComponent<PlayerStatus>().RecieveDamage(this);
             // The smoke effect is moved to the point of contact and shown before the stone is

@@ -107,7 +107,7 @@ public class Scorpion : LanlaRia.HunterBase {
 	}
 
 	private void OnTriggerObject(Collider2D col){
-		if (col && col.gameObject.layer == 11){
+		if (col && col.gameObject.layer == Layers.Projectile){
 			Bullet b = col.GetComponent<Bullet>();
 			if(b){
 				RecieveDamage(b);

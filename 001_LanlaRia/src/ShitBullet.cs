@@ -23,9 +23,9 @@ public class ShitBullet : MonoBehaviour, IDamager {
    void OnTriggerEnter2D(Collider2D col){
       if(col){
          if(!hitted){
-           if(col.gameObject.layer == 8 || col.gameObject.layer == 10){
-               // Only layer 8 takes damage; layer 10 just stops the shot.
-               if(col.gameObject.layer == 8)
+           if(col.gameObject.layer == Layers.Player || col.gameObject.layer == Layers.Ground){
+               // Only the player takes damage; Ground just stops the shot.
+               if(col.gameObject.layer == Layers.Player)
                col.GetComponent<PlayerStatus>().RecieveDamage(this);
                GetComponent<Animator>().Play("Explode");
                if(audio){

@@ -35,8 +35,8 @@ public class SkelectonSword : Boss7Damager
     {
         base.OnTriggerEnter2D(col);
 
-        // Layer 11 is treated as bullets; a hidden, broken sword takes no bullet damage.
-        if (col && col.gameObject.layer == 11 && renderer.enabled)
+        // A hidden, broken sword takes no bullet damage.
+        if (col && col.gameObject.layer == Layers.Projectile && renderer.enabled)
         {
             Bullet bullet = col.gameObject.GetComponent<Bullet>();
             if (bullet)

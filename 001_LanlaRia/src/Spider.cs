@@ -152,8 +152,8 @@ public class Spider : HunterBase
 
     void OnTriggerObject(Collider2D col)
     {
-        // Layer 11 carries player bullets; only those that are Bullet components deal damage.
-        if (col && col.gameObject.layer == 11)
+        // Of the Projectile layer, only Bullet components deal damage.
+        if (col && col.gameObject.layer == Layers.Projectile)
         {
             Bullet b = col.GetComponent<Bullet>();
 

@@ -145,8 +145,8 @@ using UnityEngine;
 
         void OnTriggerObject(Collider2D col)
         {
-            // Only colliders on layer 11 carrying a Bullet cause damage.
-            if (col && col.gameObject.layer == 11)
+            // Only colliders on the Projectile layer carrying a Bullet cause damage.
+            if (col && col.gameObject.layer == Layers.Projectile)
             {
                 var bullet = col.GetComponent<Bullet>();
                 if (bullet)

@@ -18,7 +18,7 @@ public class TickTest : HunterBase, IDamager
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.layer == 8 && hp > 0)
+        if (col.gameObject.layer == Layers.Player && hp > 0)
         {
             PlayerStatus pStatus = col.gameObject.GetComponent<PlayerStatus>();
 

@@ -8,7 +8,7 @@ public class Tiger :  BackgroundEnemies {
 	protected override void Action ()
 	{
 		// The layer must be set before base.Action runs.
-		gameObject.layer = 19;
+		gameObject.layer = Layers.CollideGroundOnly;
 		base.Action ();
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows one splash object each time this object enters or leaves a layer 4 trigger.
+/// Shows one splash object each time this object enters or leaves a Water layer trigger.
 /// </summary>
 public class WaterDivable : MonoBehaviour {
    public GameObject SplashPrefab;
@@ -27,14 +27,14 @@ public class WaterDivable : MonoBehaviour {
    
    void OnTriggerEnter2D(Collider2D col){
       // isInWater keeps repeated enter events from splashing twice before an exit.
-      if(col && col.gameObject.layer == 4 && !isInWater){
+      if(col && col.gameObject.layer == Layers.Water && !isInWater){
          isInWater = true;
          waterSplash.transform.position = transform.position;
          waterSplash.SetActive(true);
       }
    }
    void OnTriggerExit2D(Collider2D col){
-      if(col && col.gameObject.layer == 4 && isInWater){
+      if(col && col.gameObject.layer == Layers.Water && isInWater){
          isInWater = false;
          waterSplash.transform.position = transform.position;
          waterSplash.SetActive(true);

@@ -2,7 +2,7 @@ using LanlaRia;
 using UnityEngine;
 
 /// <summary>
-/// Water jet that lifts the player on layer 8 and damages enemies on layer 9.
+/// Water jet that lifts the player and damages enemies.
 /// </summary>
 public class WaterPump : MonoBehaviour, IDamager
 {
@@ -35,14 +35,14 @@ public class WaterPump : MonoBehaviour, IDamager
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.layer == 8)
+        if (col.gameObject.layer == Layers.Player)
         {
             playerEntered = true;
             playerRigidBody = col.gameObject.rigidbody2D;
             // Raising the cap lets the jet push the player higher than normal.
             col.gameObject.GetComponent<PlayerStatus>().MaxHeightVel = cacheVel + breakVel;
         }
-        else if (col.gameObject.layer == 9)
+        else if (col.gameObject.layer == Layers.Enemy)
         {
             var enemy = col.gameObject.GetComponent<HunterBase>();
             if (enemy)
@@ -52,7 +52,7 @@ public class WaterPump : MonoBehaviour, IDamager
 
     void OnTriggerExit2D(Collider2D col)
     {
-        if (col.gameObject.layer == 8)
+        if (col.gameObject.layer == Layers.Player)
         {
             // Leaving the jet does not restore the player's max height velocity.
             playerEntered = false;

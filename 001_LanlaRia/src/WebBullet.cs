@@ -17,7 +17,7 @@ public class WebBullet : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D col)
 	{
 		// On Hit player
-		if (col.gameObject.layer == 8)
+		if (col.gameObject.layer == Layers.Player)
 		{
 			PlayerStatus status = col.gameObject.GetComponent<PlayerStatus>();
 
@@ -47,9 +47,9 @@ public class WebBullet : MonoBehaviour
 			#endregion
 		}
 
-		// Layer 8 is the player and 10 is the other layer that stops a bullet; the bullet goes
+		// Player and Ground are the layers that stop a bullet; the bullet goes
 		// back to the pool.
-		if (col.gameObject.layer == 8 || col.gameObject.layer == 10)
+		if (col.gameObject.layer == Layers.Player || col.gameObject.layer == Layers.Ground)
 			gameObject.SetActive(false);
 	}
 

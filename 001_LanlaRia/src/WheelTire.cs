@@ -14,9 +14,9 @@ public class WheelTire : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		// Layer 11 is Layers.Projectile. The activeInHierarchy check below keeps a second fire
+		// The activeInHierarchy check below keeps a second fire
 		// bullet from restarting the sequence.
-		if (col.gameObject.layer == 11) 
+		if (col.gameObject.layer == Layers.Projectile) 
 		{
 			Bullet bullet = col.gameObject.GetComponent<Bullet>();
 			if(bullet && !burningFX.activeInHierarchy && bullet.GetBulletName() == "FireBullet")

@@ -22,8 +22,8 @@ public class WindArea : MonoBehaviour {
 	
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		// Layer 8 is Layers.Player; the rigidbody is cached on entry and used until exit.
-		if (col.gameObject.layer == 8) 
+		// The rigidbody is cached on entry and used until exit.
+		if (col.gameObject.layer == Layers.Player) 
 		{
 			playerEntered = true;
 			playerRigidBody = col.gameObject.rigidbody2D;
@@ -32,7 +32,7 @@ public class WindArea : MonoBehaviour {
 	
 	void OnTriggerExit2D(Collider2D col)
 	{
-		if (col.gameObject.layer == 8) 
+		if (col.gameObject.layer == Layers.Player) 
 		{
 			playerEntered = false;
 		}

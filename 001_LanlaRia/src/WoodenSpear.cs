@@ -1,7 +1,7 @@
 /*
  * A spear that damages the first trigger it touches, but only while its controller has set
  * canDamagePlayer. It reports Damage as unblockable through IDamager and plays hitClip when it
- * strikes layer 10, which is Layers.Ground.
+ * strikes Ground.
  */
 using UnityEngine;
 
@@ -44,7 +44,7 @@ public class WoodenSpear : MonoBehaviour,IDamager {
 	}
 
 	void OnCollisionEnter2D(Collision2D col){
-		if (col.gameObject.layer == 10)
+		if (col.gameObject.layer == Layers.Ground)
 			audio.Play();
 	}
 }

@@ -25,7 +25,7 @@ public class pupalStatus : EStatus {
    }
    protected override void Die () {
       base.Die ();
-      gameObject.layer = 19;
+      gameObject.layer = Layers.CollideGroundOnly;
       DXSoundManager.instance.PlaySound(dieClip, false, DXSoundManager.AudioPriority.Enemies);
    }
 }

@@ -28,7 +28,7 @@ namespace LanlaRia {
 		}
 	
 		protected virtual void OnTriggerEnter2D(Collider2D col) {
-			if (col && col.gameObject.layer == 8 && !touched) {
+			if (col && col.gameObject.layer == Layers.Player && !touched) {
 				touched = true;
 				// Assumes every layer-8 collider carries a CharacterStatus; without one this
 				// throws.

@@ -60,7 +60,7 @@ namespace LanlaRia
             if (hp > 0) { hp = 0; return; }
             // Keeps the death animation playing even when the enemy is off-screen.
             animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;
-            gameObject.layer = 19;
+            gameObject.layer = Layers.CollideGroundOnly;
             gameObject.tag = "Untagged";
             DXGameManager.instance.AllCoins += KillReward;
             DXGameManager.instance.CollectedCoins += KillReward;

@@ -25,13 +25,12 @@ namespace GameLibrary.AI.EnemyLibrary
         GameObject lastPrey;
 
         /// <summary>
-        /// lastPrey stops one attack from hitting the same player more than once; layer 8 is
-        /// Player.
+        /// lastPrey stops one attack from hitting the same player more than once.
         /// </summary>
         protected virtual void OnTriggerEnter2D(Collider2D col)
         {
             if ( status.canDamagePlayer && (bool)col && 
-                 lastPrey != col.gameObject && col.gameObject.layer == 8)
+                 lastPrey != col.gameObject && col.gameObject.layer == Layers.Player)
             {
                 lastPrey = col.gameObject;
                 OnTouchedPlayer( col.GetComponent<CharacterStatus>());

@@ -71,8 +71,7 @@ namespace GameLibrary.AI.EnemyLibrary
 
         protected virtual void OnTriggerEnter2D(Collider2D col)
         {
-            // Layer 8 is the Player layer, matching Mask.Player.
-            if( OnTouchPlayer != null && (bool)col && col.gameObject.layer == 8)
+            if( OnTouchPlayer != null && (bool)col && col.gameObject.layer == Layers.Player)
             {
                 OnTouchPlayer(col);
             }
