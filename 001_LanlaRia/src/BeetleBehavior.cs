@@ -8,7 +8,7 @@ public class BeetleBehavior : MonoBehaviour {
    public bool flagged;
    private Animator animator;
    private Renderer rend;
-   private const int attackStateHash = 1130333774;
+   private const int attackStateHash = (int)CharacterStates.Attack;
    
    // Use this for initialization
    void Start () {

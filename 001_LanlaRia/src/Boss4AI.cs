@@ -13,8 +13,8 @@ public class Boss4AI : CustomGravity2D
 	/// Animator state name hashes compared against info.nameHash; they must match the Idle and Walk
 	/// states of the controller or walking and facing stop working.
 	/// </summary>
-	const int idleStateHash = 1432961145;
-	const int walkStateHash = -827840423;
+	const int idleStateHash = (int)CharacterStates.Idle;
+	const int walkStateHash = (int)CharacterStates.Run;
 
 	GameObject[] initializedBullets;
 

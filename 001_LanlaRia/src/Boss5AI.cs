@@ -166,7 +166,7 @@ public class Boss5AI : LanlaRia.ManualPausable {
 			return;
 
 		// Facing only follows the player while in the animation state with this hash.
-		if(!isDead && info.nameHash.HasIn(new int [] {1432961145}))
+		if(!isDead && info.nameHash.HasIn(new int [] {(int)CharacterStates.Idle}))
 		{
 			Vector3 scale = transform.localScale;
 			scale.x = pStatus.transform.position.x > transform.position.x ? -Mathf.Abs(scale.x) : Mathf.Abs(scale.x);

@@ -146,7 +146,7 @@ public class Boss6AI : LanlaRia.ManualPausable {
         if(IsPaused)
 			return;
 
-		if(!isDead && info.nameHash.HasIn(new int [] {1432961145}))
+		if(!isDead && info.nameHash.HasIn(new int [] {(int)CharacterStates.Idle}))
 		{
 			Vector3 scale = transform.localScale;
 			scale.x = pStatus.transform.position.x > transform.position.x ? -Mathf.Abs(scale.x) : Mathf.Abs(scale.x);

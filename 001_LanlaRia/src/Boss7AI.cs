@@ -176,7 +176,7 @@ public class Boss7AI : LanlaRia.ManualPausable
         if (IsPaused) return;
 
         // Turns to face the player only in animator states matched by this hash test.
-        if (!isDead && info.nameHash.HasIn(1432961145))
+        if (!isDead && info.nameHash.HasIn((int)CharacterStates.Idle))
         {
             Vector3 scale = transform.localScale;
             // A negative x scale faces right, so the sprite art faces left.

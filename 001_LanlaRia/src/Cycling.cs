@@ -16,7 +16,7 @@ public class Cycling : MonoBehaviour {
    public float speed = 10.0f;
    public int rewardScore = 300;
    private const int radiusToMsg = 8;
-   private const int idle = -827840423;
+   private const int runStateHash = (int)CharacterStates.Run;
    // Use this for initialization
    void Start () {
       animator = GetComponent<Animator>();
@@ -55,9 +55,9 @@ public class Cycling : MonoBehaviour {
             return;
          }
          AnimatorStateInfo sinfo = animator.GetCurrentAnimatorStateInfo(0);
-         // Escape starts only in the state with hash idle; once started it runs on in any state,
+         // Escape starts only in the Run state; once started it runs on in any state,
          // so the reward is paid once.
-         if(sinfo.nameHash == idle || RunTransition != null){
+         if(sinfo.nameHash == runStateHash || RunTransition != null){
             RunTransition = (RunTransition == null)? Escape() : RunTransition;
             if(!RunTransition.MoveNext()){
                RunTransition = null;

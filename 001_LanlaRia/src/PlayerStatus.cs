@@ -409,8 +409,8 @@ public class PlayerStatus : CharacterStatus
         {
             soundManager.StopAudio(runningAudioID);
             runningAudioID = -1;
-            lowerAnimator.Play(768884295);
-            upperAnimator.Play(768884295);
+            lowerAnimator.Play((int)CharacterStates.Hide);
+            upperAnimator.Play((int)CharacterStates.Hide);
         }
         else
         {

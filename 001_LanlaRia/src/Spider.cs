@@ -180,7 +180,7 @@ public class Spider : HunterBase
         {
             isAttacking = true;
             // Attack state is picked by hash rather than by name.
-            animator.Play(1130333774);
+            animator.Play((int)CharacterStates.Attack);
             fallbackTrans = null;
         }
 

@@ -177,7 +177,7 @@ using UnityEngine;
             else
             {
                 isAttacking = true;
-                animator.Play(1130333774);
+                animator.Play((int)CharacterStates.Attack);
 
                 attackClipID = DXSoundManager.instance.PlaySound(AttackClip, false, DXSoundManager.AudioPriority.Enemies);
                 fallbackTrans = null;

@@ -8,7 +8,7 @@ public class pupalBehaviours : MonoBehaviour {
    public GameObject target;
    private GameObject shit;
    private const string attackMethod = "Attack";
-   private const int attackStateHash = 1130333774;
+   private const int attackStateHash = (int)CharacterStates.Attack;
    private const float distanceToRemove = 10.0f;
    public SpriteRenderer rend;
    public GameObject shitCannon, shitPrefab;

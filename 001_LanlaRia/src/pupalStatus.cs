@@ -3,7 +3,7 @@ using GameLibrary.AI.EnemyLibrary;
 
 public class pupalStatus : EStatus {
    public AudioClip dieClip;
-   private const int damageStateHash = 1321267574;
+   private const int damageStateHash = (int)CharacterStates.Hurt;
    public override void RecieveDamage (IDamager damager)
    {
       // A dead pupal ignores further damage so death is not retriggered.

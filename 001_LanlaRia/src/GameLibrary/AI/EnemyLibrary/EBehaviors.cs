@@ -121,7 +121,7 @@ namespace GameLibrary.AI.EnemyLibrary
 
 		protected virtual void OnMoveTransitionDone()
 		{
-			animator.Play(1130333774);
+			animator.Play((int)CharacterStates.Attack);
             ChaseTransition = null; 
 		}
 
@@ -177,7 +177,7 @@ namespace GameLibrary.AI.EnemyLibrary
 			ChaseTransition = RetreatTransition = null;
 			status.enabled = true;
 			patrolPos      = transform.position;
-			animator.Play(1432961145);
+			animator.Play((int)CharacterStates.Idle);
 		}
 
 		protected virtual void DisableObject()

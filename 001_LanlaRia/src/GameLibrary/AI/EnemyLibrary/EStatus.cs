@@ -59,7 +59,7 @@ namespace GameLibrary.AI.EnemyLibrary
 			// place.
 			if( HP > 0)
 			{
-				animator.Play(1321267574);
+				animator.Play((int)CharacterStates.Hurt);
 			}
 		}
 
@@ -71,13 +71,13 @@ namespace GameLibrary.AI.EnemyLibrary
 
         protected virtual void OnTriggerEnter2D(Collider2D col)
         {
-            if( OnTouchPlayer != null && (bool)col && col.gameObject.layer == Layers.Player)
+            if( OnTouchPlayer != null && col && col.gameObject.layer == Layers.Player)
             {
                 OnTouchPlayer(col);
             }
 
             // The banner event fires once per activation; touchedBanner is reset in OnDisable.
-            if( !touchedBanner && (bool)col && col.gameObject.layer == 20)
+            if( !touchedBanner && col && col.gameObject.layer == 20)
             {
                 touchedBanner = true ; 
                 EventManager<Transform>.Broadcast("TouchedBanner", this.transform);
