@@ -261,7 +261,7 @@ public class ActualGun : MonoBehaviour
 		Vector2 direction = spawnPoint.TransformDirection (Vector3.right);
 		// The vertical part is fixed at 0.9 while the horizontal part follows the facing of the
 		// spawn point.
-		g.rigidbody2D.AddForce (new Vector2 (direction.x, 0.9f) * (float)ThrowForce);
+		g.rigidbody2D.AddForce (new Vector2 (direction.x, 0.9f) * ThrowForce);
 	}
 #region FiringMechanism
 
@@ -275,7 +275,7 @@ public class ActualGun : MonoBehaviour
 			bullet = bulletGroup.GetAvailableBullet ();
 			cannonInfo.MakeObjectRelate (bullet, 0);
 			bullet.gameObject.SetActive (true);
-			bullet.rigidbody2D.velocity = (Vector2)(bullet.transform.TransformDirection (1, angle, -1) * (float)info.FireRate);
+			bullet.rigidbody2D.velocity = (Vector2)(bullet.transform.TransformDirection (1, angle, -1) * info.FireRate);
 			angle += angleStep;
 		}
 	}
@@ -307,7 +307,7 @@ public class ActualGun : MonoBehaviour
 				bullet = bulletGroup.GetAvailableBullet ();
 				cannonInfo.MakeObjectRelate (bullet, i);
 				bullet.gameObject.SetActive (true);
-				bullet.rigidbody2D.velocity = (Vector2)(bullet.transform.TransformDirection (Vector3.right) * (float)info.FireRate);
+				bullet.rigidbody2D.velocity = (Vector2)(bullet.transform.TransformDirection (Vector3.right) * info.FireRate);
 			}
 		} else if (info.CannonType == GunsInfo.GunType.TripleCannon) {
 			if (defBulletInfo != curBulletInfo && hasSpecialBullet && specialBulletCounts > 0) {

@@ -44,7 +44,7 @@ public class BulletGroup {
 		
 	}
 	public void Unload () {
-		foreach (GameObject bullet in(ICollection)bulletCollection) {
+		foreach (GameObject bullet in bulletCollection) {
 			if (bullet.activeInHierarchy) {
 				// Active bullets are flagged to remove themselves; inactive ones are destroyed
 				// now.

@@ -45,13 +45,13 @@ public static class EventManager {
 	public static void AddListener (string name, Callback callback) {
 		EventManagerBase.OnListenerAdding (name, callback);
 		
-		eventTable [name] = (Delegate) (Callback) Delegate.Combine (
+		eventTable [name] = (Callback) Delegate.Combine (
 			(Callback) eventTable [name], callback);
 	}
 	
 	public static void RemoveListener (string name, Callback callback) {
 		if (EventManagerBase.OnListenerRemoving (name)) {
-			eventTable [name] = (Delegate)(Callback) Delegate.Remove (
+			eventTable [name] = (Callback) Delegate.Remove (
 				(Callback) eventTable [name], callback);
 			
 			// The key is dropped when its last listener is removed, so Broadcast becomes a quiet
@@ -102,13 +102,13 @@ public static class EventManager<T> {
 	public static void AddListener (string name, Callback<T> callback) {
 		EventManagerBase.OnListenerAdding (name, callback);
 		
-		eventTable [name] = (Delegate)(Callback<T>) Delegate.Combine (
+		eventTable [name] = (Callback<T>) Delegate.Combine (
 			(Callback<T>) eventTable [name], callback);
 	}
 
 	public static void RemoveListener (string name, Callback<T> callback) {
 		if (EventManagerBase.OnListenerRemoving (name)) {
-			eventTable [name] = (Delegate)(Callback<T>) Delegate.Remove (
+			eventTable [name] = (Callback<T>) Delegate.Remove (
 				(Callback<T>) eventTable [name], callback);
 			
 			if (eventTable [name] == null) {
@@ -153,13 +153,13 @@ public static class EventManager<T, U> {
 	public static void AddListener (string name, Callback<T, U> callback) {
 		EventManagerBase.OnListenerAdding (name, callback);
 		
-		eventTable [name] = (Delegate)(Callback<T, U>) Delegate.Combine (
+		eventTable [name] = (Callback<T, U>) Delegate.Combine (
 			(Callback<T, U>) eventTable [name], callback);
 	}
 	
 	public static void RemoveListener (string name, Callback<T, U> callback) {
 		if (EventManagerBase.OnListenerRemoving (name)) {
-			eventTable [name] = (Delegate)(Callback<T, U>) Delegate.Remove (
+			eventTable [name] = (Callback<T, U>) Delegate.Remove (
 				(Callback<T, U>) eventTable [name], callback);
 			
 			if (eventTable [name] == null) {

@@ -62,7 +62,7 @@ public class ExplosionEgg : CharacterStatus, IDamager {
 
         // The blast hits every player and enemy collider within the radius, not only the one that
         // armed it.
-        Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, explosionRadius, (int)(Mask.Player|Mask.Enemy));
+        Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, explosionRadius, Mask.Player|Mask.Enemy);
 
         if (cols != null && cols.Length > 0) {
             foreach (Collider2D hit in cols) {

@@ -142,7 +142,7 @@ public class Golem : CharacterStatus , IDamager
         }
 
         // attacking latches, so Roll is set only once.
-        if (!attacking && (bool)Physics2D.OverlapCircle(transform.position, SensingRadius, Mask.Player) && HP > 0)
+        if (!attacking && Physics2D.OverlapCircle(transform.position, SensingRadius, Mask.Player) && HP > 0)
         {
             attacking = true;
             animator.SetBool("Roll", true);

@@ -27,7 +27,7 @@ public class HeavyContainer : MonoBehaviour, IDamager {
 
         // OverlapCircle returns a single collider, so with the player and an enemy both in range
         // only one of them is handled that frame.
-        Collider2D col = Physics2D.OverlapCircle (transform.position, damageRadius, (int)(Mask.Player|Mask.Enemy));
+        Collider2D col = Physics2D.OverlapCircle (transform.position, damageRadius, Mask.Player|Mask.Enemy);
         
         if (col != null) {
             // The player is hit once for the container's whole life; collidedPlayer is never

@@ -41,7 +41,7 @@ public class SkelectonSword : Boss7Damager
             Bullet bullet = col.gameObject.GetComponent<Bullet>();
             if (bullet)
             {
-                RecieveDamage(bullet as IDamager);
+                RecieveDamage(bullet);
             }
         }
     }

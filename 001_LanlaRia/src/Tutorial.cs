@@ -17,7 +17,7 @@ public class Tutorial : MonoBehaviour {
 	private IEnumerator Start () {
 		yield return new WaitForEndOfFrame ();
 		
-		guiTexture.pixelInset = new Rect (-(float)Screen.width / 2, -(float)Screen.height / 2, (float)Screen.width, (float)Screen.height);
+		guiTexture.pixelInset = new Rect (-(float)Screen.width / 2, -(float)Screen.height / 2, Screen.width, Screen.height);
 	}
 	
 	// Update is called once per frame

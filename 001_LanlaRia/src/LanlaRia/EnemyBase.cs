@@ -26,7 +26,7 @@ namespace LanlaRia
             get
             {
                 // True when any collider in the Mask.Player layers lies within SensingRadius.
-                return (bool)Physics2D.OverlapCircle(transform.position, SensingRadius, Mask.Player);
+                return Physics2D.OverlapCircle(transform.position, SensingRadius, Mask.Player);
             }
         }
 

@@ -29,7 +29,7 @@ namespace GameLibrary.AI.EnemyLibrary
         /// </summary>
         protected virtual void OnTriggerEnter2D(Collider2D col)
         {
-            if ( status.canDamagePlayer && (bool)col && 
+            if ( status.canDamagePlayer && col && 
                  lastPrey != col.gameObject && col.gameObject.layer == Layers.Player)
             {
                 lastPrey = col.gameObject;
@@ -39,7 +39,7 @@ namespace GameLibrary.AI.EnemyLibrary
 
         protected virtual void OnTouchedPlayer(CharacterStatus pStatus)
         {
-            if ((bool)pStatus)
+            if (pStatus)
             {
                 pStatus.RecieveDamage(this);
             }
