@@ -1,183 +1,282 @@
-using System;
 using UnityEngine;
 
-public struct AtlasNames
+/// <summary>
+/// Holds the mission table for all sixteen levels, built once on first access through the static
+/// instance property.
+/// </summary>
+public class MissionAndAchivement
 {
-    public const string SPIDER = "SpiderThumb";
-    public const string SCORPION = "ScorpionThumb";
-    public const string PUPAL = "PupalThumb";
-    public const string LARVAL = "LarvalThumb";
-    public const string VENUS = "VenusThumb";
-    public const string COCKOROACH = "CockroachThumb";
-    public const string TICK = "TickThumb";
-    public const string GOLEM = "GolemThumb";
-    public const string GEM = "Diamond";
-    public const string MOSQUITO = "MosquitoThumb";
+    private static MissionAndAchivement _instance;
 
-    public const string BTNUSECLICK = "GUI_atlas2_smal_hoverl_42";
-    public const string BTNUSE = "GUI_atlas2_small_42";
+    public Mission[] AllMissions;
 
-    public const string GUN1 = "GUI_atlas2_small_127";
-    public const string GUN5 = "GUI_atlas2_small_89";
-    public const string GUN4 = "GUI_atlas2_small_110";
-    public const string GUN7 = "GUI_atlas2_small_94";
-    public const string GUN6 = "GUI_atlas2_small_51";
-    public const string GUN3 = "GUI_atlas2_small_96";
-    public const string GUN2 = "GUI_atlas2_small_71";
-
-    public static string GetAtlasName(string name)
+    public MissionAndAchivement ()
     {
-        // Matching is case-insensitive. Unknown names return "NONE", and a null name throws.
-        name = name.ToLower();
-        switch (name)
-        {
-            case "spider":
-                return SPIDER;
-            case "scorpion":
-                return SCORPION;
-            case "pupal":
-                return PUPAL;
-            case "larval":
-                return LARVAL;
-            case "venus":
-                return VENUS;
-            case "cockroach":
-                return COCKOROACH;
-            case "tick":
-                return TICK;
-            case "golem":
-                return GOLEM;
-            case "rock_man":
-                // "rock_man" and "golem" share the same thumbnail, as do "gem" and "diamond".
-                return GOLEM;
-            case "gem":
-                return GEM;
-            case "diamond":
-                return GEM;
-            case "watermelon":
-                return "Watermelon";
-            case "papaya":
-                return "Papaya";
-            case "cup":
-                return "Cup";
-            case "cake":
-                return "Cake";
-            case "book":
-                return "Book";
-            case "banana":
-                return "Banana";
-            case "mosquito":
-                return MOSQUITO;
-            case "btnuse":
-                return BTNUSE;
-            case "btnuseclick":
-                return BTNUSECLICK;
-            case "gun1":
-                return GUN1;
-            case "gun2":
-                return GUN2;
-            case "gun3":
-                return GUN3;
-            case "gun4":
-                return GUN4;
-            case "gun5":
-                return GUN5;
-            case "gun6":
-                return GUN6;
-            case "gun7":
-                return GUN7;
-        }
-        
-        return "NONE";
+
     }
-}
-
-[Serializable]
-public class Task {
-	public string Name;
-	public int Amount;
-	/// <summary>
-	/// remaining is not serialized and starts at 0, so a new task counts as done until remaining is
-	/// assigned.
-	/// </summary>
-	public bool IsDone { get { return remaining <= 0; } }
-	public int remaining { get; set; }
-
-    public Task()
-    {
-        
-    }
-
-	public Task(string name, int amount){
-		Name = name;
-		Amount = amount;
-	}
-
-}
-
-[Serializable]
-public class AchivableItem{
-    public string Name;
-    public int GoldReward;
 
     /// <summary>
-    /// Lets an instance be tested directly in an if statement, where null is false.
+    /// Lazily creates the single instance and fills its missions, so every caller sees the same
+    /// array.
     /// </summary>
-    public static implicit operator bool(AchivableItem i)
+    public static MissionAndAchivement instance
     {
-        return i != null;    
+
+        get
+        {
+            // Uses the implicit bool conversion below, which is true for any non-null instance.
+            if (!_instance)
+            {
+                _instance = new MissionAndAchivement();
+                _instance.Initialize();
+            }
+
+            return _instance;
+        }
     }
-}
 
-[Serializable]
-public class Mission : AchivableItem{
+    /// <summary>
+    /// Builds sixteen missions, one per map and level, each with two kill tasks and two collect
+    /// tasks taken from the tables below.
+    /// </summary>
+    public void Initialize()
+    {
+        #region Init Level Tasks
+        // Indexed as [map - 1, level - 1, task]; the third dimension must stay at 2 because the
+        // loop below copies exactly two tasks per level.
+        Task[,,] levelKiilTasks = new Task[4, 4, 2] {
+                                                        {
+                                                            {
+                                                                new Task("Mosquito", 10),
+                                                                new Task("Venus", 2)
+                                                            },                                                            
+                                                            {   
+                                                                new Task("Mosquito", 15),
+                                                                new Task("Spider", 4)
+                                                            },
+                                                            {   
+                                                                new Task("Spider", 2),
+                                                                new Task("Pupal", 3)
+                                                            },
+                                                            {
+                                                                new Task("Pupal", 2),
+                                                                new Task("Spider", 2)
+                                                            }
+                                                        },
 
-	public Task[] KillTasks;
-	public Task[] CollectTasks;
-	public bool IsDone { 
-		get {
-			// A mission with either task array null never counts as done. Empty arrays count as
-			// done.
-			if (KillTasks == null || CollectTasks == null)
-				return false;
+                                                        {
+                                                            {                                                           
+                                                                new Task("Mosquito", 10),
+                                                                new Task("Rock_man", 3)
+                                                            },
+                                                            {   
+                                                                new Task("Spider", 6),
+                                                                new Task("Cockroach", 1)
+                                                            },
+                                                            {
+                                                                 new Task("Mosquito", 10),
+                                                                new Task("Venus", 2)
+                                                            },
+                                                            {
+                                                                 new Task("Pupal", 2),
+                                                                new Task("Scorpion", 2)
+                                                            },
+                                                        },
 
-			foreach (var task in CollectTasks) {
-				if (task.remaining > 0)
-					return false;
-			}
-			foreach (var task in KillTasks) {
-				if (task.remaining > 0)
-					return false;
-			}
-			return true;
-		}
-	}
-
-	public bool IsKillTasksDone { 
-		get {
-			if (KillTasks == null)
-				return false;
-			
-			foreach (var task in KillTasks) {
-				if (task.remaining > 0)
-					return false;
-			}
-			return true;
-		}
-	}
-
-	public bool IsCollectTasksDone { 
-		get {
-			if (CollectTasks == null)
-				return false;
-			
-			foreach (var task in CollectTasks) {
-				if (task.remaining > 0)
-					return false;
-			}
-			return true;
-		}
-	}
+                                                        {                                                             
 
 
+                                                            {
+                                                                new Task("Cockroach", 2),
+                                                                new Task("Scorpion", 6)
+                                                            },
+
+                                                            {                                                                
+                                                                new Task("Spider", 4),
+                                                                new Task("Scorpion", 2)
+                                                            },
+
+                                                            {
+                                                                new Task("Mosquito", 15),
+                                                                new Task("Scorpion", 4)
+                                                            },
+
+                                                            {
+                                                                new Task("Spider", 6),
+                                                                new Task("Scorpion", 2)
+                                                            }
+                                                        },
+
+                                                        {
+                                                            
+                                                            {
+                                                                new Task("Rock_man", 5),
+                                                                new Task("Scorpion", 4)
+                                                            },
+
+                                                            {
+                                                                new Task("Rock_man", 5),
+                                                                new Task("Mosquito", 10)
+                                                            },
+
+                                                            {
+                                                                new Task("Cockroach", 4),
+                                                                new Task("Spider", 2)
+                                                            },
+
+                                                            {
+                                                                new Task("Tick", 7),
+                                                                new Task("Venus", 2)
+                                                            }
+                                                        }
+                                                    };
+
+
+        // Same layout as the kill table: [map - 1, level - 1, task], two tasks per level.
+        Task[,,] levelCollectTasks = new Task[4, 4, 2] {
+                                                            {
+                                                                {
+                                                                    new Task("Diamond", 2),
+                                                                    new Task("Banana", 1)
+                                                                },                                                            
+                                                                {   
+                                                                    new Task("Diamond", 1),
+                                                                    new Task("Papaya", 1)
+                                                                },
+                                                                {   
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Banana", 4)
+                                                                },
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Cup", 1)
+                                                                }
+                                                            },
+
+                                                            {
+                                                                {                                                           
+                                                                    new Task("Diamond", 4),
+                                                                    new Task("Cup", 1)
+                                                                },
+                                                                {   
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Banana", 2)
+                                                                },
+                                                                {
+                                                                     new Task("Diamond", 3),
+                                                                    new Task("Cup", 1)
+                                                                },
+                                                                {
+                                                                     new Task("Diamond", 3),
+                                                                    new Task("Cup", 1)
+                                                                },
+                                                            },
+
+                                                            {                                                             
+
+
+                                                                {
+                                                                    new Task("WaterMelon", 3),
+                                                                    new Task("Cake", 1)
+                                                                },
+
+                                                                {                                                                
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Cake", 2)
+                                                                },
+
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Book", 1)
+                                                                },
+
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Book", 2)
+                                                                }
+                                                            },
+
+                                                            {                                                            
+                                                                {
+                                                                    new Task("WaterMelon", 2),
+                                                                    new Task("Book", 1)
+                                                                },
+
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("WaterMelon", 1)
+                                                                },
+
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("WaterMelon", 1)
+                                                                },
+
+                                                                {
+                                                                    new Task("Diamond", 3),
+                                                                    new Task("Cup", 1)
+                                                                }
+                                                            }
+                                                        };
+
+        #endregion
+        // Sixteen slots match four maps times four levels; changing either loop bound needs this
+        // size changed too.
+        AllMissions = new Mission[16];
+        int ID = 0;
+        // Map is the outer loop, so missions are stored map by map: map 2, level 3 lands at index
+        // (2 - 1) * 4 + (3 - 1) = 6.
+        for (int map = 1;map <= 4; map++ )
+        {
+            for(int lvl = 1;lvl <= 4;lvl++)
+            {
+                // Produces names such as "Level 3(2)" for level 3 of map 2; GetMission matches
+                // against this exact text.
+                string levelName = string.Format("Level {0}({1})",lvl, map);
+                Mission mission = new Mission();
+                mission.Name = levelName;
+                mission.KillTasks = new Task[2]; mission.CollectTasks = new Task[2];
+                for (int i = 0;i < 2;i++)
+                {
+                    mission.KillTasks[i] = levelKiilTasks[map - 1, lvl - 1, i];
+                    mission.CollectTasks[i] = levelCollectTasks[map - 1, lvl - 1, i];
+                }
+
+                AllMissions[ID] = mission;
+                ID++;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Linear search by exact, case-sensitive name; returns null when no mission matches or the
+    /// array is empty.
+    /// </summary>
+    public Mission GetMission(string name)
+    {
+        if(AllMissions != null && AllMissions.Length > 0)
+        {
+            for (int i = 0; i < AllMissions.Length; i++)
+            {
+                if (AllMissions[i].Name == name) 
+                    return AllMissions[i];
+            }
+        }
+
+
+        return null;
+    }
+
+    public void Requiry()
+    {
+
+    }
+
+    /// <summary>
+    /// Lets the instance be tested directly in conditions; true for any non-null reference.
+    /// </summary>
+    public static implicit operator bool(MissionAndAchivement obj)
+    {
+        return obj != null;
+    }
 }
