@@ -7,7 +7,7 @@ using System.Collections;
 public class BulletGroup {
 	public GameObject bulletPrefab;
 	private ICollection bulletCollection;
-	private IEnumerator iEBC;
+	private IEnumerator bulletEnumerator;
 	public int Count {
 		get {
 			return bulletCollection.Count;
@@ -17,12 +17,12 @@ public class BulletGroup {
 	public GameObject GetAvailableBullet () {
 		// At the end, Reset and MoveNext restart at the first element; this needs Load to have
 		// run.
-		if (!iEBC.MoveNext ()) {
-			iEBC.Reset ();
-			iEBC.MoveNext ();
+		if (!bulletEnumerator.MoveNext ()) {
+			bulletEnumerator.Reset ();
+			bulletEnumerator.MoveNext ();
 		}
 		
-		GameObject bullet = (GameObject)iEBC.Current;
+		GameObject bullet = (GameObject)bulletEnumerator.Current;
 		// A bullet still active is being reused, so its effect is shown first.
 		if (bullet.activeInHierarchy) {
 			bullet.GetComponent<Bullet> ().ShowFX (bullet);
@@ -40,7 +40,7 @@ public class BulletGroup {
 		}
 		
 		bulletCollection = Collection;
-		iEBC = bulletCollection.GetEnumerator ();
+		bulletEnumerator = bulletCollection.GetEnumerator ();
 		
 	}
 	public void Unload () {

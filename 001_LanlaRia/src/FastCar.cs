@@ -82,10 +82,10 @@ public class FastCar : MonoBehaviour, IDamager {
                     // The flag is cleared before damage so later frames in the radius never hit
                     // again.
                     canDamagePlayer = false;
-                    PlayerStatus hb = col.GetComponent<PlayerStatus>();
+                    PlayerStatus pStatus = col.GetComponent<PlayerStatus>();
 
-                    if (hb) {
-                        hb.RecieveDamage(this);
+                    if (pStatus) {
+                        pStatus.RecieveDamage(this);
                     }
                 }
                 

@@ -105,8 +105,7 @@ public class GUITexturePopUp : MonoBehaviour {
         {
             // Each call runs one frame of the fade. The trailing yield adds one more frame before
             // trans becomes null.
-            bool fad = trans.MoveNext();
-            if (!fad)
+            if (!trans.MoveNext())
                 trans = null;
         }
         // showed becomes true only at the end of the fade-in, so a tap during the fade is ignored.

@@ -63,10 +63,10 @@ public class GroundSwords : MonoBehaviour {
     public void Activate ()
     {
         // Restarting by name cancels a run in progress so a new stab starts from the first sword.
-        StopCoroutine("YeildShow");
-        StartCoroutine("YeildShow");
+        StopCoroutine("YieldShow");
+        StartCoroutine("YieldShow");
     }
-    IEnumerator YeildShow ()
+    IEnumerator YieldShow ()
     {
         if (swordClip)
         {

@@ -72,16 +72,16 @@ public class HommingMissle : Bullet
                     {
                         // The component is looked up on the collider first, then on its parent,
                         // because the collider may sit on a child.
-                        var charcater = c.GetComponent<CharacterBase>();
+                        var character = c.GetComponent<CharacterBase>();
                         var characterStatus = c.GetComponent<CharacterStatus>();
-                        if(!charcater && !characterStatus && c.transform.parent)
+                        if(!character && !characterStatus && c.transform.parent)
                         {
-                            charcater = c.transform.parent.GetComponent<CharacterBase>();
+                            character = c.transform.parent.GetComponent<CharacterBase>();
                             characterStatus = c.transform.parent.GetComponent<CharacterStatus>();
                         }
-                        if(charcater)
+                        if(character)
                         {
-                            charcater.RecieveDamage(this);
+                            character.RecieveDamage(this);
                         }
                         else if(characterStatus)
                         {

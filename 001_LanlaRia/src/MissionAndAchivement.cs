@@ -44,7 +44,7 @@ public class MissionAndAchivement
         #region Init Level Tasks
         // Indexed as [map - 1, level - 1, task]; the third dimension must stay at 2 because the
         // loop below copies exactly two tasks per level.
-        Task[,,] levelKiilTasks = new Task[4, 4, 2] {
+        Task[,,] levelKillTasks = new Task[4, 4, 2] {
                                                         {
                                                             {
                                                                 new Task("Mosquito", 10),
@@ -238,7 +238,7 @@ public class MissionAndAchivement
                 mission.KillTasks = new Task[2]; mission.CollectTasks = new Task[2];
                 for (int i = 0;i < 2;i++)
                 {
-                    mission.KillTasks[i] = levelKiilTasks[map - 1, lvl - 1, i];
+                    mission.KillTasks[i] = levelKillTasks[map - 1, lvl - 1, i];
                     mission.CollectTasks[i] = levelCollectTasks[map - 1, lvl - 1, i];
                 }
 
