@@ -45,7 +45,7 @@ public class Bullet : MonoBehaviour, IDamager
         smoke = GameObject.Find("Smoke");
         if (smoke)
         {
-            smoke.audio.priority = 3;
+            smoke.audio.priority = (int)DXSoundManager.AudioPriority.Effect;
         }
     }
     #endregion

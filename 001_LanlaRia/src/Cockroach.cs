@@ -80,7 +80,7 @@ public class Cockroach : GameLibrary.AI.EnemyLibrary.EStatus , IDamager {
 
 		// Added at start so audio in Update and Die has a source to play through.
 		AudioSource sfx = gameObject.AddComponent<AudioSource>();
-		sfx.priority = 12;
+		sfx.priority = (int)DXSoundManager.AudioPriority.Enemies;
 		sfx.minDistance = 2;
 		sfx.maxDistance = 3;
 		sfx.playOnAwake = false;

@@ -76,7 +76,7 @@ public class DXSoundManager : MonoBehaviour {
 			
 			// Set before the stored volumes are applied; music and effects have separate
 			// PlayerPrefs keys, each defaulting to 0.5.
-			_audios[0].priority = 0;
+			_audios[0].priority = (int)AudioPriority.Music;
 			
 			//Apply the volume in the Playerprefs
 			SetMusicVolume (PlayerPrefs.GetFloat ("Music", 0.5f));
@@ -122,7 +122,7 @@ public class DXSoundManager : MonoBehaviour {
 		_audios[0].Stop();
 		_audios[0].clip = clip;
 		_audios [0].loop = true;
-		_audios [0].priority = 0;
+		_audios [0].priority = (int)AudioPriority.Music;
 		_audios[0].Play ();
 		currentMusic = clip;
 	}

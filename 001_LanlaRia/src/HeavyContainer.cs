@@ -67,7 +67,7 @@ public class HeavyContainer : MonoBehaviour, IDamager {
                 // Replays the cached source only if it still holds this clip and is idle;
                 // otherwise a new sound is requested and its ID kept.
                 if(source && !source.isPlaying && source.clip == groundedClip) {
-                    source.priority = 6;
+                    source.priority = (int)DXSoundManager.AudioPriority.InteractiveObject;
                     source.Play();
                 }
                 else

@@ -33,7 +33,7 @@ public class PlayerUpperBody : MonoBehaviour
     /// <summary>
     /// Degrees per radian, 180 divided by pi.
     /// </summary>
-    const float RadToDeg = 57.295776f;
+    const float RadToDeg = Mathf.Rad2Deg;
     void Shoot()
     {
         if (status.isShielded)

@@ -22,7 +22,7 @@ public class WaterPump : MonoBehaviour, IDamager
         cacheVel = FindObjectOfType<PlayerStatus>().MaxHeightVel;
 
         var s = gameObject.AddComponent<AudioSource>();
-        s.priority = 6;
+        s.priority = (int)DXSoundManager.AudioPriority.InteractiveObject;
         s.minDistance = 0.5f;
         s.maxDistance = 1f;
         s.volume = PlayerPrefs.GetFloat("SFX",0.5f);

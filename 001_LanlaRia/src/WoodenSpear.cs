@@ -20,7 +20,7 @@ public class WoodenSpear : MonoBehaviour,IDamager {
 	void Start(){
 		// This AudioSource is the one that audio.Play uses, here and in the spear controllers.
 		AudioSource source = gameObject.AddComponent<AudioSource>();
-		source.priority = 6;
+		source.priority = (int)DXSoundManager.AudioPriority.InteractiveObject;
 		source.clip = hitClip;
 		source.playOnAwake = false;
 		source.minDistance = 4.0f;

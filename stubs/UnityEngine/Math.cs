@@ -191,7 +191,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
-		public const float Rad2Deg = 57.29578f;
+		public const float Rad2Deg = 57.295776f;
 		public const float Deg2Rad = 0.0174532924f;
 
 		public static float Abs (float f) { return Math.Abs (f); }
