@@ -33,8 +33,7 @@ public class Boss5Damager : MonoBehaviour, IDamager {
 
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		// The flag stops a second collider on the player from
-		// restarting the tick.
+		// The flag stops a second collider on the player from restarting the tick.
 		if(col.gameObject.layer == Layers.Player && !playerInRange)
 		{
 			StopCoroutine("DamageInflict");

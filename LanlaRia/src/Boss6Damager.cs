@@ -43,8 +43,7 @@ public class Boss6Damager : MonoBehaviour, IDamager
             {
                 Boss6AI AI = FindObjectOfType<Boss6AI>();
 
-                // Any hit but the player's means the Ground part of the
-                // mask matched.
+                // Any hit but the player's means the Ground part of the mask matched.
                 if (col.gameObject.layer == Layers.Player)
                 {
                     if (HitFX)

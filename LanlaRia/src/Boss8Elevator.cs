@@ -75,7 +75,7 @@ public class Boss8Elevator : MonoBehaviour
     IEnumerator MoveToPosition(Vector3 desiredPos, Callback c = null)
     {
         elevatorSoundID = DXSoundManager.instance.PlaySound(elevatorClip, true, DXSoundManager.AudioPriority.Effect);
-        // The platform child is set to the Vehicle layer during travel and back to Ground on arrival.
+        // The platform child is on the Vehicle layer during travel and back on Ground on arrival.
         transform.GetChild(0).gameObject.layer = Layers.Vehicle;
 
         PlayerStatus pStatus = FindObjectOfType<PlayerStatus>();

@@ -122,8 +122,8 @@ public class Bullet : MonoBehaviour, IDamager
                 if (ci)
                 {
                     ci.Fall();
-                    // Hitting an item on the Consumable layer drops it and returns early, so the bullet stays
-                    // active and no impact effect plays.
+                    // Hitting a consumable drops it and returns early, so the bullet stays active and no
+                    // impact effect plays.
                     return;
                 }
             }

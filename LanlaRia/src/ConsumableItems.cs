@@ -77,8 +77,8 @@ public abstract class ConsumableItems : MonoBehaviour
             //如果還沒掉落到地面上的話
             if (!isGrounded)
             {
-                // On first contact with Ground the item moves to CollideGroundOnly and settles; later
-                // contacts are ignored.
+                // On first contact with Ground the item moves to CollideGroundOnly and settles;
+                // later contacts are ignored.
                 gameObject.layer = Layers.CollideGroundOnly;
                 OnGrounded();
             }
